@@ -1,0 +1,4 @@
+using System.Xml.Serialization;
+using UnityEngine;
+
+public partial class GNLocalizationPortuguese : MonoBehaviour{}

@@ -1,0 +1,5 @@
+using System.Runtime.CompilerServices;
+
+public partial class GNLocalizationChineseSimplified : UnityEngine.MonoBehaviour
+{
+}

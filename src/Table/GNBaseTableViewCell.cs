@@ -1,0 +1,44 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+using Tacticsoft;
+
+public class GNBaseTableViewCell : TableViewCell  {
+    public Text title;
+    public Text subtitle;
+    public Image icon;
+    public Image background;
+
+    public int m_numTimesBecameVisible = 0;
+
+    public void NotifyBecameVisible() {
+        m_numTimesBecameVisible++;
+    }
+
+    public void SetIcon(Sprite sprite) {
+        RectTransform rt = gameObject.GetComponent<RectTransform>();
+        var iconWidth = rt.sizeDelta.x;
+        var iconWidth2 = rt.sizeDelta.y;
+        
+        var iconGo = gameObject.transform.Find("Icon");
+
+        if (iconGo != null) {
+            GameObject.DestroyImmediate(iconGo.gameObject);
+        }
+
+        if (sprite != null) {
+            GameObject iconGameObject = new GameObject();
+            iconGameObject.name = "Icon";
+            iconGameObject.transform.SetParent(gameObject.transform);
+            icon = iconGameObject.AddComponent<Image>() as Image;
+            icon.preserveAspect = true;
+            icon.sprite = sprite;
+            UIKit.setToCGRect(new CGRect(5, 5, rt.sizeDelta.y-10, rt.sizeDelta.y-10), icon.transform);
+            UIKit.setToCGRect(new CGRect(iconWidth2, 5, iconWidth - iconWidth2-10, title.GetComponent<RectTransform>().sizeDelta.y), title.transform);
+            UIKit.setToCGRect(new CGRect(iconWidth2, 22, iconWidth - iconWidth2-10, subtitle.GetComponent<RectTransform>().sizeDelta.y), subtitle.transform);
+        } else {
+            UIKit.setToCGRect(new CGRect(10, 5, iconWidth-20, title.GetComponent<RectTransform>().sizeDelta.y), title.transform);
+            UIKit.setToCGRect(new CGRect(10, 22, iconWidth-20, subtitle.GetComponent<RectTransform>().sizeDelta.y), subtitle.transform);
+        }
+    }
+}
