@@ -3,8 +3,6 @@ using System;
 using System.Security.Cryptography;
 using UnityEngine.UI;
 using Tacticsoft;
-using MapzenGo.Models;
-using MapzenGo.Helpers;
 using UnityEngine.Events;
 
 public partial class GameViewController : MonoBehaviour, GNTableViewDelegate {

@@ -113,7 +113,7 @@ public class OrganismCreationViewController : MonoBehaviour, GNTableViewDelegate
 			Archiver.Save(true, "GNHasSeenOrganismCreatorPopupUDKey");
 		} else {
 			AppDelegate.Instance.tutorialStepWithTitleAndMessage(
-				GNTutorialStep.GNTutorialStepOrgamismPanel,
+				15,
 				GNLocalization.stringForKey("Organism Creation"), 
 				GNLocalization.stringForKey("Every organism in TerraGenesis is made up of five genes: a kingdom, a phylum, and three attributes. The kingdom you've already selected when you chose the section of the Biosphere that brought you here. Next, pick a phylum, or the type of organism you want to make. After that, you can customize it with three attributes to make a unique, viable species.\n\nTo the right is the Organism screen, which gives you a detailed look at the species you're working on. Tap any row for an explanation of that section. It's a lot to take in, but in the right hands it can be a very powerful tool!"));
 		}
@@ -165,7 +165,7 @@ public class OrganismCreationViewController : MonoBehaviour, GNTableViewDelegate
 		availableGenes.RemoveRange(0, availableGenes.Count);
 
 		if (geneIndex == 1) {
-			if (organism.terrainType() == GNTerrainType.GNTerrainTypeOcean) {
+			if (organism.terrainType() == GNOrganismTerrainType.GNOrganismTerrainTypeSea) {
 				if (organism.kingdom == GNOrganismGeneType.GNOrganismGeneTypeKingdomSeaMicros) {
 					for (int i = 6; i <= 9; i++) {
 						availableGenes.Add((GNOrganismGeneType) i);

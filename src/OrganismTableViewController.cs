@@ -1019,7 +1019,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 						predatorType = "herbivores";
 						supportOffered = GNCurrentGame.biosphere.plantSupportOfferedForTerrain(organism.terrainType());
 						supportRequired = GNCurrentGame.biosphere.plantSupportRequiredForTerrain(organism.terrainType());
-					} else if (organism.tier != GNOrganismTier.GNOrganismTierMicrobe) {
+					} else if (organism.tier != GNOrganismTier.GNOrganismTierMicro) {
 						supportOffered = GNCurrentGame.biosphere.animalSupportOfferedForTerrain(organism.terrainType());
 						supportRequired = GNCurrentGame.biosphere.animalSupportRequiredForTerrain(organism.terrainType());
 						if (organism.tier == GNOrganismTier.GNOrganismTierHerbivore) {

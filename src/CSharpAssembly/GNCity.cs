@@ -211,7 +211,7 @@ public class GNCity : GNSite
   {
     foreach (GNFacility facility in facilities)
     {
-      if (facility.type == GNFacilityType.GNFacilityTypeConstruction)
+      if (facility.type == GNFacilityType.GNFacilityTypeEmpty)
       {
         return true;
       }

@@ -1415,7 +1415,7 @@ public class GNEris : ISerializationCallbackReceiver
             popup.setNoBlock(delegate ()
             {
                 city.effects.addEntryWithEffects(festivalType, new GNDictionary());
-                GNCurrentGame.cultureBonus += 1.0;
+                GNCurrentGame.cultureBonus += 1;
             });
 
             returnType = true;
@@ -1453,7 +1453,7 @@ public class GNEris : ISerializationCallbackReceiver
             popup.setNoBlock(delegate ()
             {
                 city.effects.addEntryWithEffects(GNLocalization.stringForKey("Monument: Early Lander"), new GNDictionary());
-                GNCurrentGame.cultureBonus += 1.0;
+                GNCurrentGame.cultureBonus += 1;
             });
 
             returnType = true;

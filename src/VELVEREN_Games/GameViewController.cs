@@ -1,13 +1,6 @@
 using System;
 using System.Collections.Generic;
-using AWGaming;
-using GameNode;
-using Stores;
 using Tacticsoft;
-using UI;
-using UI.Modals;
-using UI.Platform;
-using UI.TableView;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -162,7 +155,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate
 			{
 				selectedOrganism = new GNOrganism();
 				selectedOrganism.tier = (GNOrganismTier)(indexPath.section - 1);
-				if (((BiosphereTableViewController)tableView.controller).terrainType == GNTerrainType.GNTerrainTypeSea)
+				if (((BiosphereTableViewController)tableView.controller).terrainType == GNOrganismTerrainType.GNOrganismTerrainTypeSea)
 				{
 					if (indexPath.section == 1)
 					{
@@ -256,7 +249,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate
 						popup.dismissPopup();
 					});
 				}
-				else if (GNCurrentGame.researchType != GNResearchType.GNResearchTypeNone)
+				else if (GNCurrentGame.researchType != GNFacilityType.GNFacilityTypeEmpty)
 				{
 					popup.setYesTitle(GNLocalization.stringForKey("Labs Already Engaged"));
 					popup.yesButton.setEnabled(false);
@@ -318,7 +311,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate
 					popup.dismissPopup();
 				});
 			}
-			else if (GNCurrentGame.researchType != GNResearchType.GNResearchTypeNone)
+			else if (GNCurrentGame.researchType != GNFacilityType.GNFacilityTypeEmpty)
 			{
 				popup.setYesTitle(GNLocalization.stringForKey("Labs Already Engaged"));
 				popup.yesButton.setEnabled(false);

@@ -73,7 +73,7 @@ public class BiosphereTableViewController : GNBaseTableViewController
 				UIKit.setLabelSize (titleLabel, 20);
 
 				// Aquatic
-				if (this.terrainType == GNOrganismTerrainType.kGNOrganismTerrainTypeAquatic) {
+				if (this.terrainType == GNOrganismTerrainType.GNOrganismTerrainTypeSea) {
 					titleLabel.text = GNLocalization.stringForKey ("AQUATIC");
 					icon.sprite = Resources.Load<Sprite> ("Bio_Fish");
 				} else {
@@ -103,7 +103,7 @@ public class BiosphereTableViewController : GNBaseTableViewController
 			cell.gameObject.removeOutline ();
 
 			GNBiosphere biosphere = GNCurrentGame.biosphere;
-			if (this.terrainType == GNOrganismTerrainType.kGNOrganismTerrainTypeAquatic) {
+			if (this.terrainType == GNOrganismTerrainType.GNOrganismTerrainTypeSea) {
 				cell.subtitle.text = GNLocalization.stringForKey ("%d of %d aquatic species (%d available)", new string[] {
 					biosphere.arrayForTerrainAtIndex (terrainType, indexPath.section - 1).Count.ToString ("N0"),
 					biosphere.allOrganismsForTerrain (terrainType).Count.ToString ("N0"),

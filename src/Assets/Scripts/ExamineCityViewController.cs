@@ -253,7 +253,7 @@ public class ExamineCityViewController : MonoBehaviour, GNTableViewDelegate {
 		header.text = facility.name().ToUpper();
 		header.GetComponent<LetterSpacing>().spacing = 2.0f;
 		
-		if (facility.type != GNFacilityType.GNFacilityTypeTerraformEmpty) {
+		if (facility.type != GNFacilityType.GNFacilityTypeEmpty) {
 			Text subHeader = UIKit.addLabel(10.0f, header.gameObject.bottom(), newPanel.gameObject.width() - 20.0f, 16.0f, newPanel.transform);
 			subHeader.text = GNLocalization.stringForKey(@"Level %@", AWConstants.stringWithRomanNumeral(facility.level));
 			subHeader.GetComponent<LetterSpacing>().spacing = 1.5f;

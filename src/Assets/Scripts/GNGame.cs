@@ -1299,7 +1299,7 @@ public class GNGame : ISerializationCallbackReceiver {
 			
 			//Set positions
 			((Component)popup.yesButton).gameObject.setLeft(((Component)popup.noButton).gameObject.left());
-			((Component)popup.yesButton).gameObject.setWidth(((Component)popup.popupView).gameObject.width() - 20);
+			((Component)popup.yesButton).gameObject.setWidth(popup.popupView.width() - 20);
 			
 			//Remove unused buttons
 			UnityEngine.Object.Destroy(((Component)popup.noButton).gameObject);
@@ -1329,7 +1329,7 @@ public class GNGame : ISerializationCallbackReceiver {
 			popup.setYesTitle(GNLocalization.stringForKey("Ok"));
 			popup.show();
 			((Component)popup.yesButton).gameObject.setLeft(((Component)popup.noButton).gameObject.left());
-			((Component)popup.yesButton).gameObject.setWidth(((Component)popup.popupView).gameObject.width() - 20);
+			((Component)popup.yesButton).gameObject.setWidth(popup.popupView.width() - 20);
 			UnityEngine.Object.Destroy(((Component)popup.noButton).gameObject);
 		}
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Plugins;
 
 public partial class GameViewController : MonoBehaviour, GNTableViewDelegate {
 	
@@ -194,7 +193,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate {
 			GNCurrentGame.researchTimer.fire();
 		}
 		
-		if(GNCurrentGame.researchType != GNFacilityType.None && mainCanvas.gameObject.HasChildWithTag("5225") && !mainCanvas.gameObject.HasChildWithTag("432")) {
+		if(GNCurrentGame.researchType != GNFacilityType.GNFacilityTypeEmpty && mainCanvas.gameObject.HasChildWithTag("5225") && !mainCanvas.gameObject.HasChildWithTag("432")) {
 			
 			Image progressView = UIKit.addImage(GNConstants.ScreenWidth() / 2f, GNConstants.ScreenHeight(), GNConstants.ScreenWidth() / 2f, 124f, mainCanvas.transform);
 			progressView.name = "423";

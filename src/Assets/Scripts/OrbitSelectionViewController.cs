@@ -111,14 +111,14 @@ public class OrbitSelectionViewController : MonoBehaviour, GNCollectionViewDeleg
 				// Scaled a bit, for coolness
 				sphere = gameObject.AddComponent<WorldSphere>();
 				sphere.shouldAddNormal = false;
-				sphere.Populate( planet:        		planetName,
-								 biosphereLevel:		(float)bioLevel,
-								 oceanLevel:    		(float)oceanLevel,
-								 polarLevel:    		1.0f - (float)heatLevel,
-								 atmosphereLevel:       (float)atmoLevel,
-								 atmosphereColor:  		(float)atmoColor,
-								 oxygenCycleDelay:		0,
-								 sites:         		new List<GNSite>() );
+				sphere.Populate( aPlanetName:        		planetName,
+								 aBioLevel:		(float)bioLevel,
+								 aWaterLevel:    		(float)oceanLevel,
+								 aIceLevel:    		1.0f - (float)heatLevel,
+								 aCloudLevel:       (float)atmoLevel,
+								 aCloudColorLevel:  		(float)atmoColor,
+								 aScienceLevel:		0,
+								 aSites:         		new List<GNSite>() );
 				sphere.Move( new Vector3( positionForIteration(i), 0, 0 ) );
 				sphere.RotationSpeed = 3;
 				sphere.SetScaleForPlanet( 0.3f );

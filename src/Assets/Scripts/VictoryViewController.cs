@@ -181,13 +181,13 @@ public class VictoryViewController : MonoBehaviour {
 			
 			int module = 0;
 			if (GNCurrentGame.planetName == "Aja")
-				module = (int)GNModuleType.GNModuleTypeAja;
+				module = (int)GNModuleType.GNModuleTypeChemist;
 			if (GNCurrentGame.planetName == "Ruaumoko")
-				module = (int)GNModuleType.GNModuleTypeRuaumoko;
+				module = (int)GNModuleType.GNModuleTypeSailor;
 			if (GNCurrentGame.planetName == "Asintmah")
-				module = (int)GNModuleType.GNModuleTypeAsintmah;
+				module = (int)GNModuleType.GNModuleTypeHealer;
 			if (GNCurrentGame.planetName == "Aranyani")
-				module = (int)GNModuleType.GNModuleTypeAranyani;
+				module = (int)GNModuleType.GNModuleTypeTeacher;
 
 			Dictionary<string, string> info = GNGame.infoForModuleType((GNModuleType)module);
 			text += info ["summary"];

@@ -5,7 +5,6 @@ using System.IO;
 
 using System.Runtime.CompilerServices;
 
-using NSCodingExtensions;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;

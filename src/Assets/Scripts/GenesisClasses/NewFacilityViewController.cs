@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Slug;
 
 using GNConversationMap = System.Collections.Generic.Dictionary<string, object>;
 

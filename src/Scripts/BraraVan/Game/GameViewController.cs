@@ -160,7 +160,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate
 				UIKit.setOpacity (countdownLabel, 0.0f);
 				UIKit.setOpacity (progressBar.gameObject, 0.0f);
 			
-				if (moduleID == 4 && GNCurrentGame.researchType == GNGameResearchType.GNGameResearchTypeNone) {
+				if (moduleID == 4 && GNCurrentGame.researchType == GNFacilityType.GNFacilityTypeEmpty) {
 					fireButton.GetComponentInChildren<Text> ().text = GNLocalization.stringForKey ("LABS NOT ENGAGED", new string[0]);
 					fireButton.GetComponent<AWButton> ().setEnabled (false);
 				}

@@ -58,8 +58,8 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
             windowObject.GetComponent<Image>().color = GNConstants.GNColorBlueGlow.colorWithAlpha(0.2f);
             windowObject.addOutline(false);
 
-            Image iconView = UIKit.addImage(13, 8, 37, 37, windowObject.transform);
-            iconView.name = "iconView";
+            Image iconView_ = UIKit.addImage(13, 8, 37, 37, windowObject.transform);
+            iconView_.name = "iconView";
 
             Text title = UIKit.addLabel(60, 8, windowObject.width() - 70, 37, windowObject.transform);
             title.name = "titleLabel";
@@ -68,41 +68,41 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
             title.GetComponent<LetterSpacing>().spacing = 10f;
             UIKit.setLabelSize(title, 26);
 
-            Text leftHeader = UIKit.addLabel(0, windowObject.height() - 50, windowObject.width()/3, 21, windowObject.transform);
-            leftHeader.name = "leftHeader";
-            leftHeader.color = Color.white;
-            leftHeader.GetComponent<LetterSpacing>().spacing = 0f;
-            UIKit.setLabelSize(leftHeader, 14);
+            Text leftHeader_ = UIKit.addLabel(0, windowObject.height() - 50, windowObject.width()/3, 21, windowObject.transform);
+            leftHeader_.name = "leftHeader";
+            leftHeader_.color = Color.white;
+            leftHeader_.GetComponent<LetterSpacing>().spacing = 0f;
+            UIKit.setLabelSize(leftHeader_, 14);
 
-            Text leftLabel = UIKit.addLabel(0, windowObject.height() - 30, windowObject.width()/3, 21, windowObject.transform);
-            leftLabel.name = "leftLabel";
-            leftLabel.color = Color.white;
-            leftLabel.GetComponent<LetterSpacing>().spacing = 0f;
-            UIKit.setLabelSize(leftLabel, 32);
+            Text leftLabel_ = UIKit.addLabel(0, windowObject.height() - 30, windowObject.width()/3, 21, windowObject.transform);
+            leftLabel_.name = "leftLabel";
+            leftLabel_.color = Color.white;
+            leftLabel_.GetComponent<LetterSpacing>().spacing = 0f;
+            UIKit.setLabelSize(leftLabel_, 32);
 
-            Text centerHeader = UIKit.addLabel(windowObject.width()/3, windowObject.height() - 50, windowObject.width()/3, 21, windowObject.transform);
-            centerHeader.name = "centerHeader";
-            centerHeader.color = Color.white;
-            centerHeader.GetComponent<LetterSpacing>().spacing = 0f;
-            UIKit.setLabelSize(centerHeader, 14);
+            Text centerHeader_ = UIKit.addLabel(windowObject.width()/3, windowObject.height() - 50, windowObject.width()/3, 21, windowObject.transform);
+            centerHeader_.name = "centerHeader";
+            centerHeader_.color = Color.white;
+            centerHeader_.GetComponent<LetterSpacing>().spacing = 0f;
+            UIKit.setLabelSize(centerHeader_, 14);
 
-            Text centerLabel = UIKit.addLabel(windowObject.width()/3, windowObject.height() - 30, windowObject.width()/3, 21, windowObject.transform);
-            centerLabel.name = "centerLabel";
-            centerLabel.color = Color.white;
-            centerLabel.GetComponent<LetterSpacing>().spacing = 0f;
-            UIKit.setLabelSize(centerLabel, 32);
+            Text centerLabel_ = UIKit.addLabel(windowObject.width()/3, windowObject.height() - 30, windowObject.width()/3, 21, windowObject.transform);
+            centerLabel_.name = "centerLabel";
+            centerLabel_.color = Color.white;
+            centerLabel_.GetComponent<LetterSpacing>().spacing = 0f;
+            UIKit.setLabelSize(centerLabel_, 32);
 
-            Text rightHeader = UIKit.addLabel(windowObject.width()/3*2, windowObject.height() - 50, windowObject.width()/3, 21, windowObject.transform);
-            rightHeader.name = "rightHeader";
-            rightHeader.color = Color.white;
-            rightHeader.GetComponent<LetterSpacing>().spacing = 0f;
-            UIKit.setLabelSize(rightHeader, 14);
+            Text rightHeader_ = UIKit.addLabel(windowObject.width()/3*2, windowObject.height() - 50, windowObject.width()/3, 21, windowObject.transform);
+            rightHeader_.name = "rightHeader";
+            rightHeader_.color = Color.white;
+            rightHeader_.GetComponent<LetterSpacing>().spacing = 0f;
+            UIKit.setLabelSize(rightHeader_, 14);
 
-            Text rightLabel = UIKit.addLabel(windowObject.width()/3*2, windowObject.height() - 30, windowObject.width()/3, 21, windowObject.transform);
-            rightLabel.name = "rightLabel";
-            rightLabel.color = Color.white;
-            rightLabel.GetComponent<LetterSpacing>().spacing = 0f;
-            UIKit.setLabelSize(rightLabel, 32);
+            Text rightLabel_ = UIKit.addLabel(windowObject.width()/3*2, windowObject.height() - 30, windowObject.width()/3, 21, windowObject.transform);
+            rightLabel_.name = "rightLabel";
+            rightLabel_.color = Color.white;
+            rightLabel_.GetComponent<LetterSpacing>().spacing = 0f;
+            UIKit.setLabelSize(rightLabel_, 32);
         }
 
         GameObject windowGameObject = cell.gameObject.GetChildGameObject("cellWindow");

@@ -3,7 +3,6 @@ using Tacticsoft;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using SA.Security;
 using DravaRio;
 using System;
 

@@ -1,0 +1,5 @@
+using Tacticsoft;
+
+public interface GNCollectionViewDelegate {
+    void didSelectRowInCollectionViewAtIndexPath(CollectionView collectionView, IndexPath indexPath);
+}

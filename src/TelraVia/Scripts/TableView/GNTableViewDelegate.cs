@@ -1,0 +1,5 @@
+using Tacticsoft;
+
+public interface GNTableViewDelegate {
+	void didSelectRowInTableViewAtIndexPath(TableView tableView, IndexPath indexPath);
+}

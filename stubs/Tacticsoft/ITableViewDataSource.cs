@@ -1,0 +1,10 @@
+// Stand-in for Tacticsoft's ITableViewDataSource (TableView package, not available here).
+namespace Tacticsoft
+{
+	public interface ITableViewDataSource
+	{
+		int GetNumberOfRowsForTableView(TableView tableView);
+		float GetHeightForRowInTableView(TableView tableView, int row);
+		TableViewCell GetCellForRowInTableView(TableView tableView, int row);
+	}
+}
