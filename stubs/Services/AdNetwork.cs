@@ -37,6 +37,11 @@ namespace Services
 		public static event Action<int, string> OfferwallShowFailed, OfferwallCreditsFailed;
 		public static event Action<Dictionary<string, object>> OfferwallCredited;
 
+		static AdNetwork()
+		{
+			StandInRunner.Stopped += () => { Showing = false; InterstitialLoaded = false; };
+		}
+
 		public static void Init(string appKey, string userId)
 		{
 			AppKey = appKey;

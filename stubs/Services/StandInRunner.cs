@@ -24,6 +24,15 @@ namespace Services
 			}
 		}
 
+		// Raised when the engine loop is reset (the runner object destroyed): answers not yet given are dropped.
+		public static event Action Stopped;
+
+		private void OnDestroy()
+		{
+			if (_instance == this && Stopped != null)
+				Stopped();
+		}
+
 		// Runs `action` after `delaySeconds` of game time (0: on the next frame).
 		public static void Schedule(float delaySeconds, Action action)
 		{

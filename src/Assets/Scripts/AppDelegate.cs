@@ -122,15 +122,16 @@ public class AppDelegate : MonoBehaviour
 
 	void Start()
 	{
+		if (!ReferenceEquals(instance, this)) {
+			return;
+		}
 		listenToStore();
 		initPurchasing();
 	}
 
 	void OnDestroy()
 	{
-		if (instance == this) {
-			stopListeningToStore();
-		}
+		stopListeningToStore();
 	}
 
 	//First launch: the worlds a new player has (Mars) and every shipped world, written only when absent, plus the
@@ -308,10 +309,10 @@ public class AppDelegate : MonoBehaviour
 		return planets;
 	}
 
-	//Worlds whose water starts as ice sheets covering the surface (sea level 1.5x the elevation range, never
-	//counted as polar ice): the moons the world descriptions call water worlds or ice worlds made mostly of water
-	//ice - Europa, Ganymede and Callisto (Jupiter), Tethys, Dione and Rhea (Saturn), Miranda (Uranus). Worlds
-	//whose presets already set their water (Boreas, Asintmah, Aranyani) keep their own values.
+	//Worlds whose water starts as ice sheets over the whole surface (GNGame: sea level 1.5x the elevation range,
+	//never shown as polar caps): Jupiter's icy moons Europa ("a water world" under kilometers of ice), Ganymede and
+	//Callisto; Saturn's Tethys ("almost entirely water ice"), Dione and Rhea ("ice worlds"); Uranus' Miranda ("made
+	//mostly of water ice"). Worlds whose presets set their own water (Boreas, Asintmah, Aranyani) keep it.
 	public List<string> iceWorlds()
 	{
 		return new List<string> { "Europa", "Ganymede", "Callisto", "Tethys", "Dione", "Rhea", "Miranda" };
@@ -476,9 +477,10 @@ public class AppDelegate : MonoBehaviour
 			return;
 		}
 		listenToStore();
-		initPurchasing();
-
 		if (!DravaRioSDK.Instance.PuchasingAvailable) {
+			//Not initialised (or it failed): ask the store again for next time
+			hasInitializedPurchasing = false;
+			initPurchasing();
 			showPurchaseFailedPopup(productID, GNLocalization.stringForKey("The store is not available right now. Please try again later."));
 			return;
 		}
@@ -517,7 +519,8 @@ public class AppDelegate : MonoBehaviour
 		buyTapped(GNProductIDRandomGenerator);
 	}
 
-	//A purchase the store confirmed (also a restored one): unlock or deliver what was bought
+	//A purchase the store confirmed, or a restored one (the store hands owned worlds back on every start): deliver
+	//Genesis Points, or unlock what is not unlocked yet
 	private void productPurchaseSucceeded(PurchaseEventArgs args)
 	{
 		if (args == null || args.purchasedProduct == null || args.purchasedProduct.definition == null) {
@@ -527,13 +530,6 @@ public class AppDelegate : MonoBehaviour
 		if (!isStoreProduct(productID)) {
 			return;
 		}
-
-		List<string> history = Archiver.LoadList(GNConstants.GNPurchaseHistoryUDKey);
-		if (history == null) {
-			history = new List<string>();
-		}
-		history.Add(productID);
-		Archiver.Save(history, GNConstants.GNPurchaseHistoryUDKey);
 
 		string title;
 		string summary;
@@ -547,31 +543,60 @@ public class AppDelegate : MonoBehaviour
 			currentGame.saveGame();
 			title = GNLocalization.stringForKey("Genesis Points Added");
 			summary = GNLocalization.stringForKey("Thank you for your support! %@ have been added to %@.", GNConstants.GNFormatGenesisPoints(amount), currentGame.localizedPlanetName());
-		} else if (productID == GNProductIDAllPlanets) {
-			Archiver.Save(true, GNConstants.GNHasBoughtAllPlanetsUDKey);
-			foreach (string planetName in allShippedPlanets()) {
-				addPlanet(planetName);
-			}
-			title = GNLocalization.stringForKey("All Worlds Unlocked");
-			summary = GNLocalization.stringForKey("Thank you for your support! Every world is now open for colonization, along with all worlds in future updates.");
-		} else if (productID == GNProductIDRandomGenerator) {
-			addPlanet("Random");
-			title = GNLocalization.stringForKey("Generator Unlocked");
-			summary = GNLocalization.stringForKey("Thank you for your support! You can now generate random worlds and colonize them.");
-		} else if (productID.StartsWith("Planets.")) {
-			string planetName = productID.Substring("Planets.".Length);
-			addPlanet(planetName);
-			title = GNLocalization.stringForKey("World Unlocked");
-			summary = GNLocalization.stringForKey("Thank you for your support! %@ is now open for colonization.", GNLocalization.stringForKey(planetName));
 		} else {
-			int index = Array.IndexOf(bundleProductIDs, productID);
-			foreach (string planetName in planetsInBundleAtIndex(index)) {
+			List<string> unlocked = new List<string>();
+			List<string> availablePlanets = Archiver.LoadList(GNConstants.GNAvailablePlanetsUDKey);
+			if (availablePlanets == null) {
+				availablePlanets = new List<string>();
+			}
+			if (productID == GNProductIDAllPlanets) {
+				unlocked = allShippedPlanets();
+			} else if (productID == GNProductIDRandomGenerator) {
+				unlocked.Add("Random");
+			} else if (productID.StartsWith("Planets.")) {
+				unlocked.Add(productID.Substring("Planets.".Length));
+			} else {
+				unlocked = planetsInBundleAtIndex(Array.IndexOf(bundleProductIDs, productID));
+			}
+			unlocked.RemoveAll(planetName => availablePlanets.Contains(planetName));
+			bool isNewAllPlanets = productID == GNProductIDAllPlanets && !hasBoughtAllPlanets();
+			if (unlocked.Count == 0 && !isNewAllPlanets) {
+				Debug.Log("AppDelegate: " + productID + " already unlocked");
+				return;
+			}
+			if (productID == GNProductIDAllPlanets) {
+				Archiver.Save(true, GNConstants.GNHasBoughtAllPlanetsUDKey);
+			}
+			foreach (string planetName in unlocked) {
 				addPlanet(planetName);
 			}
-			title = GNLocalization.stringForKey("Worlds Unlocked");
-			summary = GNLocalization.stringForKey("Thank you for your support! These worlds are now open for colonization: %@.", string.Join(", ", planetsInBundleAtIndex(index).ToArray()));
+
+			if (productID == GNProductIDAllPlanets) {
+				title = GNLocalization.stringForKey("All Worlds Unlocked");
+				summary = GNLocalization.stringForKey("Thank you for your support! Every world is now open for colonization, along with all worlds in future updates.");
+			} else if (productID == GNProductIDRandomGenerator) {
+				title = GNLocalization.stringForKey("Generator Unlocked");
+				summary = GNLocalization.stringForKey("Thank you for your support! You can now generate random worlds and colonize them.");
+			} else if (unlocked.Count == 1) {
+				title = GNLocalization.stringForKey("World Unlocked");
+				summary = GNLocalization.stringForKey("Thank you for your support! %@ is now open for colonization.", GNLocalization.stringForKey(unlocked[0]));
+			} else {
+				List<string> names = new List<string>();
+				foreach (string planetName in unlocked) {
+					names.Add(GNLocalization.stringForKey(planetName));
+				}
+				title = GNLocalization.stringForKey("Worlds Unlocked");
+				summary = GNLocalization.stringForKey("Thank you for your support! These worlds are now open for colonization: %@.", string.Join(", ", names.ToArray()));
+			}
 		}
 		Debug.Log("AppDelegate: purchased " + productID);
+
+		List<string> history = Archiver.LoadList(GNConstants.GNPurchaseHistoryUDKey);
+		if (history == null) {
+			history = new List<string>();
+		}
+		history.Add(productID);
+		Archiver.Save(history, GNConstants.GNPurchaseHistoryUDKey);
 
 		//Refresh the screen that sells worlds
 		OrbitSelectionViewController orbitSelection = FindObjectOfType<OrbitSelectionViewController>();
@@ -701,11 +726,25 @@ public class AppDelegate : MonoBehaviour
 		return popup;
 	}
 
-	//SetupCollectionView puts the list on the canvas; it belongs inside the popup, so it goes when the popup goes
+	//SetupCollectionView puts the list on the canvas; it belongs inside the popup, so it goes when the popup goes,
+	//and so do the cell templates SetupCollectionView leaves at the root
 	private void placeCollectionView(GNBaseCollectionViewController controller, GNPopup popup, CGRect frame)
 	{
 		controller.collectionView.transform.SetParent(popup.popupView.transform, false);
 		UIKit.setToCGRect(frame, controller.collectionView.transform);
+		StartCoroutine(destroyWithPopup(popup.gameObject, new GameObject[] { controller.cellPrefab.gameObject, controller.headerCellPrefab.gameObject }));
+	}
+
+	private IEnumerator destroyWithPopup(GameObject popupObject, GameObject[] objects)
+	{
+		while (popupObject) {
+			yield return null;
+		}
+		foreach (GameObject obj in objects) {
+			if (obj) {
+				Destroy(obj);
+			}
+		}
 	}
 
 	private AWButton addStoreButton(string title, string name, CGRect frame, AWPopupView popup)
@@ -815,7 +854,7 @@ public class AppDelegate : MonoBehaviour
 		popup.show();
 	}
 
-	//The Control Panel: pause or resume, and the two stores
+	//The Control Panel: pause or resume, the two stores, back to the main menu
 	public void headerTapped(AWButton sender)
 	{
 		if (!hasGameInProgress()) {
@@ -825,7 +864,7 @@ public class AppDelegate : MonoBehaviour
 		float width = Mathf.Min(GNConstants.ScreenWidth() - 20, 400);
 		GameObject popupObject = new GameObject("GNPopup", typeof(GNPopup));
 		GNPopup popup = popupObject.GetComponent<GNPopup>();
-		popup.initWithSize(new CGSize(width, 220));
+		popup.initWithSize(new CGSize(width, 260));
 		popup.setTitle(GNLocalization.stringForKey("CONTROL PANEL"));
 		popup.setTapToDismiss(false);
 		Destroy(popup.imageView.gameObject);
@@ -847,7 +886,11 @@ public class AppDelegate : MonoBehaviour
 			popup.dismissPopupAnimated(false);
 			showGenesisPointsStore();
 		});
-		addStoreButton(GNLocalization.stringForKey("Close"), "closeButton", new CGRect(10, 180, width - 20, 30), popup).onClick.AddListener(() => {
+		addStoreButton(GNLocalization.stringForKey("Main Menu"), "mainMenuButton", new CGRect(10, 180, width - 20, 30), popup).onClick.AddListener(() => {
+			popup.dismissPopupAnimated(false);
+			returnToMainMenu();
+		});
+		addStoreButton(GNLocalization.stringForKey("Close"), "closeButton", new CGRect(10, 220, width - 20, 30), popup).onClick.AddListener(() => {
 			popup.dismissPopupAnimated(true);
 		});
 		popup.show();

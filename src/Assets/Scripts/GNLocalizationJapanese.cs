@@ -9,7 +9,7 @@ public partial class GNLocalizationJapanese : MonoBehaviour {
 		if (strings == null) {
 			strings = new Dictionary<string, string>() {
 				{ "TERRAGENESIS", "テラジェネシス" },
-				{ "Tap to Start", "タップしてスタート" },
+				{ "Tap to Start", "タップして開始" },
 				{ "PLAY", "プレイ" },
 				{ "ARCHIVES", "アーカイブ" },
 				{ "CONNECT", "つながる" },

@@ -36,6 +36,12 @@ public static class GraphicExtensions
 		return new Vector2(parentBounds.width * (rect.anchorMax.x - rect.anchorMin.x), parentBounds.height * (rect.anchorMax.y - rect.anchorMin.y));
 	}
 
+	// A y given as a distance down from the parent's top, with either sign, as an anchored y (-|y|, never -0).
+	internal static float downward(float y)
+	{
+		return y == 0 ? 0f : Mathf.Abs(y) * -1;
+	}
+
 	// Frame as (left, top, width, height) in anchored units: top is the anchored y of the upper edge.
 	static CGRect anchoredFrame(RectTransform rect)
 	{
@@ -114,7 +120,7 @@ public static class GraphicExtensions
 	{
 		RectTransform rect = rectTransformOf(g);
 		CGRect frame = anchoredFrame(rect);
-		setAnchoredFrame(rect, frame.x, Mathf.Abs(y) * -1, frame.width, frame.height);
+		setAnchoredFrame(rect, frame.x, downward(y), frame.width, frame.height);
 	}
 
 	// Moves the object so that its lower edge is at y (the height stays).
@@ -122,7 +128,7 @@ public static class GraphicExtensions
 	{
 		RectTransform rect = rectTransformOf(g);
 		CGRect frame = anchoredFrame(rect);
-		setAnchoredFrame(rect, frame.x, Mathf.Abs(y) * -1 + frame.height, frame.width, frame.height);
+		setAnchoredFrame(rect, frame.x, downward(y) + frame.height, frame.width, frame.height);
 	}
 
 	public static void setWidth(this GameObject g, float width)
@@ -143,7 +149,7 @@ public static class GraphicExtensions
 	{
 		RectTransform rect = rectTransformOf(g);
 		CGRect frame = anchoredFrame(rect);
-		setAnchoredFrame(rect, center.x - frame.width / 2f, Mathf.Abs(center.y) * -1 + frame.height / 2f, frame.width, frame.height);
+		setAnchoredFrame(rect, center.x - frame.width / 2f, downward(center.y) + frame.height / 2f, frame.width, frame.height);
 	}
 
 	/*---------------------------------------------*

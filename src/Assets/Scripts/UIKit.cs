@@ -57,7 +57,7 @@ public static class UIKit
 		rect.anchorMin = new Vector2(0, 1);
 		rect.anchorMax = new Vector2(0, 1);
 		rect.pivot = new Vector2(0, 1);
-		rect.anchoredPosition = new Vector2(frame.x, Mathf.Abs(frame.y) * -1);
+		rect.anchoredPosition = new Vector2(frame.x, GraphicExtensions.downward(frame.y));
 		rect.sizeDelta = new Vector2(frame.width, frame.height);
 	}
 
@@ -452,12 +452,12 @@ public static class UIKit
 
 	public static IEnumerator animateTop(float y, float seconds, Transform t)
 	{
-		return animateOrigin(t, null, Mathf.Abs(y) * -1, seconds);
+		return animateOrigin(t, null, GraphicExtensions.downward(y), seconds);
 	}
 
 	// Moves the frame's origin to (x, y); y is a distance down (-|y|) unless rawY, when it is the anchored value itself.
 	public static IEnumerator animateToCGPoint(float x, float y, float seconds, Transform t, bool rawY = false)
 	{
-		return animateOrigin(t, x, rawY ? y : Mathf.Abs(y) * -1, seconds);
+		return animateOrigin(t, x, rawY ? y : GraphicExtensions.downward(y), seconds);
 	}
 }

@@ -258,11 +258,23 @@ namespace DravaRio
 			_instance = this;
 		}
 
+		// The SDK object lives as long as the app: when it goes, its session state goes with it.
 		private void OnDestroy()
 		{
-			if (_instance == this)
+			if (_instance != this)
 			{
-				_instance = null;
+				return;
+			}
+			_instance = null;
+			_playerProperties = null;
+			_isFirstLaunch = null;
+			_customerSupportTags.Clear();
+			foreach (System.Reflection.FieldInfo field in typeof(DravaRioSDK).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+			{
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+				{
+					field.SetValue(null, null);
+				}
 			}
 		}
 
