@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -30,6 +31,13 @@ namespace Player
 			"ContentContainer/Other/Container/Button_Goto_App_Settings:Button",
 		};
 
+		// Objects that a game scene holds besides the usual four, which its code finds by name or reads from a public field.
+		static readonly Dictionary<string, string[]> SceneObjects = new Dictionary<string, string[]> {
+			{ "OrbitSelectionViewController", new[] { "Background Image", "sunSphere:Sphere", "saturnRings" } },
+			{ "GameViewController", new[] { "Background Image", "pointLight:Light" } },
+			{ "FromOrbitViewController", new[] { "subOrbiter", "skybox" } },
+		};
+
 		public static string ActiveScene = "";
 
 		public static void Build(string name)
@@ -52,8 +60,19 @@ namespace Player
 			GameObject holder = new GameObject(name);
 			holder.SetActive(false);
 			Component component = holder.AddComponent(type);
+			Dictionary<string, GameObject> extras = new Dictionary<string, GameObject>();
+			foreach (string entry in SceneObjects.ContainsKey(name) ? SceneObjects[name] : new string[0]) {
+				string[] parts = entry.Split(':');
+				GameObject extra = parts.Length > 1 && parts[1] == "Sphere" ? GameObject.CreatePrimitive(PrimitiveType.Sphere) : new GameObject();
+				extra.name = parts[0];
+				if (parts.Length > 1 && parts[1] == "Light")
+					extra.AddComponent<Light>();
+				extras[parts[0]] = extra;
+			}
 			foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Instance)) {
-				if (field.FieldType == typeof(Canvas))
+				if (field.FieldType == typeof(GameObject) && extras.ContainsKey(field.Name))
+					field.SetValue(component, extras[field.Name]);
+				else if (field.FieldType == typeof(Canvas))
 					field.SetValue(component, canvas.GetComponent<Canvas>());
 				else if (field.FieldType == typeof(Camera))
 					field.SetValue(component, camera.GetComponent<Camera>());

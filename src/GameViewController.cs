@@ -334,7 +334,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate {
         StartCoroutine(UIKit.animateWithDurationAnimations(0.25f, 
           delegate {
             StartCoroutine(UIKit.FadeIn(cultureContainer.gameObject, 0.25f, 0f));
-            StartCoroutine(UIKit.FadeIn(sitesTable.GetComponent<SitesListTableViewController>().tableView.gameObject, 0.25f, 0f));
+            StartCoroutine(UIKit.FadeIn(sitesTable.GetComponent<SatellitesListTableViewController>().tableView.gameObject, 0.25f, 0f));
           }
         ));
       }

@@ -266,6 +266,6 @@ public class GNMine : ISerializationCallbackReceiver
 
 	public void OnAfterDeserialize()
 	{
-		established = DateTime.FromFileTimeUtc(establishedTimestamp);
+		established = DateTime.FromFileTime(establishedTimestamp);
 	}
 }

@@ -190,7 +190,7 @@ public class GNOrbit
 
 	public void beginSatelliteConstructionOfType(GNSatelliteType type) {
 		Dictionary<string, string> satellite = infoForSatelliteType(type);
-		int inIterations = (GraphicExtensions.intValue(satellite["buildTime"])) * Mathf.RoundToInt(1 + (-1 * (float)AppDelegate.Instance.currentGame.economy) * 0.5f);
+		int inIterations = Mathf.RoundToInt((GraphicExtensions.intValue(satellite["buildTime"])) * (1 + (-1 * (float)AppDelegate.Instance.currentGame.economy) * 0.5f));
 		AppDelegate.Instance.currentGame.changeMoney(priceForSatelliteOfType(type) * -1);
 		NSNotificationCenter.postNotification(@"GNNotificationSatelliteChanged");
 		AppDelegate.Instance.ScheduleLocalNotificationWithID(@"Satellite_" + type, GNLocalization.stringForKey("Construction Complete"), GNLocalization.stringForKey("The %@ has finished construction on %@.", satellite["name"], AppDelegate.Instance.currentGame.localizedPlanetName()), inIterations);

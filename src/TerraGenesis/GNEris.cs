@@ -176,7 +176,7 @@ public class GNEris : ISerializationCallbackReceiver
         Action thisEvent = events[0];
 
         // Prevent events from occurring before the Editor View is ready
-        if (AppDelegate.Instance.tutorialCurrentStep() >= 13 && !GNCurrentGame.isPaused && (SceneManager.GetActiveScene().name == "GameViewController" || SceneManager.GetActiveScene().name == "ExamineCityViewController" || SceneManager.GetActiveScene().name == "StatsPageCollectionViewController"))
+        if (AppDelegate.Instance.tutorialCurrentStep() >= 13 && !GNCurrentGame.isPaused && (SceneManager.GetActiveScene().name == "GameViewController" || SceneManager.GetActiveScene().name == "ExamineCityViewController" || SceneManager.GetActiveScene().name == "StatsPageViewController"))
         {
             events.RemoveAt(0);
             thisEvent();
@@ -1492,11 +1492,11 @@ public class GNEris : ISerializationCallbackReceiver
             popup.setYesBlock(delegate ()
             {
                 facility.constructionTimer.stopCountdown();
-                facility.constructionTimer = null;
+                facility.constructionTimer = new AWCountdown();
                 facility.constructionType = GNFacilityType.GNFacilityTypeEmpty;
 
                 facility.upgradeTimer.stopCountdown();
-                facility.upgradeTimer = null;
+                facility.upgradeTimer = new AWCountdown();
 
                 Debug.Log("MISSING CODE - Remove local notification");
 
@@ -1678,7 +1678,7 @@ public class GNEris : ISerializationCallbackReceiver
 
                 GNPopup popup = this.newPopup();
                 popup.setTitle(GNLocalization.stringForKey("Rumble & Roll"));
-                popup.setSummary(GNLocalization.stringForKey("An unexpected %@quake has struck near %@, measuring %.1f on the Richter scale. %@", new string[] { GNCurrentGame.localizedPlanetName().ToLower(), city.name, richterScale.ToString(), damageDone }));
+                popup.setSummary(GNLocalization.stringForKey("An unexpected %@quake has struck near %@, measuring %.1f on the Richter scale. %@", new string[] { GNCurrentGame.localizedPlanetName().ToLower(), city.name, richterScale.ToString("0.0"), damageDone }));
 
                 if (isDead)
                 {
@@ -3148,9 +3148,10 @@ public class GNEris : ISerializationCallbackReceiver
     
     public void OnAfterDeserialize()
     {
-        this.lastUpdated = DateTime.FromFileTimeUtc(this.lastUpdatedTimestamp);
+        this.lastUpdated = DateTime.FromFileTime(this.lastUpdatedTimestamp);
 
         this.countdown.timeInterval = 90;
         this.countdown.randRadius = 30;
+        this.countdown.targetAction = new Action(eventOccurence);
     }
 }

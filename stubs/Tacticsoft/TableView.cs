@@ -82,11 +82,7 @@ namespace Tacticsoft
 			}
 		}
 
-		// Upstream reloads on the frame after the data source is set.
-		void Start() {
-			if (m_requiresReload && m_dataSource != null) ReloadData();
-		}
-
+		// Upstream reloads in Update, after every Start of the frame (the data source may fill its data in Start).
 		void Update() {
 			if (m_requiresReload && m_dataSource != null) ReloadData();
 		}

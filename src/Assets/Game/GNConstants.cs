@@ -43,8 +43,8 @@ public class GNConstants : MonoBehaviour
     public const double MinMineRadius = 0.15;
     public const double MaxKgPerMine = 1000000;
     
-    public static readonly double GNGameMaximumBiomass = 900000 * (AppDelegate.Instance.currentGame.planetName != string.Empty ? ((int)AppDelegate.Instance.currentGame.planetSize / 3.0) : 1);
-	public static readonly double GNPlanetSizeModifier = AppDelegate.Instance.currentGame.planetName != string.Empty ? (3.0 / (int)AppDelegate.Instance.currentGame.planetSize) : 1;
+    public static double GNGameMaximumBiomass { get { return 900000 * (AppDelegate.Instance.currentGame.planetName != string.Empty ? ((int)AppDelegate.Instance.currentGame.planetSize / 3.0) : 1); } }
+	public static double GNPlanetSizeModifier { get { return AppDelegate.Instance.currentGame.planetName != string.Empty ? (3.0 / (int)AppDelegate.Instance.currentGame.planetSize) : 1; } }
     public const int GNGameIncrementTimeInterval = 2;
 	public const double GNOrbitSolettaPercentPerMinute = .1;
     public const double GNConservationCost = 10;

@@ -864,7 +864,7 @@ public class AppDelegate : MonoBehaviour
 		float width = Mathf.Min(GNConstants.ScreenWidth() - 20, 400);
 		GameObject popupObject = new GameObject("GNPopup", typeof(GNPopup));
 		GNPopup popup = popupObject.GetComponent<GNPopup>();
-		popup.initWithSize(new CGSize(width, 260));
+		popup.initWithSize(new CGSize(width, 220));
 		popup.setTitle(GNLocalization.stringForKey("CONTROL PANEL"));
 		popup.setTapToDismiss(false);
 		Destroy(popup.imageView.gameObject);
@@ -886,11 +886,7 @@ public class AppDelegate : MonoBehaviour
 			popup.dismissPopupAnimated(false);
 			showGenesisPointsStore();
 		});
-		addStoreButton(GNLocalization.stringForKey("Main Menu"), "mainMenuButton", new CGRect(10, 180, width - 20, 30), popup).onClick.AddListener(() => {
-			popup.dismissPopupAnimated(false);
-			returnToMainMenu();
-		});
-		addStoreButton(GNLocalization.stringForKey("Close"), "closeButton", new CGRect(10, 220, width - 20, 30), popup).onClick.AddListener(() => {
+		addStoreButton(GNLocalization.stringForKey("Close"), "closeButton", new CGRect(10, 180, width - 20, 30), popup).onClick.AddListener(() => {
 			popup.dismissPopupAnimated(true);
 		});
 		popup.show();

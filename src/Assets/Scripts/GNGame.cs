@@ -696,7 +696,8 @@ public class GNGame : ISerializationCallbackReceiver {
 			baseSeaLevel = elevationRange * 1.5;
 		}
 
-		//Add Cities
+		//Add Cities (their sites read the current game's height map: this game is about to become current)
+		AppDelegate.Instance.currentGame = this;
 		if (planetName == "Earth") {
 			effects.addEntryWithEffects(GNLocalization.stringForKey("Climate Change"), new GNDictionary("heat", 10.ToString()));
 			GNCity northernAfrica = new GNCity(GNLocalization.stringForKey("Northern Africa"), 0.539785, 0.382796);
@@ -1127,7 +1128,9 @@ public class GNGame : ISerializationCallbackReceiver {
 					int constrainedEvacuations = Mathf.RoundToInt((float)AWConstants.AWMinMax(0, evacuationsForThisIncrement, city.population));
 					city.changePopulation(constrainedEvacuations * -1);
 					GNCity newHome = GraphicExtensions.randomObjectExcluding<GNCity>(cities, city);
-					newHome.changePopulation(constrainedEvacuations);
+					if (newHome != null) {
+						newHome.changePopulation(constrainedEvacuations);
+					}
 				} else {
 					GameObject popupObject = new GameObject("GNPopup", typeof(GNPopup));
 					GNPopup popup = popupObject.GetComponent<GNPopup>();
@@ -3296,12 +3299,12 @@ public class GNGame : ISerializationCallbackReceiver {
     public void OnAfterDeserialize()
     {
         //Convert DateTime values from longs.
-		createdDate = DateTime.FromFileTimeUtc(createdDateTimestamp);
-		lastSavedDate = DateTime.FromFileTimeUtc(lastSavedDateTimestamp);
-		lastIncrement = DateTime.FromFileTimeUtc(lastIncrementTimestamp);
-		mineBoostEndDate = DateTime.FromFileTimeUtc(mineBoostEndDateTimestamp);
-		cultureBoostEndDate = DateTime.FromFileTimeUtc(cultureBoostEndDateTimestamp);
-		lastIndependenceSpent = DateTime.FromFileTimeUtc(lastIndependenceSpentTimestamp);
+		createdDate = DateTime.FromFileTime(createdDateTimestamp);
+		lastSavedDate = DateTime.FromFileTime(lastSavedDateTimestamp);
+		lastIncrement = DateTime.FromFileTime(lastIncrementTimestamp);
+		mineBoostEndDate = DateTime.FromFileTime(mineBoostEndDateTimestamp);
+		cultureBoostEndDate = DateTime.FromFileTime(cultureBoostEndDateTimestamp);
+		lastIndependenceSpent = DateTime.FromFileTime(lastIndependenceSpentTimestamp);
 
 		genesisPointsCheck = genesisPoints;
 
@@ -3313,5 +3316,22 @@ public class GNGame : ISerializationCallbackReceiver {
 		startRewardTimer();
 		trappistTimer.timeInterval = 1800;
 		tresuunakTimer.timeInterval = 3600;
+
+		//Timer actions are not saved: give the running timers theirs back
+		researchTimer.targetAction = () => { finishResearch(); };
+		trappistTimer.targetAction = () => { trappistEvent(trappistTimer); };
+		tresuunakTimer.targetAction = () => { tresuunakCharged(tresuunakTimer); };
+		foreach (GNCity city in allCitiesAndMoons()) {
+			foreach (GNFacility facility in city.facilities) {
+				GNFacility timerFacility = facility;
+				facility.constructionTimer.targetAction = () => timerFacility.finishConstruction();
+				facility.upgradeTimer.targetAction = () => timerFacility.finishUpgrade();
+			}
+		}
+		orbit.constructSpaceElevator.targetAction = () => { orbit.finishConstructionOfSpaceElevator(); };
+		orbit.constructSoletta.targetAction = () => { orbit.finishConstructionOfSoletta(); };
+		orbit.constructSkyFarm.targetAction = () => { orbit.finishConstructionOfSkyFarm(); };
+		orbit.constructAcademy.targetAction = () => { orbit.finishConstructionOfAcademy(); };
+		orbit.constructSurveyor.targetAction = () => { orbit.finishConstructionOfSurveyor(); };
     }
 }

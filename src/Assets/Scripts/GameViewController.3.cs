@@ -272,6 +272,8 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate {
 			hurryResearchPopup.setYesBlock(() => {
 				
 				GNCurrentGame.hurryResearch();
+				activateResearchProgressView();
+				mainCanvas.gameObject.GetChildWithTag("5225").GetComponent<Tacticsoft.TableView>().ReloadData();
 				
 			});
 			hurryResearchPopup.show();
@@ -318,6 +320,8 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate {
 		cancelResearchPopup.setYesBlock(() => {
 			
 			GNCurrentGame.cancelResearch();
+			activateResearchProgressView();
+			mainCanvas.gameObject.GetChildWithTag("5225").GetComponent<Tacticsoft.TableView>().ReloadData();
 			
 		});
 		cancelResearchPopup.show();

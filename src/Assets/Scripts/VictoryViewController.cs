@@ -85,8 +85,10 @@ public class VictoryViewController : MonoBehaviour {
 			StartCoroutine(UIKit.FadeIn (headerLabel.gameObject, 1f, 0f));
 			StartCoroutine(UIKit.FadeIn (effectsView, 1f, 0f));
 			
-		}, () => {
+		}, () => {}));
 
+		// Record the win now, so that leaving before the fade-in still counts it
+		{
 			var victoriesArray = Archiver.LoadList("GNVictoryHistoryUDKey");
 			if (GNCurrentGame.planetName != null)
 				victoriesArray.Add(GNCurrentGame.planetName);
@@ -136,7 +138,6 @@ public class VictoryViewController : MonoBehaviour {
             }
         print("MISSING CODE - Adjust tracking");
             }
-		));
 	}
 	
 	public string generateVictoryText() {

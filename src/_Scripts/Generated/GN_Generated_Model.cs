@@ -187,7 +187,7 @@ public class GNSavedGame : ISerializationCallbackReceiver
 
 	public void OnAfterDeserialize()
 	{
-		savedDate = DateTime.FromFileTimeUtc(savedDateTimestamp);
+		savedDate = DateTime.FromFileTime(savedDateTimestamp);
 	}
 }
 [Serializable]

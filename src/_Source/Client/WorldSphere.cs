@@ -808,6 +808,7 @@ public class WorldSphere : MonoBehaviour
         Vector2 mapSize = TextureSizeAtPercentOfFull(1.0f);
         Debug.Log("MISSING CODE - Add features");
 
+        System.IO.Directory.CreateDirectory(Archiver.ArchivePath() + "Textures/");
         System.IO.File.WriteAllBytes(Archiver.ArchivePath() + "Textures/" + textureFileName, heightMap.EncodeToPNG());
       }
     }
@@ -891,6 +892,7 @@ public class WorldSphere : MonoBehaviour
           thisCity.SetPixels(thisCityPixels);
           thisCity.Apply();
 
+          System.IO.Directory.CreateDirectory(Archiver.ArchivePath() + "Textures/");
           System.IO.File.WriteAllBytes(Archiver.ArchivePath() + "Textures/" + textureFileName, thisCity.EncodeToPNG());
         }
 

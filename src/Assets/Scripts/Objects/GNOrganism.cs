@@ -1912,6 +1912,6 @@ public class GNOrganism : ISerializationCallbackReceiver
 
     public void OnAfterDeserialize()
     {
-        created = DateTime.FromFileTimeUtc(createdTimestamp);
+        created = DateTime.FromFileTime(createdTimestamp);
     }
 }

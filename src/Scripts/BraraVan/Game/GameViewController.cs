@@ -202,7 +202,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate
 
 	public void refreshTresuunakInfoPanel (AWButton sender)
 	{
-		int moduleID = sender.tag.intValue ();
+		int moduleID = (int)sender.buttonObject;
 		this.addInfoPanelForTresuunak (moduleID);
 	}
 

@@ -155,7 +155,7 @@ public static class Archiver {
         if (data.ContainsListKey(identifier))
             return data.ListForKey(identifier);
 
-        return null;
+        return new List<string>();
     }
     public static GNSavedGame LoadGame(string identifier) {
         GNData data = LoadAll();
