@@ -95,12 +95,14 @@ namespace Player
 			return t ? t.text : null;
 		}
 
-		static bool Matches(GameObject g, string name)
+		// By object name or text; a text that only contains the name matches when nothing matches whole.
+		static bool Matches(GameObject g, string name, bool part = false)
 		{
-			if (string.Equals(g.name, name, StringComparison.OrdinalIgnoreCase))
+			Image image = g.GetComponent<Image>();
+			if (string.Equals(g.name, name, StringComparison.OrdinalIgnoreCase) || image && image.sprite && string.Equals(image.sprite.name, name, StringComparison.OrdinalIgnoreCase))
 				return true;
 			string text = TextOf(g);
-			return text != null && string.Equals(text.Trim(), name, StringComparison.OrdinalIgnoreCase);
+			return text != null && (part ? text.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0 : string.Equals(text.Trim(), name, StringComparison.OrdinalIgnoreCase));
 		}
 
 		static string Tap(string args)
@@ -114,7 +116,8 @@ namespace Player
 				at = new Vector2(x, y);
 			}
 			List<GameObject> all = ActiveObjects().ToList();
-			Button button = all.Select(g => g.GetComponent<Button>()).FirstOrDefault(b => b && b.IsInteractable() && Matches(b.gameObject, name));
+			List<Button> buttons = all.Select(g => g.GetComponent<Button>()).Where(b => b && b.IsInteractable()).ToList();
+			Button button = buttons.FirstOrDefault(b => Matches(b.gameObject, name)) ?? buttons.FirstOrDefault(b => Matches(b.gameObject, name, true));
 			if (button) {
 				button.onClick.Invoke();
 				return "";
@@ -235,6 +238,9 @@ namespace Player
 			InputField input = g.GetComponent<InputField>();
 			if (input)
 				output.Append(" [type \"").Append(input.text).Append("\"]");
+			Image image = g.GetComponent<Image>();
+			if (image && image.sprite)
+				output.Append(" <").Append(image.sprite.name).Append('>');
 			CanvasGroup group = g.GetComponent<CanvasGroup>();
 			if (group && group.alpha == 0)
 				output.Append(" (faded out)");

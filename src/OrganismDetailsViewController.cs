@@ -96,7 +96,7 @@ public class OrganismCreationViewController : MonoBehaviour, GNTableViewDelegate
 
 		navigateToGeneAtIndexAnimated(1, false);
 
-		if (Archiver.LoadBool("GNHasSeenOrganismCreatorPopupUDKey")) {
+		if (!Archiver.LoadBool("GNHasSeenOrganismCreatorPopupUDKey")) {
 			GameObject gnPermissionPopup = new GameObject("GNPermissionPopup", typeof (GNPermissionPopup));
 			GNPermissionPopup popup = gnPermissionPopup.GetComponent<GNPermissionPopup>();
 			popup.initWithSize(new CGSize(Mathf.Min(GNConstants.ScreenWidth() - 60, 600), 200));

@@ -120,7 +120,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 			icon.sprite = Resources.Load<Sprite>("Icon_Genetics");
 
 			Text nameLabel = UIKit.addLabel(0, icon.gameObject.bottom() - 5.0f, tableView.gameObject.width(), 25.0f, cell.transform);
-			nameLabel.text = organism.name.ToUpper();
+			nameLabel.text = (organism.name ?? string.Empty).ToUpper();
 			nameLabel.setLabelSize(20);
 
 			Text geneLabel = UIKit.addLabel(0, nameLabel.gameObject.bottom(), tableView.gameObject.width(), 15.0f, cell.transform);

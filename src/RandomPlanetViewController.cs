@@ -334,7 +334,7 @@ public class RandomPlanetViewController : MonoBehaviour, GNCollectionViewDelegat
 				int newGP = game.transferredGPs;
 				AppDelegate.Instance.setCurrentGame(game.game);
 				AppDelegate.Instance.currentGame.changeGenesisPoints(-1 * newGP);
-				AppDelegate.Instance.currentGame.genesisPointsPurchased += newGP;
+				AppDelegate.Instance.currentGame.genesisPointsPurchased -= newGP;
 				UnityEngine.SceneManagement.SceneManager.LoadScene("GameViewController");
 			});
 			popup.setNoTitle(GNLocalization.stringForKey("Delete", new string[0]));
@@ -366,7 +366,7 @@ public class RandomPlanetViewController : MonoBehaviour, GNCollectionViewDelegat
 		popup.setYesTitle(GNLocalization.stringForKey("Confirm", new string[0]));
 		popup.setYesBlock(delegate {
 			string planetName2 = game.gameID;
-			Archiver.Save(game, planetName2);
+			Archiver.DeleteGame(planetName2);
 			collectionView.GetComponent<SavedWorldsCollectionViewController>().collectionView.ReloadData();
 			popup.dismissPopup();
 		});

@@ -89,7 +89,8 @@ public class NewGameFactionSelectionViewController : MonoBehaviour {
 
 	public void goBack()
 	{
+		bool isRandom = !Archiver.LoadList("GNTotalPlanets").Contains(AppDelegate.Instance.currentGame.planetName);
 		AppDelegate.Instance.setCurrentGame(null);
-		SceneManager.LoadScene ("OrbitSelectionViewController");
+		SceneManager.LoadScene (isRandom ? "RandomPlanetViewController" : "OrbitSelectionViewController");
 	}
 }

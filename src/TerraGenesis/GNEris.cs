@@ -161,16 +161,17 @@ public class GNEris : ISerializationCallbackReceiver
                 events.Insert(0, new Action(christmasSantaDetected));
                 events.Insert(1, new Action(christmasRudolphRetelling));
                 events.Insert(2, new Action(christmasGenesisPointsPresent));
+                this.lastUpdated = DateTime.Now;
             } else if ((now.Month == 10) && (now.Day == 31)) // Halloween
             {
                 events.Insert(0, new Action(halloweenDeadRising));
                 events.Insert(1, new Action(halloweenMummyDiscovered));
+                this.lastUpdated = DateTime.Now;
             } else if ((now.Month == 02) && (now.Day == 09)) // Ralrario Anniversary
             {
                 events.Insert(0, new Action(ralrarioGenesisPointsPresent));
+                this.lastUpdated = DateTime.Now;
             }
-
-            this.lastUpdated = DateTime.Now;
         }
 
         Action thisEvent = events[0];
@@ -1287,7 +1288,7 @@ public class GNEris : ISerializationCallbackReceiver
             popup.setNoBlock(delegate ()
             {
                 int dPressure = AWConstants.AWRandBetween(2000.0, 4000.0);
-                GNCurrentGame.changeAirPressure(3000.0);
+                GNCurrentGame.changeAirPressure(dPressure);
                 
 
                 GameObject gameObjectCrashed = new GameObject("GNPopup", typeof(GNPopup));
@@ -1747,13 +1748,12 @@ public class GNEris : ISerializationCallbackReceiver
             {
                 if (facility.level < 6)
                 {
-                    GNPopup popup = this.newPopup();
-
                     List<string> errorTypes = new List<String> { GNLocalization.stringForKey("several potentially disastrous construction flaws"), GNLocalization.stringForKey("several potentially disastrous design oversights"), GNLocalization.stringForKey("several potentially disastrous fungus colonies"), GNLocalization.stringForKey("several potentially disastrous radiation leaks"), GNLocalization.stringForKey("several potentially disastrous safety violations") };
                     string errorType = errorTypes.randomObject();
 
                     if (facility.level > 1)
                     {
+                        GNPopup popup = this.newPopup();
                         popup.setTitle(GNLocalization.stringForKey("Facility Downgraded"));
                         popup.setSummary(GNLocalization.stringForKey("During a routine inspection of the %@ %@, engineers discovered %@ which have led them to downgrade its rating from Level %@ to Level %@.", new string[] { facility.city().name, facility.name(), errorType, AWConstants.stringWithRomanNumeral(facility.level), AWConstants.stringWithRomanNumeral(facility.level - 1) }));
 

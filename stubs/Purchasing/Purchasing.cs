@@ -199,6 +199,13 @@ namespace UnityEngine.Purchasing
 
 		public static IEnumerable<string> OwnedProducts { get { return _owned.Keys; } }
 
+		// Only a test calls this: a fresh store account, owning nothing that an earlier test bought.
+		public static void ForgetPurchasesForTests()
+		{
+			_owned.Clear();
+			_issuedTokens.Clear();
+		}
+
 		public static bool IsIssuedToken(string storeSpecificId, string token)
 		{
 			List<string> tokens;

@@ -20,6 +20,7 @@ namespace TerraGenesis.Tests
 			Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
 			Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
 			Application.quitRequested = false;
+			UnityEngine.Purchasing.StandInStore.ForgetPurchasesForTests();
 			EngineLoop.Reset();
 			Host.Paced = false;
 		}

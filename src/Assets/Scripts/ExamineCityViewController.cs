@@ -962,7 +962,7 @@ public class ExamineCityViewController : MonoBehaviour, GNTableViewDelegate {
 							popup.setYesBlock(() => {
 								GNCurrentGame.changeGenesisPoints(-1 * plotCost);
 								AppDelegate.Instance.segueObjectValues[@"NewFacilityViewController.city"] = city;
-								AppDelegate.Instance.segueIntValues[@"NewFacilityViewController.genesisPointsSpent"] = 0;
+								AppDelegate.Instance.segueIntValues[@"NewFacilityViewController.genesisPointsSpent"] = plotCost;
 								SceneManager.LoadScene(@"NewFacilityViewController");
 								print(@"MISSING CODE - Adjust tracking");
 							});

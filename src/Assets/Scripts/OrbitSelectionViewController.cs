@@ -884,7 +884,7 @@ public class OrbitSelectionViewController : MonoBehaviour, GNCollectionViewDeleg
 			int tGP = game.transferredGPs;
 			AppDelegate.Instance.setCurrentGame( game.game );
 			AppDelegate.Instance.currentGame.changeGenesisPoints( -1*tGP );
-			AppDelegate.Instance.currentGame.genesisPointsPurchased += tGP;
+			AppDelegate.Instance.currentGame.genesisPointsPurchased -= tGP;
 
 			SceneManager.LoadScene( "GameViewController" );
 		});
@@ -940,7 +940,7 @@ public class OrbitSelectionViewController : MonoBehaviour, GNCollectionViewDeleg
 	// Back Button
 	public void goBack() {
 		// Opened new game
-		if( Camera.main.orthographicSize < 1 ) {
+		if( hasZoomedIn ) {
 			// Zoom back out
 			hasZoomedIn = false;
 

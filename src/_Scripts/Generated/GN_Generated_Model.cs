@@ -123,7 +123,7 @@ public class GNOutpost : GNSite
 
 		float ratio = hMap.width / sourceFrame.width;
 
-		Rect usableRect = new Rect(rect.x*ratio, (1-rect.y)*ratio, rect.width*ratio, rect.height*ratio);
+		Rect usableRect = new Rect(rect.x*ratio, (sourceFrame.height - Mathf.Abs(rect.y) - rect.height)*ratio, rect.width*ratio, rect.height*ratio);
 
 		Texture2D usableTexture = hMap.cropAtRect(usableRect);
 

@@ -1244,10 +1244,10 @@ public class GNOrganism : ISerializationCallbackReceiver
     // needs to be called 30 times/second
     public void incrementWithCount(int iterationCount)
     {
-        if (heatToleranceScore() == 0 ||
-        pressureToleranceScore() == 0 ||
-        oxygenToleranceScore() == 0 ||
-        waterToleranceScore() == 0)
+        if (heatToleranceScore() <= 0 ||
+        pressureToleranceScore() <= 0 ||
+        oxygenToleranceScore() <= 0 ||
+        waterToleranceScore() <= 0)
         {
             currentHealth = 0;
         }

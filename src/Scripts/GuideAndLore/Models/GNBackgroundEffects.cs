@@ -45,7 +45,7 @@ public class GNBackgroundEffects : ISerializationCallbackReceiver
 	{
 		List<GNDictionary> list = new List<GNDictionary>();
 		double timeMultiplier = 1;
-		if (AppDelegate.Instance.currentGame.mineBoostEndDate.timeIntervalSinceNow() > 0)	// is culture/mine boost active?
+		if (AppDelegate.Instance.currentGame.cultureBoostEndDate.timeIntervalSinceNow() > 0)	// is culture/mine boost active?
 			timeMultiplier = AppDelegate.Instance.currentGame.cultureBoostFactor;
 		foreach (GNDictionary item in this.effects)
 		{
@@ -84,7 +84,7 @@ public class GNBackgroundEffects : ISerializationCallbackReceiver
 	{
 		double num = 0.0;
 		double timeMultiplier = 1;
-		if (AppDelegate.Instance.currentGame.mineBoostEndDate.timeIntervalSinceNow() > 0)	// is culture/mine boost active?
+		if (AppDelegate.Instance.currentGame.cultureBoostEndDate.timeIntervalSinceNow() > 0)	// is culture/mine boost active?
 			timeMultiplier = AppDelegate.Instance.currentGame.cultureBoostFactor;
 		foreach (GNDictionary current in this.effects)
 		{

@@ -196,7 +196,7 @@ public class BundleListTableViewController : GNBaseTableViewController {
                 cell.subtitle.text = GNLocalization.stringForKey("generate a completely random world to colonize and transform");
                 cell.SetIcon(UnityEngine.Resources.Load("Bundle_Random") as UnityEngine.Sprite);
 
-                if (!AppDelegate.Instance.hasPurchasedBundleAtIndex(6)) {
+                if (!AppDelegate.Instance.hasPurchasedBundleAtIndex(8)) {
                     Image mostPopular = UIKit.addImage(GNConstants.ScreenWidth() - 120f - 20f, 0, 120f, 20, cell.transform);
                     mostPopular.color = GNConstants.GNColorBlueGlow;
                     mostPopular.name = "982364";
