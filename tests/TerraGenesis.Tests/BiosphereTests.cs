@@ -113,12 +113,12 @@ namespace TerraGenesis.Tests
 		{
 			GNGame game = BeginGame();
 			GNOrganism psychrophiles = Species(game, "Psychrophiles");
-			double natural = psychrophiles.totalProjectedHealth();
 			Do("tap BIOSPHERE", "wait 2", "tap Psychrophiles", "slide Slider -0.5");
 
 			Assert.Contains("\"Culling: -50% Health\"", Screen());
 			Assert.Contains("\"-5,000c/min\"", Screen());
-			Assert.Equal(natural * 0.5, psychrophiles.totalProjectedHealth(), 6);
+			Assert.Equal(-0.5, psychrophiles.conservation, 6);
+			Assert.Equal(psychrophiles.baseProjectedHealth() * 0.5, psychrophiles.totalProjectedHealth(), 6);
 
 			Do("slide Slider 0.02");
 			Assert.Contains("\"NO CONSERVATION\"", Screen());

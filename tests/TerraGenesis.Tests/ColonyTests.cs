@@ -261,11 +261,11 @@ namespace TerraGenesis.Tests
 		public void RenamingNeedsAUniqueNameAndDemolishingPaysAndRemovesTheSite()
 		{
 			BeginMars();
-			Found("Outpost", "Dig");
-			Found("Colony", "Ares", (UnityEngine.Screen.width * 0.8f) + " " + (UnityEngine.Screen.height / 2f));
+			Found("Colony", "Ares");
+			Game.cities.Add(new GNCity("Hellas", 0.8, 0.5));
 			Examine("Ares");
 
-			Do("tap Rename", "wait 1", "type InputField Dig", "tap yesButton", "wait 1");
+			Do("tap Rename", "wait 1", "type InputField Hellas", "tap yesButton", "wait 1");
 			Assert.Contains("Name Already Taken", Screen());
 			Do("type InputField Olympus", "tap yesButton", "wait 1");
 			Assert.Equal("Olympus", Game.cities[0].name);
@@ -274,7 +274,7 @@ namespace TerraGenesis.Tests
 			double before = Game.money;
 			Do("tap Demolish", "wait 1", "tap Confirm", "wait 1");
 			Assert.Equal("GameViewController", ActiveScene());
-			Assert.Empty(Game.cities);
+			Assert.Equal("Hellas", Assert.Single(Game.cities).name);
 			Assert.Equal(before - price, Game.money, 0);
 		}
 

@@ -81,6 +81,8 @@ namespace TerraGenesis.Tests
 
 			Assert.Equal("ExamineCityViewController", ActiveScene());
 			Assert.Same(game.orbit.moons[0], AppDelegate.Instance.segueObjectValues["ExamineCityViewController.site"]);
+			Assert.Contains("Label \"PHOBOS\"", Screen());
+			Assert.Contains("Size Class II (Small)", Screen());
 		}
 
 		[Fact]
@@ -160,6 +162,26 @@ namespace TerraGenesis.Tests
 			Assert.Contains("Only the Space Elevator is accessble in Expert mode.", Screen());
 			Do("tap Space Elevator", "wait 1");
 			Assert.Contains("SPACE ELEVATOR", Panel());
+		}
+
+		[Fact]
+		public void TheSpaceElevatorIsTetheredToTheLargestEquatorialColony()
+		{
+			GNGame game = BeginGame(setUp: g => g.money = 200000);	// "Port" lies at the pole
+			Do("tap bottomLeftButton", "wait 2", "tap Space Elevator", "wait 1", "tap Begin Construction", "wait 1");
+			Assert.Contains("No Socket Site Available", Screen());
+			Assert.False(game.orbit.constructSpaceElevator.isActive());
+
+			GNCity small = new GNCity("Macapa", 0.3, 0.49), large = new GNCity("Quito", 0.6, 0.5);
+			small.population = 100;
+			large.population = 500;
+			game.cities.Add(small);
+			game.cities.Add(large);
+			Do("tap Begin Construction", "wait 1");
+			Assert.Contains("Construction on the Space Elevator in Quito will cost 100,000,000c", Screen());
+			Do("tap Confirm", "wait 1");
+			Assert.Equal(large.siteID, game.orbit.elevatorBase);
+			Assert.Equal(100000, game.money, 3);
 		}
 
 		[Fact]

@@ -47,13 +47,10 @@ namespace TerraGenesis.Tests
 			Do("wait 3");
 		}
 
-		// The header's left button (its art is Button_Progress), tapped as the player taps it.
+		// The header's left button: its art is Button_Progress.
 		void TapStatsButton()
 		{
-			Button left = Player.Host.ActiveObjects().Select(g => g.GetComponent<Button>())
-				.First(b => b && b.GetComponent<Image>() && b.GetComponent<Image>().sprite && b.GetComponent<Image>().sprite.name == "Button_Progress");
-			left.onClick.Invoke();
-			Do("wait 0.5");
+			Assert.Equal("", Do("tap Button_Progress"));
 			Assert.Equal("StatsPageViewController", ActiveScene());
 		}
 

@@ -1437,9 +1437,9 @@ public class GNGame : ISerializationCallbackReceiver {
 	public GNCity equatorialCity()
 	{
 		if (cities.Count > 0) {
-			GNCity maximalCity = cities [0];
+			GNCity maximalCity = null;
 			foreach (GNCity city in cities) {
-				if (maximalCity.population < city.population && city.isEquatorial()) {
+				if ((maximalCity == null || maximalCity.population < city.population) && city.isEquatorial()) {
 					maximalCity = city;
 				}
 			}
