@@ -207,13 +207,18 @@ namespace Player
 			return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		}
 
-		// The screen as text: active objects, indented, with their texts and what can be tapped, slid or typed into.
+		// The screen as text: active objects, indented, with their texts, pictures, 3-D placement, and what can be tapped, slid or typed into.
 		public static string Show()
 		{
 			StringBuilder output = new StringBuilder();
 			foreach (GameObject root in EngineLoop.RootObjects().ToList())
 				Print(root, 0, output);
 			return output.ToString().TrimEnd();
+		}
+
+		static string Vector(Vector3 v)
+		{
+			return string.Format(CultureInfo.InvariantCulture, "{0:0.##},{1:0.##},{2:0.##}", v.x + 0f, v.y + 0f, v.z + 0f).Replace("-0,", "0,");
 		}
 
 		static void Print(GameObject g, int depth, StringBuilder output)
@@ -238,6 +243,11 @@ namespace Player
 			InputField input = g.GetComponent<InputField>();
 			if (input)
 				output.Append(" [type \"").Append(input.text).Append("\"]");
+			if (g.GetComponent<Renderer>())
+				output.Append(" (at ").Append(Vector(g.transform.position)).Append(" turned ").Append(Vector(g.transform.eulerAngles)).Append(')');
+			Camera camera = g.GetComponent<Camera>();
+			if (camera)
+				output.Append(string.Format(CultureInfo.InvariantCulture, " (camera size {0:0.###}, fov {1:0.#})", camera.orthographicSize, camera.fieldOfView));
 			Image image = g.GetComponent<Image>();
 			if (image && image.sprite)
 				output.Append(" <").Append(image.sprite.name).Append('>');

@@ -893,6 +893,10 @@ public class GNEris : ISerializationCallbackReceiver
                 returnType = true;
                 return;
             }
+
+            // The museum needs more colonies (and not Earth): no attraction, and the blank popup goes
+            returnType = false;
+            return;
         }
 
         returnType = true;

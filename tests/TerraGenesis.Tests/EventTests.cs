@@ -289,6 +289,12 @@ namespace TerraGenesis.Tests
 			// A level-1 facility can't be downgraded: the event passes with no popup.
 			Colony("Haven", 0.4, 20000, 1, GNFacilityType.GNFacilityTypeHeatIncreaseHeatingCluster);
 			Assert.Null(Event(game.eris.disasterFacilityDowngraded, 5));
+			// Nor can a museum with a single colony: the attraction event then shows nothing rather than a blank popup.
+			for (int i = 0; i < 30; i++) {
+				AWPopupView attraction = Event(game.eris.boonAttractionBuilt, 1);
+				Assert.True(attraction == null || Title(attraction) != "Popup Title");
+			}
+			Do("wait 1");
 			Assert.DoesNotContain("Popup Title", Screen());
 		}
 

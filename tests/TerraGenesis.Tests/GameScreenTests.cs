@@ -4,16 +4,12 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace TerraGenesis.Tests
 {
 	// The main game screen (GameViewController) and the simulation AppDelegate drives, on a Mars game begun as the menus do.
 	public class GameScreenTests : PlayerTest
 	{
-		readonly ITestOutputHelper output;
-		public GameScreenTests(ITestOutputHelper output) { this.output = output; }
-
 		// As OrbitSelectionViewController.newGameTapped, the faction popup and NewGameDetailsViewController.startGame do.
 		GNGame BeginMars(bool tutorial = false)
 		{
@@ -133,7 +129,7 @@ namespace TerraGenesis.Tests
 		[Fact]
 		public void ThePlanetViewHidesTheHudAndOffersRotationMapAndShare()
 		{
-			GNGame game = BeginMars();
+			BeginMars();
 			GameViewController screen = UnityEngine.Object.FindObjectOfType<GameViewController>();
 			Do("call rightButtonTapped", "wait 2");
 			Assert.Contains("Label \"BARREN\" (faded out)", Screen());

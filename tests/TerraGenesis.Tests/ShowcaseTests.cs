@@ -36,7 +36,7 @@ namespace TerraGenesis.Tests
 		public void TheScreenshotRendererHoldsMarsStill()
 		{
 			Start("Utility_ScreenshotRenderer");
-			Assert.Contains("Mars\nMars Atmosphere", Screen());
+			Assert.Matches("\nMars \\(at [^\n]*\n *Mars Atmosphere \\(at ", Screen());
 			Transform mars = GameObject.Find("Mars").transform;
 			Assert.Equal(1.5f, mars.localScale.x, 4);
 			Assert.Equal(1.53f, GameObject.Find("Mars Atmosphere").transform.localScale.x, 4);
@@ -53,7 +53,7 @@ namespace TerraGenesis.Tests
 		public void ThePlanetRendererShowsRagnarokTurnedAndClouded()
 		{
 			Start("PlanetRenderer");
-			Assert.Contains("Ragnarok\nRagnarok Atmosphere", Screen());
+			Assert.Matches("\nRagnarok \\(at [^\n]*\n *Ragnarok Atmosphere \\(at ", Screen());
 			Transform ragnarok = GameObject.Find("Ragnarok").transform;
 			Assert.Equal(1.75f, ragnarok.localScale.x, 4);
 			Assert.Equal(205f, ragnarok.eulerAngles.y, 1);
