@@ -14,21 +14,22 @@ namespace Player
 	{
 		static readonly Assembly Game = typeof(MainMenu).Assembly;
 
-		// The SDK sample scenes: the runner class, and the objects under "Canvas" that their code finds by path.
+		// The SDK sample scenes: the runner class, and the objects under "Canvas" that their code finds by path, with the
+		// handler a button calls where the sample has one.
 		static readonly string[] SampleObjects = {
 			"DebugPanel/ScrollView/Text-Debug:Text",
 			"Nav/EventTracking:Button", "Nav/CustomerSupport:Button", "Nav/Ads:Button", "Nav/Purchasing:Button",
 			"Nav/AndroidPermissions:Button", "Nav/Notifications:Button", "Nav/Resources:Button", "Nav/Other:Button",
 			"ContentContainer/Init", "ContentContainer/EventTracking", "ContentContainer/CustomerSupport",
-			"ContentContainer/Ads/Container_Interstitial/Grid_Ads_Interstitials/Button_2_Show:Button",
-			"ContentContainer/Purchasing/Container/Button_List_Products:Button", "ContentContainer/Purchasing/Container/Button_Buy_10_Apples:Button",
-			"ContentContainer/Purchasing/Container/Button_Buy_20_Apples:Button", "ContentContainer/Purchasing/Container/Button_Buy_30_Apples:Button",
-			"ContentContainer/Purchasing/Container/Button_Buy_Subscription:Button", "ContentContainer/Purchasing/Container/Button_Buy_Pack:Button",
-			"ContentContainer/AndroidPermissions/Container/Button_Status_Write_External_Storage:Button",
-			"ContentContainer/AndroidPermissions/Container/Button_Request_Write_External_Storage:Button",
+			"ContentContainer/Ads/Container_Interstitial/Grid_Ads_Interstitials/Button_2_Show:Button:OnAdsInterstitialShowBtn",
+			"ContentContainer/Purchasing/Container/Button_List_Products:Button:OnPurchasingListProductsBtn", "ContentContainer/Purchasing/Container/Button_Buy_10_Apples:Button:OnPurchasingBuy10ApplesBtn",
+			"ContentContainer/Purchasing/Container/Button_Buy_20_Apples:Button:OnPurchasingBuy20ApplesBtn", "ContentContainer/Purchasing/Container/Button_Buy_30_Apples:Button:OnPurchasingBuy30ApplesBtn",
+			"ContentContainer/Purchasing/Container/Button_Buy_Subscription:Button:OnPurchasingBuySubscriptionBtn", "ContentContainer/Purchasing/Container/Button_Buy_Pack:Button:OnPurchasingBuyPackBtn",
+			"ContentContainer/AndroidPermissions/Container/Button_Status_Write_External_Storage:Button:OnAndroidPermissionsStatusBtn",
+			"ContentContainer/AndroidPermissions/Container/Button_Request_Write_External_Storage:Button:OnAndroidPermissionsRequestBtn",
 			"ContentContainer/Notifications/Container/Button_Set_Custom_Push_Icon:Button",
-			"ContentContainer/Resources", "ContentContainer/PlayerProfile/Container/Button_Google_Play_ID:Button",
-			"ContentContainer/Other/Container/Button_Goto_App_Settings:Button",
+			"ContentContainer/Resources", "ContentContainer/PlayerProfile/Container/Button_Google_Play_ID:Button:OnProfileSetGooglePlayIdBtn",
+			"ContentContainer/Other/Container/Button_Goto_App_Settings:Button:OnOtherGotoAppSettingsBtn",
 		};
 
 		// Objects that a game scene holds besides the usual four, which its code finds by name or reads from a public field.
@@ -100,6 +101,10 @@ namespace Player
 				parent.gameObject.AddComponent(entry[1] == "Button" ? typeof(Button) : typeof(Text));
 			if (entry.Length > 1 && entry[1] == "Button")
 				parent.GetComponentInChildren<Text>().text = parent.name.Replace("Button_", "").Replace('_', ' ');
+			if (entry.Length > 2) {
+				string handler = entry[2];
+				parent.GetComponent<Button>().onClick.AddListener(() => typeof(SampleRunner).GetMethod(handler).Invoke(UnityEngine.Object.FindObjectOfType<SampleRunner>(), null));
+			}
 			if (entry[0].StartsWith("Nav/")) {
 				string handler = "On" + parent.name + "Btn";
 				Transform canvas = parent.parent.parent;

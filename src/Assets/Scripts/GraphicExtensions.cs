@@ -624,6 +624,11 @@ public static class GraphicExtensions
 		if (foundIndex < 0) {
 			return s;
 		}
+		// A number in a "%.Nf" slot gets N decimals, as NSString formats it.
+		double number;
+		if (foundToken.EndsWith("f") && foundToken.Contains(".") && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number)) {
+			value = number.ToString("F" + foundToken[foundToken.IndexOf('.') + 1], CultureInfo.InvariantCulture);
+		}
 		return s.Substring(0, foundIndex) + (value ?? string.Empty) + s.Substring(foundIndex + foundToken.Length);
 	}
 
