@@ -83,7 +83,7 @@ namespace UnityEngine
 				}
 				// Other collections (dictionaries, sets, queues) are not copied, as Unity does not serialize them:
 				// the copy keeps what its constructor made instead of sharing the original's.
-				if (v is IEnumerable && !(v is string) && !(v is Array) && !IsList(v.GetType())) continue;
+				if (v is IEnumerable && !(v is Object) && !(v is string) && !(v is Array) && !IsList(v.GetType())) continue;
 				f.SetValue(dst, Remap(v, map));
 			}
 		}
