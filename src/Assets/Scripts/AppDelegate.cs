@@ -656,11 +656,7 @@ public class AppDelegate : MonoBehaviour
 		float width = Mathf.Min(GNConstants.ScreenWidth() - 20, 600);
 		GNPopup popup = storePopup(GNLocalization.stringForKey("GET CREDITS"), width, 250);
 
-		GameObject controllerObject = new GameObject("BuyCreditsCollectionViewController");
-		controllerObject.transform.SetParent(popup.popupView.transform);
-		BuyCreditsCollectionViewController controller = controllerObject.AddComponent<BuyCreditsCollectionViewController>();
-		controller.SetupCollectionView(10, 40, width - 20, 160);
-		placeCollectionView(controller, popup, new CGRect(10, 40, width - 20, 160));
+		BuyCreditsCollectionViewController controller = addCollectionView<BuyCreditsCollectionViewController>(popup, new CGRect(10, 40, width - 20, 160));
 
 		addStoreButton(GNLocalization.stringForKey("Close"), "closeButton", new CGRect(10, 210, width - 20, 30), popup).onClick.AddListener(() => {
 			popup.dismissPopupAnimated(true);
@@ -673,11 +669,7 @@ public class AppDelegate : MonoBehaviour
 		float width = Mathf.Min(GNConstants.ScreenWidth() - 20, 600);
 		GNPopup popup = storePopup(GNLocalization.stringForKey("GET GENESIS POINTS"), width, 250);
 
-		GameObject controllerObject = new GameObject("BuyGenesisPointsCollectionViewController");
-		controllerObject.transform.SetParent(popup.popupView.transform);
-		BuyGenesisPointsCollectionViewController controller = controllerObject.AddComponent<BuyGenesisPointsCollectionViewController>();
-		controller.SetupCollectionView(10, 40, width - 20, 160);
-		placeCollectionView(controller, popup, new CGRect(10, 40, width - 20, 160));
+		BuyGenesisPointsCollectionViewController controller = addCollectionView<BuyGenesisPointsCollectionViewController>(popup, new CGRect(10, 40, width - 20, 160));
 
 		float buttonWidth = (width - 30) / 2;
 		addStoreButton(GNLocalization.stringForKey("Transfer"), "transferButton", new CGRect(10, 210, buttonWidth, 30), popup).onClick.AddListener(() => {
@@ -696,11 +688,7 @@ public class AppDelegate : MonoBehaviour
 		float width = Mathf.Min(GNConstants.ScreenWidth() - 20, 600);
 		GNPopup popup = storePopup(GNLocalization.stringForKey("TRANSFER GENESIS POINTS"), width, 210);
 
-		GameObject controllerObject = new GameObject("TransferGPsCollectionView");
-		controllerObject.transform.SetParent(popup.popupView.transform);
-		TransferGPsCollectionView controller = controllerObject.AddComponent<TransferGPsCollectionView>();
-		controller.SetupCollectionView(10, 40, width - 20, 120);
-		placeCollectionView(controller, popup, new CGRect(10, 40, width - 20, 120));
+		TransferGPsCollectionView controller = addCollectionView<TransferGPsCollectionView>(popup, new CGRect(10, 40, width - 20, 120));
 
 		if (controller.savedGames.Count == 0) {
 			Text emptyLabel = UIKit.addLabel(10, 40, width - 20, 120, popup.popupView.transform);
@@ -728,11 +716,16 @@ public class AppDelegate : MonoBehaviour
 
 	//SetupCollectionView puts the list on the canvas; it belongs inside the popup, so it goes when the popup goes,
 	//and so do the cell templates SetupCollectionView leaves at the root
-	private void placeCollectionView(GNBaseCollectionViewController controller, GNPopup popup, CGRect frame)
+	private T addCollectionView<T>(GNPopup popup, CGRect frame) where T : GNBaseCollectionViewController
 	{
+		GameObject controllerObject = new GameObject(typeof(T).Name);
+		controllerObject.transform.SetParent(popup.popupView.transform);
+		T controller = controllerObject.AddComponent<T>();
+		controller.SetupCollectionView(frame.x, frame.y, frame.width, frame.height);
 		controller.collectionView.transform.SetParent(popup.popupView.transform, false);
 		UIKit.setToCGRect(frame, controller.collectionView.transform);
 		StartCoroutine(destroyWithPopup(popup.gameObject, new GameObject[] { controller.cellPrefab.gameObject, controller.headerCellPrefab.gameObject }));
+		return controller;
 	}
 
 	private IEnumerator destroyWithPopup(GameObject popupObject, GameObject[] objects)

@@ -220,18 +220,18 @@ public static class UIKit
 
 	public static AWProgressBar addProgressBar(float x, float y, float width, float height, Transform parent)
 	{
-		GameObject barObject = addObject("ProgressBar", x, y, width, height, parent, typeof(AWProgressBar));
-		AWProgressBar progressBar = barObject.GetComponent<AWProgressBar>();
-		progressBar.initWithFrame(x, y, width, height);
-		progressBar.setBarColor(GNConstants.GNColorBlueGlow);
-		progressBar.setTrackColor(GNConstants.GNColorBlueGlow.darkerColor().darkerColor().darkerColor());
-		return progressBar;
+		return addBar<AWProgressBar>("ProgressBar", x, y, width, height, parent);
 	}
 
 	public static AWCountdownProgressBar addCountdownProgressBar(float x, float y, float width, float height, Transform parent)
 	{
-		GameObject barObject = addObject("CountdownProgressBar", x, y, width, height, parent, typeof(AWCountdownProgressBar));
-		AWCountdownProgressBar progressBar = barObject.GetComponent<AWCountdownProgressBar>();
+		return addBar<AWCountdownProgressBar>("CountdownProgressBar", x, y, width, height, parent);
+	}
+
+	static T addBar<T>(string name, float x, float y, float width, float height, Transform parent) where T : AWProgressBar
+	{
+		GameObject barObject = addObject(name, x, y, width, height, parent, typeof(T));
+		T progressBar = barObject.GetComponent<T>();
 		progressBar.initWithFrame(x, y, width, height);
 		progressBar.setBarColor(GNConstants.GNColorBlueGlow);
 		progressBar.setTrackColor(GNConstants.GNColorBlueGlow.darkerColor().darkerColor().darkerColor());
