@@ -208,11 +208,7 @@ public class AppDelegate : MonoBehaviour
 		catchUpRoutine = null;
 
 		if (game == currentGame && hasGameInProgress()) {
-			try {
-				currentGame.incrementResourcesFromLast();
-			} catch (Exception e) {
-				Debug.LogException(e);
-			}
+			currentGame.incrementResourcesFromLast();
 		}
 	}
 
@@ -224,11 +220,7 @@ public class AppDelegate : MonoBehaviour
 			if (isCatchingUp || !hasGameInProgress() || currentGame.isPaused) {
 				continue;
 			}
-			try {
-				currentGame.incrementResources();
-			} catch (Exception e) {
-				Debug.LogException(e);
-			}
+			currentGame.incrementResources();
 		}
 	}
 
