@@ -144,15 +144,21 @@ namespace TerraGenesis.Tests
 			Assert.Contains("(Under Construction)", Screen());
 		}
 
-		[Fact]
-		public void ConstructionAndUpgradesFinishWhenTheirTimersEnd()
+		// A Mars game with colony Ares, where a Hab Unit has just begun construction.
+		GNFacility HabUnitUnderConstruction()
 		{
 			BeginMars();
 			Found("Colony", "Ares");
-			GNCity city = Game.cities[0];
-			GNFacility facility = new GNFacility(city);
-			city.facilities.Add(facility);
+			GNFacility facility = new GNFacility(Game.cities[0]);
+			Game.cities[0].facilities.Add(facility);
 			facility.beginConstructionOfType(GNFacilityType.GNFacilityTypePopulationDecreaseHabUnit);
+			return facility;
+		}
+
+		[Fact]
+		public void ConstructionAndUpgradesFinishWhenTheirTimersEnd()
+		{
+			GNFacility facility = HabUnitUnderConstruction();
 			int ticks = facility.constructionTimer.iterationThreshold;
 
 			Ticks(ticks - 1);
@@ -207,12 +213,8 @@ namespace TerraGenesis.Tests
 		[Fact]
 		public void CancellingRefundsWhatIsLeftAndAnUnusedExtraSlotRefundsItsGenesisPoints()
 		{
-			BeginMars();
-			Found("Colony", "Ares");
+			GNFacility facility = HabUnitUnderConstruction();
 			GNCity city = Game.cities[0];
-			GNFacility facility = new GNFacility(city);
-			city.facilities.Add(facility);
-			facility.beginConstructionOfType(GNFacilityType.GNFacilityTypePopulationDecreaseHabUnit);
 			Assert.Equal(9750, Game.money, 0);
 			facility.cancelConstruction();
 			Assert.Equal(10000, Game.money, 0); // nothing spent yet: all back
