@@ -56,6 +56,7 @@ namespace Player
 				case "slide": result = Slide(rest); break;
 				case "type": result = Type(rest); break;
 				case "drag": result = Drag(rest); break;
+				case "swipe": Input.SimulateTouchMove(new Vector2(Number(rest.Split(' ')[0]), Number(rest.Split(' ')[1]))); result = ""; break;
 				case "call": result = Call(rest); break;
 				default: return "unknown command: " + words[0];
 				}

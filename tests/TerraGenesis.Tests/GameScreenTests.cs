@@ -154,6 +154,19 @@ namespace TerraGenesis.Tests
 		}
 
 		[Fact]
+		public void ASwipeTurnsThePlanetOnlyWhileTouchRotationIsOn()
+		{
+			BeginMars();
+			Do("tap Button_World", "wait 2", "tap Button_Touch_Off");
+			Transform globe = GameObject.Find("Mars").transform;
+			Do("swipe 10 20");
+			Assert.InRange(globe.eulerAngles.x, 349.5f, 350.5f); // -20 px × rotationRate 0.5
+
+			Do("tap Button_Touch_On", "swipe 10 20");
+			Assert.Equal(0f, globe.eulerAngles.x);
+		}
+
+		[Fact]
 		public void TheHeaderBarOpensTheControlPanelAndAPausedGameAnswersWithThePausedPopup()
 		{
 			GNGame game = BeginMars();

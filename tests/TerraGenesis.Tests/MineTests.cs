@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -47,6 +48,23 @@ namespace TerraGenesis.Tests
 			Assert.InRange(Game.money, 8949, 8951);
 			Assert.Contains("Alpha I", Screen());
 			Assert.Contains(mine.moduleID, File.ReadAllText(Directory.GetFiles(Archiver.ArchivePath(), "*.json", SearchOption.AllDirectories).Single(f => File.ReadAllText(f).Contains(Game.gameID))));
+		}
+
+		[Fact]
+		public void OnAGeneratedWorldTheSitesShowTheirMapAndAMineCanBePlaced()
+		{
+			Archiver.Save(new List<string> { "Mars", "Random" }, GNConstants.GNAvailablePlanetsUDKey); // as the generator's purchase leaves it
+			Start("RandomPlanetViewController");
+			Do("wait 4", "tap NEW GAME", "wait 1", "tap Faction_0", "tap Choose the Gaians", "wait 1", "tap Begin Game", "wait 3");
+			Game = AppDelegate.Instance.currentGame;
+			Game.outposts.Add(new GNOutpost("Dig", 0.5, 0.45));
+
+			Examine("Dig");
+			Assert.Contains("Image <" + Game.planetName + ">", Screen());
+			Assert.Contains("+ Build New Mine", Screen());
+			Do("tap + Build New Mine", "wait 1");
+			Assert.Equal("MinePlacementViewController", ActiveScene());
+			Assert.Contains("mapView [tap] [drag] <" + Game.planetName + ">", Screen());
 		}
 
 		[Fact]

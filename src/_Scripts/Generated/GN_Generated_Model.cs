@@ -249,7 +249,7 @@ public class GNSite
 
     public virtual Image map (Image imageView)
     {
-		Texture2D diffuseMap = Resources.Load("Planet_" + AppDelegate.Instance.currentGame.planetName + "_Diffuse") as Texture2D;
+		Texture2D diffuseMap = WorldSphere.DiffuseMap(AppDelegate.Instance.currentGame.planetName);
 
 		int rcValue = (int)(mapRadius() * 0.125);
 		rcValue = Mathf.Max(rcValue, 40);

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Input (Unity engine is not available here): the host sets key, mouse and axis state for
-// one frame (Input.SimulateKeyPress / SimulateMouseClick / SimulateAxis) and the game reads it during the next frame.
+// one frame (Input.SimulateKeyPress / SimulateMouseClick / SimulateAxis / SimulateTouchMove) and the game reads it during
+// the next frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,8 +13,9 @@ namespace UnityEngine
 
 		public static bool multiTouchEnabled { get; set; } = true;
 		public static Vector3 mousePosition { get; private set; }
-		public static Touch[] touches { get { return new Touch[0]; } }
-		public static int touchCount { get { return 0; } }
+		static readonly List<Touch> pendingTouches = new List<Touch>();
+		public static Touch[] touches { get; private set; } = new Touch[0];
+		public static int touchCount { get { return touches.Length; } }
 
 		// A press-and-release during one frame: GetKeyDown, GetKey and GetKeyUp all answer true.
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
@@ -28,15 +30,21 @@ namespace UnityEngine
 		public static void SimulateKeyPress(KeyCode key) { pendingKeys.Add(key); }
 		public static void SimulateMouseClick(int button, Vector3 position) { pendingButtons.Add(button); mousePosition = position; }
 		public static void SimulateAxis(string axisName, float value) { pendingAxes[axisName] = value; }
+		// One finger on the screen's centre, moved by delta pixels during the frame.
+		public static void SimulateTouchMove(Vector2 delta)
+		{
+			pendingTouches.Add(new Touch { phase = TouchPhase.Moved, deltaPosition = delta, position = new Vector2(Screen.width / 2f, Screen.height / 2f) + delta, deltaTime = EngineLoop.FrameStep });
+		}
 
 		internal static void BeginFrame()
 		{
 			keys.Clear(); keys.UnionWith(pendingKeys); pendingKeys.Clear();
 			buttons.Clear(); buttons.UnionWith(pendingButtons); pendingButtons.Clear();
 			axes.Clear(); foreach (var a in pendingAxes) axes[a.Key] = a.Value; pendingAxes.Clear();
+			touches = pendingTouches.ToArray(); pendingTouches.Clear();
 		}
-		internal static void EndFrame() { keys.Clear(); buttons.Clear(); axes.Clear(); }
-		internal static void ResetInput() { EndFrame(); pendingKeys.Clear(); pendingButtons.Clear(); pendingAxes.Clear(); mousePosition = new Vector3(0f, 0f, 0f); }
+		internal static void EndFrame() { keys.Clear(); buttons.Clear(); axes.Clear(); touches = new Touch[0]; }
+		internal static void ResetInput() { EndFrame(); pendingKeys.Clear(); pendingButtons.Clear(); pendingAxes.Clear(); pendingTouches.Clear(); mousePosition = new Vector3(0f, 0f, 0f); }
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
