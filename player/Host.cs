@@ -58,6 +58,9 @@ namespace Player
 				case "drag": result = Drag(rest); break;
 				case "swipe": Input.SimulateTouchMove(new Vector2(Number(rest.Split(' ')[0]), Number(rest.Split(' ')[1]))); result = ""; break;
 				case "call": result = Call(rest); break;
+				case "message": Crm().ShowInAppMessage(rest); result = ""; break;
+				case "push": Crm().DeliverPushNotification(Pairs(rest.Split(' ').Skip(1)).ToDictionary(p => p.Key, p => (object)p.Value), rest.Split(' ')[0] == "opened"); result = ""; break;
+				case "resource": result = Resource(rest); break;
 				default: return "unknown command: " + words[0];
 				}
 			} catch (Exception e) {
@@ -199,6 +202,26 @@ namespace Player
 			object[] values = method.GetParameters().Select((p, i) => Convert(parts[i + 1], p.ParameterType)).ToArray();
 			object returned = method.Invoke(target, values);
 			return method.ReturnType == typeof(void) || returned == null ? "" : returned.ToString();
+		}
+
+		// The CRM server's and the device's part, played on the Swrve stand-in of the app's running SDK.
+		static SwrveUnity.SwrveSDK Crm()
+		{
+			return DravaRio.DravaRioSDK.Instance.Crm ?? throw new InvalidOperationException("the CRM has not started");
+		}
+
+		static Dictionary<string, string> Pairs(IEnumerable<string> words)
+		{
+			return words.Where(w => w.Length > 0).Select(w => w.Split('=', 2)).ToDictionary(p => p[0], p => p.Length > 1 ? p[1] : "");
+		}
+
+		// The server holds the resource, then the app's refresh brings it.
+		static string Resource(string args)
+		{
+			string[] words = args.Split(' ');
+			SwrveUnity.SwrveSDK.ServerResources[words[0]] = Pairs(words.Skip(1));
+			Crm().RefreshUserResources();
+			return "";
 		}
 
 		static object Convert(string text, System.Type type)

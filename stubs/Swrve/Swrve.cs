@@ -1,7 +1,7 @@
 // Stand-in for the Swrve Unity SDK (CRM: events, user properties, user resources, in-app messages, push) and its bundled
 // SwrveUnityMiniJSON. Swrve's servers are not reachable here: the stand-in keeps the events and user properties the app sends
-// (SwrveSDK.Events, SwrveSDK.UserProperties), serves the user resources held in SwrveSDK.ServerResources (empty unless a test
-// fills it), and delivers in-app messages and push notifications only when the host/test hands it one (ShowInAppMessage,
+// (SwrveSDK.Events, SwrveSDK.UserProperties), serves the user resources held in SwrveSDK.ServerResources (empty unless the host
+// or a test fills it), and delivers in-app messages and push notifications only when the host/test hands it one (ShowInAppMessage,
 // DeliverPushNotification), through the listeners the app registered, as the device would.
 using System;
 using System.Collections;

@@ -1,9 +1,11 @@
 // Stand-in for UnityEngine's AndroidJavaObject / AndroidJavaClass / AndroidJavaException (Unity engine and an Android
 // device are not available here). The device answers like an Android phone for the standard classes the share code uses
 // (android.content.Intent, android.net.Uri, com.unity3d.player.UnityPlayer): a started share intent is printed
-// ("Android share: <type> <extra>") and recorded in AndroidJavaObject.startedActivities. Any other class (the vendor
-// plugins com.dravario.*, com.google.android.gms.*) is missing: its constructor throws
-// AndroidJavaException "java.lang.ClassNotFoundException: <name>", as Unity does when the plugin is not in the build.
+// ("Android share: <type> <extra>") and recorded in AndroidJavaObject.startedActivities. The DravaRio plugin's
+// com.dravario.unitytools.NativeAppInfo answers the app's package, version and build from Application's settings and the
+// device's id, OS, locale and model from this machine. Any other class (the rest of the vendor plugins com.dravario.*,
+// com.google.android.gms.*) is missing: its constructor throws AndroidJavaException
+// "java.lang.ClassNotFoundException: <name>", as Unity does when the plugin is not in the build.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -21,6 +23,7 @@ namespace UnityEngine
 		const string Uri = "android.net.Uri";
 		const string UnityPlayer = "com.unity3d.player.UnityPlayer";
 		const string Activity = "com.unity3d.player.UnityPlayerActivity";
+		const string NativeAppInfo = "com.dravario.unitytools.NativeAppInfo";
 
 		static readonly Dictionary<string, object> IntentStatics = new Dictionary<string, object>
 		{
@@ -54,7 +57,7 @@ namespace UnityEngine
 
 		protected AndroidJavaObject(string className, bool isClass)
 		{
-			if (className != Intent && className != Uri && className != UnityPlayer && className != Activity)
+			if (className != Intent && className != Uri && className != UnityPlayer && className != Activity && className != NativeAppInfo)
 				throw new AndroidJavaException("java.lang.ClassNotFoundException: " + className);
 			this.className = className;
 			this.isClass = isClass;
@@ -102,6 +105,18 @@ namespace UnityEngine
 				uri.text = (string)args[0];
 				return uri;
 			}
+			if (className == NativeAppInfo && isStatic && args.Length == 1)
+			{
+				Dictionary<string, string> info = DeviceInfo();
+				switch (methodName)
+				{
+					case "getCompleteDeviceInfo": return Newtonsoft.Json.JsonConvert.SerializeObject(info);
+					case "getAndroidId": return info["androidId"];
+					case "getPackageName": return info["packageName"];
+					case "getVersionName": return info["versionName"];
+					case "getVersionCode": return info["versionCode"];
+				}
+			}
 			if (methodName == "toString" && !isStatic) return ToString();
 			if (className == Activity && !isStatic && methodName == "startActivity" && args.Length == 1 && args[0] is AndroidJavaObject)
 			{
@@ -109,6 +124,35 @@ namespace UnityEngine
 				return null;
 			}
 			throw new AndroidJavaException("java.lang.NoSuchMethodError: no " + (isStatic ? "static " : "") + "method with name='" + methodName + "' in class " + className);
+		}
+
+		// NativeAppInfo's answers: the fields of the SDK's AndroidNativeInfo.
+		static Dictionary<string, string> DeviceInfo()
+		{
+			// versionCode as major·10000 + minor·100 + patch of the version name
+			int code = 0;
+			string[] version = Application.version.Split('.');
+			for (int i = 0; i < 3; i++)
+				code = code * 100 + (i < version.Length && int.TryParse(version[i], out int part) ? part : 0);
+			string locale = Environment.GetEnvironmentVariable("LC_ALL");
+			if (string.IsNullOrEmpty(locale)) locale = Environment.GetEnvironmentVariable("LANG") ?? "";
+			string[] localeParts = locale.Split('.', '@')[0].Split('_', '-');
+			string vendor = System.IO.File.Exists("/sys/class/dmi/id/sys_vendor") ? System.IO.File.ReadAllText("/sys/class/dmi/id/sys_vendor").Trim() : "unknown";
+			return new Dictionary<string, string>
+			{
+				{ "androidId", SystemInfo.deviceUniqueIdentifier.Substring(0, 16) },
+				{ "packageName", Application.identifier },
+				{ "versionName", Application.version },
+				{ "versionCode", code.ToString() },
+				{ "osVersionRelease", Environment.OSVersion.Version.ToString() },
+				{ "osVersionNumber", Environment.OSVersion.Version.Major.ToString() },
+				{ "deviceModel", SystemInfo.deviceModel },
+				{ "deviceBrand", vendor },
+				{ "deviceManufacturer", vendor },
+				{ "localeCountry", localeParts.Length > 1 ? localeParts[1].ToUpperInvariant() : "" },
+				{ "localeLanguage", localeParts[0].ToLowerInvariant() },
+				{ "deviceFamily", SystemInfo.deviceType.ToString() },
+			};
 		}
 
 		static void StartActivity(AndroidJavaObject intent)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DravaRio;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -94,17 +95,53 @@ namespace TerraGenesis.Tests
 		}
 
 		[Fact]
-		public void CrmMessagesAndPushReachTheApp()
+		public void TheDeviceAnswersTheAppsInfoAndEventsCarryIt()
+		{
+			string screen = StartSample();
+			string androidId = SystemInfo.deviceUniqueIdentifier.Substring(0, 16);
+			Assert.Contains("Bundle ID: " + Application.identifier + "\\n", screen);
+			Assert.Contains("Version: " + Application.version + "\\n", screen);
+			Assert.Contains("Build number: 10000\\n", screen); // 1.0
+			Assert.Contains("Android ID: : " + androidId, screen);
+
+			Do("call OnTrackingFtueCompletedBtn");
+			Dictionary<string, string> sent = com.adjust.sdk.Adjust.TrackedEvents.Last().callbackParameters;
+			Assert.Equal("tutorial_complete", sent["evtname"]);
+			Assert.Equal((Application.version, "10000", androidId), (sent["app_version"], sent["app_version_build"], sent["andi"]));
+		}
+
+		[Fact]
+		public void PlayerPropertiesSavedInOneLaunchAreThereAtTheNext()
 		{
 			StartSample();
-			DravaRioSDK.Instance.Crm.ShowInAppMessage("mygame://store?item=5&item=6&flag");
-			DravaRioSDK.Instance.Crm.DeliverPushNotification(new Dictionary<string, object> { { "campaign", "spring" } }, true);
-			string screen = Screen();
-			Assert.Contains("preferredAction: Pause, reason: InAppMessage", screen);
-			Assert.Contains("Received action from in-game message:\\nmygame://store?item=5&item=6&flag", screen);
-			Assert.Contains(" - item:6", screen);
-			Assert.Contains("preferredAction: Resume, reason: InAppMessage", screen);
-			Assert.Contains("Opened push notification:\\n - campaign:spring", screen);
+			Do("call OnProfileCustomAllianceNameBtn", "call OnTrackSuccessIapBtn", "wait 2");
+			string epochDiff = DravaRioSDK.PlayerProperties.customProperties["epoch_diff"];
+
+			EngineLoop.Reset(); // the app closes; the next launch on the same install, offline, so the server clock can't renew epoch_diff
+			Application.internetReachability = NetworkReachability.NotReachable;
+			try { StartSample(); } finally { Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+			Dictionary<string, string> loaded = DravaRioSDK.PlayerProperties.customProperties;
+			Assert.Equal("4LLiaNcE n4m3", loaded["alliance_name"]);
+			Assert.Equal(epochDiff, loaded["epoch_diff"]);
+			Assert.Equal("Organic", loaded["attribution_network"]);
+			Do("call OnTrackSuccessIapBtn");
+			Assert.Equal("3.98", loaded["local_spend"]);
+		}
+
+		[Fact]
+		public void CrmMessagesPushAndResourcesFromThePlayerReachTheApp()
+		{
+			StartSample();
+			Do("call OnClearLogBtn", "message terra://colony/open?planet=Mars&colony=Olympus", "message not a url");
+			string log = Screen().Replace("\\n", "\n");
+			Assert.Contains("preferredAction: Pause, reason: InAppMessage\n[CRM] Received action from in-game message:\nterra://colony/open?planet=Mars&colony=Olympus\n[CRM] In-game action has data:\n - planet:Mars\n - colony:Olympus\n\n[CRM] App state change triggered. preferredAction: Resume", log);
+			Assert.Single(Regex.Matches(log, "Received action from in-game message"));
+
+			Do("call OnClearLogBtn", "push received level=12 gift=gems", "push opened campaign=spring");
+			Assert.Contains("Received push notification:\\n - level:12\\n - gift:gems\\n\\n[CRM] Opened push notification:\\n - campaign:spring", Screen());
+
+			Do("call OnGetResourceAttributeBtn", "resource languinis_test_1 level_max_time=90", "call OnGetResourceAttributeBtn", "call OnGetAllResourcesBtn");
+			Assert.Contains("languinis_test_1': 50\\n[CRM] Resources changed\\n[CRM] Retreived 'level_max_time' value of 'languinis_test_1': 90\\n[CRM] Resource available:\\n - languinis_test_1\\n -- level_max_time:90", Screen());
 		}
 
 		[Fact]

@@ -158,6 +158,8 @@ namespace DravaRio
 				if (_playerProperties == null)
 				{
 					_playerProperties = new PlayerProperties();
+					// What was saved comes first: values set afterwards, also before Initialize, win.
+					_playerProperties.LoadPersistedPlayerProperties();
 				}
 				return _playerProperties;
 			}
@@ -306,9 +308,6 @@ namespace DravaRio
 
 			bool firstLaunch = IsFirstLaunch;
 			TPLogger.Log("[TP-SDK] First launch: " + firstLaunch, true);
-
-			// Persisted player profile (values set before Initialize win).
-			PlayerProperties.LoadPersistedPlayerProperties();
 
 			// Server time, background work, main-thread dispatch.
 			gameObject.AddComponent<TPTimeKeeper>();
