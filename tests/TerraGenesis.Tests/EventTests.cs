@@ -10,25 +10,11 @@ namespace TerraGenesis.Tests
 {
 	// Random world events (GNEris) on a game begun as the menus begin one, with colonies founded as the colony
 	// placement screen founds them, then the rules of the deck.
-	public class EventTests : PlayerTest
+	public class EventTests : MenuGameTest
 	{
-		GNGame game;
-
-		// As OrbitSelection / NewGameFaction / NewGameDetails do: new game, faction, difficulty, into the game scene.
-		GNGame BeginGame(string planet = "Mars", GNGameDifficulty difficulty = GNGameDifficulty.GNGameDifficultyNormal, bool biospheres = false)
+		public EventTests()
 		{
 			UnityEngine.Random.InitState(7);
-			Start("MainMenu");
-			game = new GNGame(planet);
-			AppDelegate.Instance.setCurrentGame(game);
-			game.setFaction(GNFaction.GNFactionGaia);
-			game.difficulty = difficulty;
-			if (biospheres) {
-				game.isUsingBiospheres = true;
-				game.biosphere = new GNBiosphere();
-			}
-			Start("GameViewController");
-			return game;
 		}
 
 		// A colony as NewCityPlacementViewController founds it, with ready facilities, a Hab Dome and grown people.

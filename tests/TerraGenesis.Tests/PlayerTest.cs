@@ -45,4 +45,25 @@ namespace TerraGenesis.Tests
 			try { Directory.Delete(DataPath, true); } catch (IOException) { }
 		}
 	}
+
+	// A game begun as OrbitSelection / NewGameFaction / NewGameDetails begin one: new game, faction, difficulty, into the game scene.
+	public abstract class MenuGameTest : PlayerTest
+	{
+		protected GNGame game;
+
+		protected GNGame BeginGame(string planet = "Mars", GNGameDifficulty difficulty = GNGameDifficulty.GNGameDifficultyNormal, bool biospheres = false)
+		{
+			Start("MainMenu");
+			game = new GNGame(planet);
+			AppDelegate.Instance.setCurrentGame(game);
+			game.setFaction(GNFaction.GNFactionGaia);
+			game.difficulty = difficulty;
+			if (biospheres) {
+				game.isUsingBiospheres = true;
+				game.biosphere = new GNBiosphere();
+			}
+			Start("GameViewController");
+			return game;
+		}
+	}
 }

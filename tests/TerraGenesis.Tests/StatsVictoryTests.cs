@@ -8,26 +8,8 @@ using Xunit;
 namespace TerraGenesis.Tests
 {
 	// The statistics pages and the victory scene, reached from a game begun as the menus begin one.
-	public class StatsVictoryTests : PlayerTest
+	public class StatsVictoryTests : MenuGameTest
 	{
-		GNGame game;
-
-		// As OrbitSelection / NewGameFaction / NewGameDetails do: new game, faction, difficulty, into the game scene.
-		GNGame BeginGame(string planet = "Mars", GNGameDifficulty difficulty = GNGameDifficulty.GNGameDifficultyNormal, bool biospheres = false)
-		{
-			Start("MainMenu");
-			game = new GNGame(planet);
-			AppDelegate.Instance.setCurrentGame(game);
-			game.setFaction(GNFaction.GNFactionGaia);
-			game.difficulty = difficulty;
-			if (biospheres) {
-				game.isUsingBiospheres = true;
-				game.biosphere = new GNBiosphere();
-			}
-			Start("GameViewController");
-			return game;
-		}
-
 		// A colony as NewCityPlacementViewController founds it, with ready facilities, a Hab Dome and people.
 		GNCity Colony(string name, int level, params GNFacilityType[] facilities)
 		{
