@@ -269,6 +269,7 @@ public class NewGameDetailsViewController : MonoBehaviour {
 			popup.setYesTitle(GNLocalization.stringForKey("Confirm"));
 			popup.setNoTitle(GNLocalization.stringForKey("Cancel"));
 			popup.setYesBlock(() => this.quiteGame());
+			popup.show();
 		}
 	}
 
