@@ -992,7 +992,14 @@ public class ExamineCityViewController : MonoBehaviour, GNTableViewDelegate {
 				  return b.level.CompareTo(a.level);
 				});
 				city.facilities.Sort((GNFacility a, GNFacility b) => {
-				  return a.type.CompareTo(b.type);
+				  int result = a.type.CompareTo(b.type);
+				  if (result == 0) {
+				    result = b.level.CompareTo(a.level);
+				  }
+				  if (result == 0) {
+				    result = a.facilityID.CompareTo(b.facilityID);
+				  }
+				  return result;
 				});
 				
 				GNFacility facility = city.facilities[indexPath.row];

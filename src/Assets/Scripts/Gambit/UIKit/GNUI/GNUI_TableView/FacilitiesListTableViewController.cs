@@ -131,7 +131,7 @@ public class FacilitiesListTableViewController: GNBaseTableViewController {
                 cell.title.gameObject.setTop(-5f);
                 city.facilities.Sort((GNFacility a, GNFacility b) => { return a.facilityID.CompareTo(b.facilityID); });
                 city.facilities.Sort((GNFacility a, GNFacility b) => { return b.level.CompareTo(a.level); });
-                city.facilities.Sort((GNFacility a, GNFacility b) => { return a.type.CompareTo(b.type); });
+                city.facilities.Sort((GNFacility a, GNFacility b) => { int result = a.type.CompareTo(b.type); if (result == 0) result = b.level.CompareTo(a.level); if (result == 0) result = a.facilityID.CompareTo(b.facilityID); return result; });
 
                 GNFacility facility = city.facilities[indexPath.row];
 
