@@ -268,7 +268,7 @@ namespace TerraGenesis.Tests
 
 			button.buttonObject = (int)GNModuleType.GNModuleTypeHealer;
 			game.fireTresuunak(button);
-			Assert.InRange(city.population, 2050, 2090);	// a boom: 105-109% more
+			Assert.InRange(city.population, 1050, 1090);	// a boom: 5-9% more
 
 			game.beginResearchOfType(GNFacilityType.GNFacilityTypeHeatDecreaseCoolingPlant);
 			button.buttonObject = (int)GNModuleType.GNModuleTypeTeacher;

@@ -2877,7 +2877,7 @@ public class GNGame : ISerializationCallbackReceiver {
 		} else if (type == GNModuleType.GNModuleTypeHealer) {
 			//Metuurein Calm
 			foreach (GNCity city in allCitiesAndMoons()) {
-				city.changePopulation(city.population * (1 + (AWConstants.AWRandBetween(50, 90) / 1000d)));
+				city.changePopulation(city.population * (AWConstants.AWRandBetween(50, 90) / 1000d));
 			}
 			popup.setSummary(GNLocalization.stringForKey("As a swarm of nanobots washes over the planet's surface, your citizens everywhere feel themselves being rejuvinated and strengthened.\n\nThe sharp decline in mortality won't last long, but for now we're seeing a signficantly increased birthrate, and a mortality rate approaching zero!"));
 		} else if (type == GNModuleType.GNModuleTypeTeacher) {
