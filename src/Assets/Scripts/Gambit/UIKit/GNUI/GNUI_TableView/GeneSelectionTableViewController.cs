@@ -124,7 +124,8 @@ public class GeneSelectionTableViewController: GNBaseTableViewController {
                 cell.subtitle.text = string.Empty;
 
  
-                UnityEngine.UI.Text titleLabel = UIKit.addLabel(44f, 0, GNConstants.ScreenWidth()/2f, this.GetHeightForRowInTableView(tableView, GetRowInTableViewForIndexPath(tableView, indexPath)), cell.transform);
+                Transform existingTitle = cell.transform.Find("confirmTitle");
+                UnityEngine.UI.Text titleLabel = existingTitle != null ? existingTitle.GetComponent<UnityEngine.UI.Text>() : UIKit.addLabel(44f, 0, GNConstants.ScreenWidth()/2f, this.GetHeightForRowInTableView(tableView, GetRowInTableViewForIndexPath(tableView, indexPath)), cell.transform);
                 titleLabel.name = "confirmTitle";
                 titleLabel.alignment = TextAnchor.MiddleLeft;
                 UIKit.setLabelSize(titleLabel, 16);
