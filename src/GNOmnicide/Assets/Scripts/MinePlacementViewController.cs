@@ -265,6 +265,7 @@ public class MinePlacementViewController : MonoBehaviour
 		Texture2D croppedView = distributionMap.cropAtRect(cropRect);
 		
 		Color average = croppedView.AverageColorFromTexture();
+		Destroy(croppedView);
 		float currentScannerValue = average.g;
 		this.currentScannerValue = currentScannerValue;
 	}
