@@ -126,7 +126,7 @@ public class GNBaseCollectionViewController : MonoBehaviour, CollectionViewDataS
 
     virtual public CollectionViewCell GetCellForCollectionViewAtIndexPath(CollectionView collectionView, IndexPath indexPath) {
         if (indexPath.row == 0) {
-            GNBaseCollectionViewHeaderCell headerCell = collectionView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseCollectionViewHeaderCell;
+            GNBaseCollectionViewHeaderCell headerCell = collectionView.GetReusableCell(headerCellPrefab.reuseIdentifier) as GNBaseCollectionViewHeaderCell;
 
             if (headerCell == null) {
                 headerCell = Instantiate(headerCellPrefab);
