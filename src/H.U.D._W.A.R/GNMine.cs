@@ -143,7 +143,7 @@ public class GNMine : ISerializationCallbackReceiver
 		double yPosition = Mathf.Floor((float)(heightMap.height * this.y - pointRange));
 		Texture2D pastepot = GraphicExtensions.cropAtRect(heightMap, new Rect((float)xPosition,(float)yPosition,pointRange*2+1,pointRange*2+1));
 		Color32 averagedColor = GraphicExtensions.AverageColorFromTexture(pastepot);
-		float r = averagedColor.r;
+		float r = averagedColor.r / 255.0f;
 		return r;
 	}
 
