@@ -751,7 +751,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 			titleLabel2.text = GNLocalization.stringForKey("CULTURE EFFECTS");
 
 			Text valueLabel2 = UIKit.addLabel(tableView.gameObject.width()/2, titleLabel2.gameObject.bottom() - 4.0f, tableView.gameObject.width()/2, 24.0f, cell.transform);
-			valueLabel2.text = GNLocalization.stringForKey("%.0f%%", Mathf.Abs((float)organism.conservation * 100f).ToString("N0"));
+			valueLabel2.text = GNLocalization.stringForKey("%.0f%%", (organism.growthRate() / organism.naturalBirthrate() * 100).ToString("N0"));
 			valueLabel2.setLabelSize(24);
 
 

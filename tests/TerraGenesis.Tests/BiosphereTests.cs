@@ -113,9 +113,11 @@ namespace TerraGenesis.Tests
 		{
 			GNGame game = BeginGame();
 			GNOrganism psychrophiles = Species(game, "Psychrophiles");
+			game.environmentalism = 1;
 			Do("tap BIOSPHERE", "wait 2", "tap Psychrophiles", "slide Slider -0.5");
 
 			Assert.Contains("\"Culling: -50% Health\"", Screen());
+			Assert.Contains("Label \"150%\"", Screen());	// culture effects on the birth rate, not the culling
 			Assert.Contains("\"-5,000c/min\"", Screen());
 			Assert.Equal(-0.5, psychrophiles.conservation, 6);
 			Assert.Equal(psychrophiles.baseProjectedHealth() * 0.5, psychrophiles.totalProjectedHealth(), 6);
