@@ -103,21 +103,30 @@ public class MainMenuConnectTableViewController: GNBaseTableViewController
 	public override TableViewCell GetCellForTableViewAtIndexPath(TableView tableView, IndexPath indexPath)
 	{
 		if (indexPath.row == 0) {
-			GNBaseTableViewHeaderCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewHeaderCell;
+			GNBaseTableViewHeaderCell cell = tableView.GetReusableCell(headerCellPrefab.reuseIdentifier) as GNBaseTableViewHeaderCell;
+			Image cellImage;
+			Text titleLabel;
+			Text subtitleLabel;
 			if (cell == null) {
 				cell = GameObject.Instantiate(headerCellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated);
-				Image cellImage = UIKit.addImage (5, 5, 34, 34, cell.transform);
-				Text titleLabel = UIKit.addLabel(50, 5, Screen.width/2 - 60, 20, cell.transform);
+				cellImage = UIKit.addImage (5, 5, 34, 34, cell.transform);
+				cellImage.name = "cellImage";
+				titleLabel = UIKit.addLabel(50, 5, Screen.width/2 - 60, 20, cell.transform);
 				titleLabel.name = "titleLabel";
 				titleLabel.text = "Header " + indexPath.section;
 				titleLabel.alignment = TextAnchor.MiddleLeft;
 				UIKit.setLabelSize (titleLabel, 20);
-				Text subtitleLabel = UIKit.addLabel(50, 21, Screen.width/2 - 60, 20, cell.transform);
+				subtitleLabel = UIKit.addLabel(50, 21, Screen.width/2 - 60, 20, cell.transform);
 				subtitleLabel.name = "subtitleLabel";
 				subtitleLabel.text = "Header " + indexPath.section;
 				subtitleLabel.alignment = TextAnchor.MiddleLeft;
 				UIKit.setLabelSize (subtitleLabel, 11);
+			} else {
+				cellImage = cell.transform.Find ("cellImage").GetComponent<Image> ();
+				titleLabel = cell.transform.Find ("titleLabel").GetComponent<Text> ();
+				subtitleLabel = cell.transform.Find ("subtitleLabel").GetComponent<Text> ();
+			}
 
 				if (indexPath.section == 0) {
 					titleLabel.text = GNLocalization.stringForKey ("Featured");
@@ -136,7 +145,6 @@ public class MainMenuConnectTableViewController: GNBaseTableViewController
 					subtitleLabel.text = GNLocalization.stringForKey ("The indie development company behind TerraGenesis.");
 					cellImage.sprite = Resources.Load<Sprite>("Icon_Ralrario_Flat");
 				}
-			}
 
 			return cell;
 		} else {
