@@ -119,7 +119,7 @@ public class GNBaseTableViewController : MonoBehaviour, ITableViewDataSource {
 
 	public virtual TableViewCell GetCellForTableViewAtIndexPath(TableView tableView, IndexPath indexPath){
 		if (indexPath.row==0) {
-			var headerCell = tableView.GetReusableCell (cellPrefab.reuseIdentifier) as GNBaseTableViewHeaderCell;
+			var headerCell = tableView.GetReusableCell (headerCellPrefab.reuseIdentifier) as GNBaseTableViewHeaderCell;
 			if (headerCell == null) {
 				headerCell = GameObject.Instantiate<GNBaseTableViewHeaderCell> (headerCellPrefab);
 				headerCell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated);
