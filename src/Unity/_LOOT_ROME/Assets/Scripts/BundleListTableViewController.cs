@@ -242,6 +242,8 @@ public class BundleListTableViewController : GNBaseTableViewController {
                     // set text
                     cell.gameObject.GetChildGameObject("CompletionLabel").GetComponent<Text>().text = Mathf.Round((float)percent) + "%";
 
+                } else if (cell.gameObject.GetChildGameObject("CompletionLabel")) {
+                    Destroy(cell.gameObject.GetChildGameObject("CompletionLabel"));
                 }
                 
 
