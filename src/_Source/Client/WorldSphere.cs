@@ -200,13 +200,13 @@ public class WorldSphere : MonoBehaviour
     // ### --- Creating the texture
     Texture2D surfaceHeightMap = HeightMap(planetName);
 
-    float rawMultiplier = surfaceHeightMap.width / diffuseMap.width;
+    float rawMultiplier = (float)surfaceHeightMap.width / diffuseMap.width;
     surfaceHeightMap = GraphicExtensions.cropAtRect(surfaceHeightMap, new Rect(mapArea.x * rawMultiplier, mapArea.y * rawMultiplier, mapArea.width * rawMultiplier, mapArea.height * rawMultiplier));
 
     Texture2D icePolesMap = Resources.Load<Texture2D>("ice_base");
 
     // cut mapper to match diffuse source.
-    float iceMultiplier = icePolesMap.width / diffuseMap.width;
+    float iceMultiplier = (float)icePolesMap.width / diffuseMap.width;
     icePolesMap = GraphicExtensions.cropAtRect(icePolesMap, new Rect(mapArea.x * iceMultiplier, mapArea.y * iceMultiplier, mapArea.width * iceMultiplier, mapArea.height * iceMultiplier));
 
     // ### --- Loading Shader & Applying Biome
@@ -243,7 +243,7 @@ public class WorldSphere : MonoBehaviour
       }
       else
       {
-        float sciMultiplier = sciMap.width / diffuseMap.width;
+        float sciMultiplier = (float)sciMap.width / diffuseMap.width;
         sciMap = GraphicExtensions.cropAtRect(sciMap, new Rect(mapArea.x * sciMultiplier, mapArea.y * sciMultiplier, mapArea.width * sciMultiplier, mapArea.height * sciMultiplier));
       }
 
