@@ -1,7 +1,6 @@
 // Stand-in for Tacticsoft's TableView (TableView package, not available here), plus the project's own `controller`
 // field. Differences from upstream: every row is built (no virtualisation, nothing is drawn anyway) and reloading
-// destroys the old cell objects instead of pooling them, so GetReusableCell finds nothing and callers make new cells
-// (the game dequeues headers with the normal cell's identifier, see shared/gaps/outside-api.md).
+// destroys the old cell objects instead of pooling them, so GetReusableCell finds nothing and callers make new cells.
 using System.Collections.Generic;
 using UnityEngine;
 

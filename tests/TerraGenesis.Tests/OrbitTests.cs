@@ -7,7 +7,7 @@ using Xunit;
 
 namespace TerraGenesis.Tests
 {
-	// Orbit (issue 10): moons, satellites, Tresuunak modules and the TRAPPIST artifact, through GameViewController.
+	// Orbit: moons, satellites, Tresuunak modules and the TRAPPIST artifact, through GameViewController.
 	public class OrbitTests : PlayerTest
 	{
 		const GNSatelliteType Soletta = GNSatelliteType.GNSatelliteTypeSoletta;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace TerraGenesis.Tests
 {
-	// Research and culture (issue 9), run through GameViewController on a game begun as the menus begin one.
+	// Research and culture, run through GameViewController on a game begun as the menus begin one.
 	public class ResearchTests : PlayerTest
 	{
 		const GNFacilityType CoolingPlant = GNFacilityType.GNFacilityTypeHeatDecreaseCoolingPlant;
