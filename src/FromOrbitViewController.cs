@@ -63,8 +63,8 @@ public class FromOrbitViewController : MonoBehaviour {
 		planetSphere.Resize (2f);
 		planetSphere.RotationSpeed = 0f ; 
 
-		float rotaiton = (float)site.x * 360.0f - 90.0f; 
-		planetSphere.Rotate (new Vector3 (0, rotaiton, 0));
+		float rotation = (float)site.x * 360.0f - 90.0f; 
+		planetSphere.Rotate (new Vector3 (0, rotation, 0));
 		print ( site.y ) ; 
 		Camera.main.transform.position = new Vector3 (0, ( 0.5f - (float) site.y) * 3 , -2); 
 		metadataTapped();

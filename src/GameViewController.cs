@@ -309,21 +309,21 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate {
       },
       delegate {
         ///Init
-        Image cultureContainer = UIKit.addImage(0f, 0f, GNConstants.ScreenWidth(), GNConstants.ScreenHeight(), UIKit.GetCanvas("Canvas").transform);
-        cultureContainer.name = "1970";
-        cultureContainer.color = new Color(0f, 0f, 0f, 0.33f);
-        cultureContainer.transform.SetSiblingIndex(0);
-        cultureContainer.gameObject.AddComponent<UnityEngine.CanvasGroup>().alpha = 0f;
+        Image satelliteBackdrop = UIKit.addImage(0f, 0f, GNConstants.ScreenWidth(), GNConstants.ScreenHeight(), UIKit.GetCanvas("Canvas").transform);
+        satelliteBackdrop.name = "1970";
+        satelliteBackdrop.color = new Color(0f, 0f, 0f, 0.33f);
+        satelliteBackdrop.transform.SetSiblingIndex(0);
+        satelliteBackdrop.gameObject.AddComponent<UnityEngine.CanvasGroup>().alpha = 0f;
         
-        GameObject sitesTable = new GameObject("SatellitesTable", typeof(SatellitesListTableViewController));
-        sitesTable.GetComponent<SatellitesListTableViewController>().SetupTableView(
+        GameObject satellitesTable = new GameObject("SatellitesTable", typeof(SatellitesListTableViewController));
+        satellitesTable.GetComponent<SatellitesListTableViewController>().SetupTableView(
           0f,
           headerLeftButtonObject.gameObject.height(),
           GNConstants.ScreenWidth() / 2f,
           GNConstants.ScreenHeight() - headerLeftButtonObject.gameObject.height()
         );
-        sitesTable.GetComponent<SatellitesListTableViewController>().tableViewDelegate = this;
-        sitesTable.GetComponent<SatellitesListTableViewController>().tableView.name = "1969";
+        satellitesTable.GetComponent<SatellitesListTableViewController>().tableViewDelegate = this;
+        satellitesTable.GetComponent<SatellitesListTableViewController>().tableView.name = "1969";
         
         ///Animate
         StartCoroutine(planetSphere.animatePosition(new Vector3(0.86f, 0f, 0f), 1f));
@@ -333,8 +333,8 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate {
         
         StartCoroutine(UIKit.animateWithDurationAnimations(0.25f, 
           delegate {
-            StartCoroutine(UIKit.FadeIn(cultureContainer.gameObject, 0.25f, 0f));
-            StartCoroutine(UIKit.FadeIn(sitesTable.GetComponent<SatellitesListTableViewController>().tableView.gameObject, 0.25f, 0f));
+            StartCoroutine(UIKit.FadeIn(satelliteBackdrop.gameObject, 0.25f, 0f));
+            StartCoroutine(UIKit.FadeIn(satellitesTable.GetComponent<SatellitesListTableViewController>().tableView.gameObject, 0.25f, 0f));
           }
         ));
       }

@@ -480,10 +480,10 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 			fillRectTrans.offsetMin = Vector2.zero;
 			fillRectTrans.offsetMax = Vector2.zero;
 
-			RectTransform hutTrans = fillArea.transform.parent.GetComponent<RectTransform>();
-			hutTrans.name = "bean hut";
-			hutTrans.offsetMin = Vector2.zero;
-			hutTrans.offsetMax = Vector2.zero;
+			RectTransform fillParentRect = fillArea.transform.parent.GetComponent<RectTransform>();
+			fillParentRect.name = "bean hut";
+			fillParentRect.offsetMin = Vector2.zero;
+			fillParentRect.offsetMax = Vector2.zero;
 
 			focusSlider.value = (float)organism.conservation;
 

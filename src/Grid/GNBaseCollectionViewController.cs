@@ -132,13 +132,13 @@ public class GNBaseCollectionViewController : MonoBehaviour, CollectionViewDataS
                 headerCell = Instantiate(headerCellPrefab);
                 headerCell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated);
 
-                Text l = UIKit.addLabel(0, 0, Screen.width / 2, 88, headerCell.transform);
-                l.name = "HeaderLabel";
-                l.text = "Header " + indexPath.section;
-                l.fontSize = 150;
+                Text headerLabel = UIKit.addLabel(0, 0, Screen.width / 2, 88, headerCell.transform);
+                headerLabel.name = "HeaderLabel";
+                headerLabel.text = "Header " + indexPath.section;
+                headerLabel.fontSize = 150;
 
-                Image i = UIKit.addImage(0, 0, 20, 20, headerCell.transform);
-                i.sprite = Resources.Load<Sprite>("tresuunak");
+                Image headerIcon = UIKit.addImage(0, 0, 20, 20, headerCell.transform);
+                headerIcon.sprite = Resources.Load<Sprite>("tresuunak");
             }
 
             return headerCell;

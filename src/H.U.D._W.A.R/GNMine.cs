@@ -141,8 +141,8 @@ public class GNMine : ISerializationCallbackReceiver
 		int pointRange = 1;
 		double xPosition = Mathf.Floor((float)(heightMap.width * this.x - pointRange));
 		double yPosition = Mathf.Floor((float)(heightMap.height * this.y - pointRange));
-		Texture2D pastepot = GraphicExtensions.cropAtRect(heightMap, new Rect((float)xPosition,(float)yPosition,pointRange*2+1,pointRange*2+1));
-		Color32 averagedColor = GraphicExtensions.AverageColorFromTexture(pastepot);
+		Texture2D croppedArea = GraphicExtensions.cropAtRect(heightMap, new Rect((float)xPosition,(float)yPosition,pointRange*2+1,pointRange*2+1));
+		Color32 averagedColor = GraphicExtensions.AverageColorFromTexture(croppedArea);
 		float r = averagedColor.r / 255.0f;
 		return r;
 	}

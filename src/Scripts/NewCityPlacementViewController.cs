@@ -107,9 +107,9 @@ public class NewCityPlacementViewController : MonoBehaviour {
 			Image marker = UIKit.addImage(-100, -100, 15 * GNConstants.GNPlanetSizeModifier, 15 * GNConstants.GNPlanetSizeModifier, mapView.transform);
 			marker.sprite = GNCurrentGame.factionIcon();
 			marker.gameObject.setCenter(new Vector2((float)outpost.x * mapView.gameObject.width(), (float)outpost.y * mapView.gameObject.height()));
-			Text cityLabel = UIKit.addLabel(marker.gameObject.left() - 20, marker.gameObject.bottom(), marker.gameObject.width() + 40, 15, mapView.transform);
-			cityLabel.text = outpost.name;
-			cityLabel.GetComponent<LetterSpacing>().spacing = 0;
+			Text outpostLabel = UIKit.addLabel(marker.gameObject.left() - 20, marker.gameObject.bottom(), marker.gameObject.width() + 40, 15, mapView.transform);
+			outpostLabel.text = outpost.name;
+			outpostLabel.GetComponent<LetterSpacing>().spacing = 0;
 		}
 
 		if (isColony) {

@@ -17,13 +17,13 @@ public class GNBaseTableViewCell : TableViewCell  {
 
     public void SetIcon(Sprite sprite) {
         RectTransform rt = gameObject.GetComponent<RectTransform>();
-        var iconWidth = rt.sizeDelta.x;
-        var iconWidth2 = rt.sizeDelta.y;
+        var cellWidth = rt.sizeDelta.x;
+        var cellHeight = rt.sizeDelta.y;
         
-        var iconGo = gameObject.transform.Find("Icon");
+        var oldIcon = gameObject.transform.Find("Icon");
 
-        if (iconGo != null) {
-            GameObject.DestroyImmediate(iconGo.gameObject);
+        if (oldIcon != null) {
+            GameObject.DestroyImmediate(oldIcon.gameObject);
         }
 
         if (sprite != null) {
@@ -34,11 +34,11 @@ public class GNBaseTableViewCell : TableViewCell  {
             icon.preserveAspect = true;
             icon.sprite = sprite;
             UIKit.setToCGRect(new CGRect(5, 5, rt.sizeDelta.y-10, rt.sizeDelta.y-10), icon.transform);
-            UIKit.setToCGRect(new CGRect(iconWidth2, 5, iconWidth - iconWidth2-10, title.GetComponent<RectTransform>().sizeDelta.y), title.transform);
-            UIKit.setToCGRect(new CGRect(iconWidth2, 22, iconWidth - iconWidth2-10, subtitle.GetComponent<RectTransform>().sizeDelta.y), subtitle.transform);
+            UIKit.setToCGRect(new CGRect(cellHeight, 5, cellWidth - cellHeight-10, title.GetComponent<RectTransform>().sizeDelta.y), title.transform);
+            UIKit.setToCGRect(new CGRect(cellHeight, 22, cellWidth - cellHeight-10, subtitle.GetComponent<RectTransform>().sizeDelta.y), subtitle.transform);
         } else {
-            UIKit.setToCGRect(new CGRect(10, 5, iconWidth-20, title.GetComponent<RectTransform>().sizeDelta.y), title.transform);
-            UIKit.setToCGRect(new CGRect(10, 22, iconWidth-20, subtitle.GetComponent<RectTransform>().sizeDelta.y), subtitle.transform);
+            UIKit.setToCGRect(new CGRect(10, 5, cellWidth-20, title.GetComponent<RectTransform>().sizeDelta.y), title.transform);
+            UIKit.setToCGRect(new CGRect(10, 22, cellWidth-20, subtitle.GetComponent<RectTransform>().sizeDelta.y), subtitle.transform);
         }
     }
 }

@@ -55,7 +55,7 @@ namespace DravaRio
 
         private static string GetNativeAndroidStringValue(string methodName)
         {
-            string androidTypeNameString = string.Empty;
+            string result = string.Empty;
             try
             {
                 using (AndroidJavaClass appClass = new AndroidJavaClass(ANDROID_CLASS_NATIVE_APP_INFO))
@@ -64,15 +64,15 @@ namespace DravaRio
                     {
                         AndroidJavaObject activity =
                             playerClass.GetStatic<AndroidJavaObject>("currentActivity");
-                        androidTypeNameString = appClass.CallStatic<string>(methodName, activity);
+                        result = appClass.CallStatic<string>(methodName, activity);
                     }
                 }
             }
             catch (Exception ex)
             {
-                androidTypeNameString = ex.Message;
+                result = ex.Message;
             }
-            return androidTypeNameString;
+            return result;
         }
 
         public static string GetAndroidID()
@@ -160,9 +160,9 @@ namespace DravaRio
                 AndroidJavaObject activity = playerClass.GetStatic<AndroidJavaObject>("currentActivity");
                 AndroidJavaClass clientClass = new AndroidJavaClass(ANDROID_CLASS_ADVERTISING_ID_CLIENT);
                 AndroidJavaObject advertisingIdInfo = clientClass.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo",activity);
-                String androidId = advertisingIdInfo.Call<String>("getId").ToString();
-                Debug.Log("GetGoogleAdvertisingIdSynchronous Got GAID: " + androidId);
-                return androidId;
+                String advertisingId = advertisingIdInfo.Call<String>("getId").ToString();
+                Debug.Log("GetGoogleAdvertisingIdSynchronous Got GAID: " + advertisingId);
+                return advertisingId;
             }
             catch (Exception e)
             {

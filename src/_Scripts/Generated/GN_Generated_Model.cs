@@ -261,8 +261,8 @@ public class GNSite
 		cropFrame.width =  rcValue * 2;
 		cropFrame.height = rcValue * 2;
 
-		GNGame make = AppDelegate.Instance.currentGame;
-		imageView = WorldSphere.CreateMiniMap(make.planetName, make.biomassRatio(), make.oceanTotalRatio(), 1 - make.iceLevel(), make.airPressureRatio(), make.oxygenRatio(), make.scienceLevel(), make.allSites(), cropFrame, imageView);
+		GNGame game = AppDelegate.Instance.currentGame;
+		imageView = WorldSphere.CreateMiniMap(game.planetName, game.biomassRatio(), game.oceanTotalRatio(), 1 - game.iceLevel(), game.airPressureRatio(), game.oxygenRatio(), game.scienceLevel(), game.allSites(), cropFrame, imageView);
 
 		return imageView;
     }

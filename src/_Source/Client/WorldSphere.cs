@@ -838,19 +838,19 @@ public class WorldSphere : MonoBehaviour
 
       Color cityColor = ColorAtPositionBetweenColors((float)scienceLevel, scienceGradientColor); // from science level
 
-      foreach (GNSite line in sites)
+      foreach (GNSite site in sites)
       {
-        float lineX = (float)line.x * textureSize.x;
-        float lineY = (float)line.y * textureSize.y;
-        int mapRadius = (int)line.mapRadius();
+        float siteX = (float)site.x * textureSize.x;
+        float siteY = (float)site.y * textureSize.y;
+        int mapRadius = (int)site.mapRadius();
         // Prevent city from disappearing.
         if (mapRadius == 0) // meaning no city
           continue;
 
         // Round the Bit Count for easier caching
-        int numDigits = line.mapLightCount().ToString().Length;
+        int numDigits = site.mapLightCount().ToString().Length;
         int powerOfTen = (int)Mathf.Pow(10, (numDigits - 1)); // if it is 1500 we get 1000
-        double lightCountRounded = AWConstants.AWFloorByFactor((float)line.mapLightCount(), powerOfTen);
+        double lightCountRounded = AWConstants.AWFloorByFactor((float)site.mapLightCount(), powerOfTen);
 
         Texture2D thisCity;
         string textureFileName = TextureNameForCityWithDotsAndScienceLevel((int)lightCountRounded, scienceLevel);
@@ -896,7 +896,7 @@ public class WorldSphere : MonoBehaviour
           System.IO.File.WriteAllBytes(Archiver.ArchivePath() + "Textures/" + textureFileName, thisCity.EncodeToPNG());
         }
 
-        newCity = overlayTextureAtOrigin(newCity, thisCity, new Vector2(lineX - mapRadius, textureSize.y - lineY - mapRadius));
+        newCity = overlayTextureAtOrigin(newCity, thisCity, new Vector2(siteX - mapRadius, textureSize.y - siteY - mapRadius));
       }
     }
     return newCity;

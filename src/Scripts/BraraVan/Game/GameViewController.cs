@@ -64,12 +64,12 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate
 			focusSlider.minValue = 0.0f;
 			focusSlider.maxValue = 1.0f;
 		
-			GameObject handleObj = focusSlider.fillRect.gameObject;
-			RectTransform handleRect = handleObj.GetComponent<RectTransform> ();
-			handleRect.offsetMin = Vector2.zero;
-			handleRect.offsetMax = Vector2.zero;
+			GameObject fillObject = focusSlider.fillRect.gameObject;
+			RectTransform fillRectTransform = fillObject.GetComponent<RectTransform> ();
+			fillRectTransform.offsetMin = Vector2.zero;
+			fillRectTransform.offsetMax = Vector2.zero;
 		
-			RectTransform slideAreaRectTransform = handleObj.transform.parent.GetComponent<RectTransform> ();
+			RectTransform slideAreaRectTransform = fillObject.transform.parent.GetComponent<RectTransform> ();
 			slideAreaRectTransform.name = "bean hut";
 			slideAreaRectTransform.offsetMin = slideAreaRectTransform.offsetMax = Vector2.zero;
 		

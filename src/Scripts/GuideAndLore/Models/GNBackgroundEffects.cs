@@ -49,16 +49,16 @@ public class GNBackgroundEffects : ISerializationCallbackReceiver
 			timeMultiplier = AppDelegate.Instance.currentGame.cultureBoostFactor;
 		foreach (GNDictionary item in this.effects)
 		{
-			GNDictionary gndictionary = item.Copy();
-			list.Add(gndictionary);
-			if (!gndictionary.ContainsKey(zoneName))
-				list.Remove(gndictionary);
-			else if (gndictionary.ValueForKey(zoneName).intValue() == 0)
-				list.Remove(gndictionary);
+			GNDictionary entryCopy = item.Copy();
+			list.Add(entryCopy);
+			if (!entryCopy.ContainsKey(zoneName))
+				list.Remove(entryCopy);
+			else if (entryCopy.ValueForKey(zoneName).intValue() == 0)
+				list.Remove(entryCopy);
 			else if(zoneName == "money")
             {
-				double newMoneyValue = gndictionary.ValueForKey("money").doubleValue() * timeMultiplier;
-				gndictionary.Add("money", newMoneyValue.ToString("N0"));
+				double newMoneyValue = entryCopy.ValueForKey("money").doubleValue() * timeMultiplier;
+				entryCopy.Add("money", newMoneyValue.ToString("N0"));
             }
 		}
 		return list;
@@ -82,21 +82,21 @@ public class GNBackgroundEffects : ISerializationCallbackReceiver
 
 	public double totalEffectForZone(string zoneName)
 	{
-		double num = 0.0;
+		double total = 0.0;
 		double timeMultiplier = 1;
 		if (AppDelegate.Instance.currentGame.cultureBoostEndDate.timeIntervalSinceNow() > 0)	// is culture/mine boost active?
 			timeMultiplier = AppDelegate.Instance.currentGame.cultureBoostFactor;
 		foreach (GNDictionary current in this.effects)
 		{
-			double num2 = 0.0;
+			double zoneEffect = 0.0;
 			if (current.ContainsKey(zoneName))
-				num2 = current.ValueForKey(zoneName).doubleValue();
+				zoneEffect = current.ValueForKey(zoneName).doubleValue();
 			if (zoneName == "money")
-				num += num2 * timeMultiplier;
+				total += zoneEffect * timeMultiplier;
 			else
-				num += num2;
+				total += zoneEffect;
 		}
-		return num;
+		return total;
 	}
 
 	public GNDictionary entryWithName(string name)

@@ -559,23 +559,23 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                 addRowToScrollViewWithLeftsideAndRightside(decreaseList, GNLocalization.stringForKey("Vapor in Atmosphere"), "(" + (GNCurrentGame.baseSeaLevel - GNCurrentGame.seaLevel()).ToString("N0") + ")");
             }
 
-            int heatChange = (int)GNCurrentGame.seaLevelChangeFromHeatChange();
+            int seaLevelChangeFromHeat = (int)GNCurrentGame.seaLevelChangeFromHeatChange();
             if (Mathf.RoundToInt((float)GNCurrentGame.heatGrowthStatus()*3600) < 0) {
                 if (GNCurrentGame.heat() > 300000) {
-                    addRowToScrollViewWithLeftsideAndRightside(increaseList, GNLocalization.stringForKey("Global Cooling"), GNConstants.GNAddPlusIfNecessary(heatChange));
+                    addRowToScrollViewWithLeftsideAndRightside(increaseList, GNLocalization.stringForKey("Global Cooling"), GNConstants.GNAddPlusIfNecessary(seaLevelChangeFromHeat));
                 } else {
-                    addRowToScrollViewWithLeftsideAndRightside(decreaseList, GNLocalization.stringForKey("Global Cooling"), GNConstants.GNAddPlusIfNecessary(heatChange));
+                    addRowToScrollViewWithLeftsideAndRightside(decreaseList, GNLocalization.stringForKey("Global Cooling"), GNConstants.GNAddPlusIfNecessary(seaLevelChangeFromHeat));
                 }
             } else if (Mathf.RoundToInt((float)GNCurrentGame.heatGrowthStatus()*3600) > 0) {
                 if (GNCurrentGame.heat() > 300000) {
-                    addRowToScrollViewWithLeftsideAndRightside(decreaseList, GNLocalization.stringForKey("Global Warming"), GNConstants.GNAddPlusIfNecessary(heatChange));
+                    addRowToScrollViewWithLeftsideAndRightside(decreaseList, GNLocalization.stringForKey("Global Warming"), GNConstants.GNAddPlusIfNecessary(seaLevelChangeFromHeat));
                 } else {
-                    addRowToScrollViewWithLeftsideAndRightside(increaseList, GNLocalization.stringForKey("Global Warming"), GNConstants.GNAddPlusIfNecessary(heatChange));
+                    addRowToScrollViewWithLeftsideAndRightside(increaseList, GNLocalization.stringForKey("Global Warming"), GNConstants.GNAddPlusIfNecessary(seaLevelChangeFromHeat));
                 }
             }
 
             double rateChange = 0;
-            rateChange += heatChange;
+            rateChange += seaLevelChangeFromHeat;
             foreach (GNCity city in GNCurrentGame.cities) {
                 bool cityAddedDecrease = false;
                 bool cityAddedIncrease = false;
