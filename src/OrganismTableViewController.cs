@@ -108,7 +108,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		if (indexPath.section == 0) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -164,7 +164,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.row == 0) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -214,7 +214,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 1 && indexPath.row == 5) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -243,7 +243,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 1) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -278,7 +278,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 2 && indexPath.row == 2) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -306,7 +306,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 2) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -344,7 +344,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 4) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -415,7 +415,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 5 && indexPath.row == 1) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -451,7 +451,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if ( indexPath.section == 5 && indexPath.row == 2) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -523,7 +523,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 6 && indexPath.row == 1) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -582,7 +582,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 6 && indexPath.row == 2) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -631,7 +631,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 6 && indexPath.row == 3) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -658,7 +658,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 6 && indexPath.row == 4) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -722,7 +722,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 6 && indexPath.row == 5) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -766,7 +766,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 6 && indexPath.row == 6) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -794,7 +794,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 7 && indexPath.row == 2) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -821,7 +821,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 7) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -863,7 +863,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 9) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -907,7 +907,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else if (indexPath.section == 8) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}
@@ -954,7 +954,7 @@ public class OrganismTableViewController : GNBaseTableViewController, GNTableVie
 		} else {
 			GNBaseTableViewCell cell = tableView.GetReusableCell(cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = Instantiate(cellPrefab) as GNBaseTableViewCell;
+				cell = Instantiate(cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated).ToString();
 				resizeCell(cell);
 			}

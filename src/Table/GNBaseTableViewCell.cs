@@ -30,7 +30,7 @@ public class GNBaseTableViewCell : TableViewCell  {
             GameObject iconGameObject = new GameObject();
             iconGameObject.name = "Icon";
             iconGameObject.transform.SetParent(gameObject.transform);
-            icon = iconGameObject.AddComponent<Image>() as Image;
+            icon = iconGameObject.AddComponent<Image>();
             icon.preserveAspect = true;
             icon.sprite = sprite;
             UIKit.setToCGRect(new CGRect(5, 5, rt.sizeDelta.y-10, rt.sizeDelta.y-10), icon.transform);

@@ -302,7 +302,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate
 			popup.setImage(Resources.Load<Sprite>("Icon_Science"));
 			popup.setYesTitle(GNLocalization.stringForKey("Research"));
 			popup.setNoTitle(GNLocalization.stringForKey("Cancel"));
-			if ((double)GNCurrentGame.money < info["researchPrice"].doubleValue())
+			if (GNCurrentGame.money < info["researchPrice"].doubleValue())
 			{
 				popup.setYesTitle(GNLocalization.stringForKey("Not Enough Credits"));
 				popup.setYesBlock(delegate

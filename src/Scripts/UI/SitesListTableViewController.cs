@@ -12,7 +12,7 @@ public class SitesListTableViewController : GNBaseTableViewController  {
 	private void Start() {
 	
 		if (AppDelegate.Instance.savedGamesList().Count == 0) {
-			StartCoroutine(AppDelegate.Instance.tutorialHighlightAtFrame(new CGRect(0, (float)GetHeightForRowInTableView(tableView, 0), tableView.GetComponent<RectTransform>().sizeDelta.x, (float)GetHeightForRowInTableView(tableView, 1))));
+			StartCoroutine(AppDelegate.Instance.tutorialHighlightAtFrame(new CGRect(0, GetHeightForRowInTableView(tableView, 0), tableView.GetComponent<RectTransform>().sizeDelta.x, GetHeightForRowInTableView(tableView, 1))));
 		}
 
 	}

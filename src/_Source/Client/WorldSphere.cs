@@ -875,7 +875,7 @@ public class WorldSphere : MonoBehaviour
 
           for (int i = 0; i < lightCountRounded; i++)
           {
-            float randRadius = (((((float)AWConstants.AWRand((int)mapRadius))) * ((float)AWConstants.AWRand(25)) / (((float)100f))));
+            float randRadius = ((float)AWConstants.AWRand(mapRadius)) * ((float)AWConstants.AWRand(25)) / 100f;
             float randBulgedRadius = Mathf.Round(randRadius * Mathf.Sin((float)AWConstants.AWRand(900) / 10f) + mapRadius);
 
             float dotPosX = (Mathf.Sqrt(Mathf.Pow(randRadius, 2) - Mathf.Pow(Mathf.Abs(mapRadius - randBulgedRadius), 2))) * ((AWConstants.AWRand(1) == 1) ? -1 : 1) + mapRadius;

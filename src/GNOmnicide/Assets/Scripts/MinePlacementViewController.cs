@@ -114,7 +114,7 @@ public class MinePlacementViewController : MonoBehaviour
 		
 		float sliderHeight = sliderPanelView.gameObject.height() - Mathf.Abs(focusLabel.gameObject.bottom()) - 20f;
 		
-		GameObject sliderBase = GameObject.Instantiate(Resources.Load<GameObject>("MinePlacementSliderPrefab")) as GameObject;
+		GameObject sliderBase = GameObject.Instantiate(Resources.Load<GameObject>("MinePlacementSliderPrefab"));
 		sliderBase.name = "Slider";
 		sliderBase.transform.SetParent(sliderPanelView.transform);
 		

@@ -55,7 +55,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate
 				this.hurrySatelliteTapped (hurryButton.GetComponent<AWButton> ());
 			});
 		} else if (this.GNCurrentGame.orbit.hasBuiltSoletta && satellite == GNSatelliteType.GNSatelliteTypeSoletta) {
-			GameObject newObj = (GameObject)MonoBehaviour.Instantiate (Resources.Load<GameObject> ("SolettaSliderPrefab"));
+			GameObject newObj = MonoBehaviour.Instantiate (Resources.Load<GameObject> ("SolettaSliderPrefab"));
 			newObj.name = "Slider";
 			newObj.transform.SetParent (newPanel.transform);
 			UIKit.setToCGRect (new CGRect (10, newPanel.gameObject.height () - 30, newPanel.gameObject.width () - 20, 20), (newObj.transform));
@@ -78,7 +78,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate
 				this.GNCurrentGame.orbit.solettaSliderChanged (focusSlider);
 			});
 		
-			Text descriptLabel = UIKit.addLabel (10, (float)(focusSlider.gameObject.top () + 30), newPanel.gameObject.width () - 20, 20, newPanel.gameObject.transform);
+			Text descriptLabel = UIKit.addLabel (10, focusSlider.gameObject.top () + 30, newPanel.gameObject.width () - 20, 20, newPanel.gameObject.transform);
 			descriptLabel.text = GNLocalization.stringForKey ("", new string[0]);
 			descriptLabel.GetComponent<LetterSpacing> ().spacing = 2f;
 			UIKit.setLabelSize (descriptLabel, 14);

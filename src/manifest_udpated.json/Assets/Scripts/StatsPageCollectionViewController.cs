@@ -294,7 +294,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(decreaseList, city.name.ToUpper(), string.Empty);
                             cityAddedDecrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , GNConstants.GNAddPlusIfNecessary(facility.heat()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , GNConstants.GNAddPlusIfNecessary(facility.heat()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -305,7 +305,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(increaseList, city.name.ToUpper(), string.Empty);
                             cityAddedIncrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNAddPlusIfNecessary(facility.heat()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNAddPlusIfNecessary(facility.heat()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -387,7 +387,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(decreaseList, city.name.ToUpper(), string.Empty);
                             cityAddedDecrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , GNConstants.GNAddPlusIfNecessary(facility.airPressure()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , GNConstants.GNAddPlusIfNecessary(facility.airPressure()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -398,7 +398,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(increaseList, city.name.ToUpper(), string.Empty);
                             cityAddedIncrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNAddPlusIfNecessary(facility.airPressure()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNAddPlusIfNecessary(facility.airPressure()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -463,7 +463,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(decreaseList, city.name.ToUpper(), string.Empty);
                             cityAddedDecrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , GNConstants.GNAddPlusIfNecessary(facility.oxygenContent()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , GNConstants.GNAddPlusIfNecessary(facility.oxygenContent()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -474,7 +474,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(increaseList, city.name.ToUpper(), string.Empty);
                             cityAddedIncrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNAddPlusIfNecessary(facility.oxygenContent()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNAddPlusIfNecessary(facility.oxygenContent()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -587,7 +587,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(decreaseList, city.name.ToUpper(), string.Empty);
                             cityAddedDecrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , GNConstants.GNAddPlusIfNecessary(facility.seaLevel()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , GNConstants.GNAddPlusIfNecessary(facility.seaLevel()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -598,7 +598,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(increaseList, city.name.ToUpper(), string.Empty);
                             cityAddedIncrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNAddPlusIfNecessary(facility.seaLevel()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNAddPlusIfNecessary(facility.seaLevel()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -672,7 +672,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(decreaseList, city.name.ToUpper(), string.Empty);
                             cityAddedDecrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , GNConstants.GNAddPlusIfNecessary(facility.biomass()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , GNConstants.GNAddPlusIfNecessary(facility.biomass()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -683,7 +683,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(increaseList, city.name.ToUpper(), string.Empty);
                             cityAddedIncrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNAddPlusIfNecessary(facility.biomass()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNAddPlusIfNecessary(facility.biomass()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -801,13 +801,13 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(decreaseList, city.name.ToUpper(), string.Empty);
                             cityAddedDecrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , "(" + GNConstants.GNFormatPopulation(facility.habitations()) + ")");
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , "(" + GNConstants.GNFormatPopulation(facility.habitations()) + ")");
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
                         }
                     } else if (facility.populationIgnoreDisabling(true) != 0) {
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNAddPlusIfNecessary(facility.population()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNAddPlusIfNecessary(facility.population()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -931,7 +931,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(decreaseList, city.name.ToUpper(), string.Empty);
                             cityAddedDecrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , GNConstants.GNFormatCurrencyWithPlus(facility.money()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(decreaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty) , GNConstants.GNFormatCurrencyWithPlus(facility.money()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -942,7 +942,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(increaseList, city.name.ToUpper(), string.Empty);
                             cityAddedIncrease = true;
                         }
-                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral((int)facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNFormatCurrencyWithPlus(facility.money()));
+                        List<Text> row = addRowToScrollViewWithLeftsideAndRightside(increaseList, facility.name() + " " + AWConstants.stringWithRomanNumeral(facility.level) + (facility.upgradeTimer.isActive() ? "+" : string.Empty), GNConstants.GNFormatCurrencyWithPlus(facility.money()));
                         if (facility.isDisabled) {
                             row[0].color = Color.white.lightGray();
                             row[1].color = Color.white.lightGray();
@@ -1025,7 +1025,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                             addRowToScrollViewWithLeftsideAndRightside(increaseList, outpost.name.ToUpper(), string.Empty);
                             outpostAdded = true;
                         }
-                        addRowToScrollViewWithLeftsideAndRightside(increaseList, mine.name() + " " + AWConstants.stringWithRomanNumeral((int)mine.level) + " (" + GNMine.nameForResource(mine.resourceID) + ")", GNConstants.GNFormatCurrencyWithPlus(mineProduction));
+                        addRowToScrollViewWithLeftsideAndRightside(increaseList, mine.name() + " " + AWConstants.stringWithRomanNumeral(mine.level) + " (" + GNMine.nameForResource(mine.resourceID) + ")", GNConstants.GNFormatCurrencyWithPlus(mineProduction));
                     }
                 }
             }
