@@ -365,8 +365,7 @@ public class RandomPlanetViewController : MonoBehaviour, GNCollectionViewDelegat
 		popup.setTapToDismiss(false);
 		popup.setYesTitle(GNLocalization.stringForKey("Confirm", new string[0]));
 		popup.setYesBlock(delegate {
-			string planetName2 = game.gameID;
-			Archiver.DeleteGame(planetName2);
+			Archiver.DeleteGame(game.gameID);
 			collectionView.GetComponent<SavedWorldsCollectionViewController>().collectionView.ReloadData();
 			popup.dismissPopup();
 		});

@@ -25,8 +25,7 @@ public class GNMine : ISerializationCallbackReceiver
 
 	public GNMine(GNOutpost inputOutpost, double xPosition, double yPosition) {
 		outpostID = inputOutpost.siteID;
-		string randomString = String.Empty;
-		moduleID = GraphicExtensions.RandomStringOfLength(randomString, 32);
+		moduleID = GraphicExtensions.RandomStringOfLength(String.Empty, 32);
 		level = 1;
 		isDepleted = false;
 		x = xPosition;
@@ -143,8 +142,7 @@ public class GNMine : ISerializationCallbackReceiver
 		double yPosition = Mathf.Floor((float)(heightMap.height * this.y - pointRange));
 		Texture2D croppedArea = GraphicExtensions.cropAtRect(heightMap, new Rect((float)xPosition,(float)yPosition,pointRange*2+1,pointRange*2+1));
 		Color32 averagedColor = GraphicExtensions.AverageColorFromTexture(croppedArea);
-		float r = averagedColor.r / 255.0f;
-		return r;
+		return averagedColor.r / 255.0f;
 	}
 
 	public GNOutpost outpost() {

@@ -1013,8 +1013,7 @@ public class GNEris : ISerializationCallbackReceiver
             popup.setTitle(GNLocalization.stringForKey("Paydirt"));
             popup.setSummary(GNLocalization.stringForKey("The miners at %@ have hit paydirt with the discovery of a massive deposit of %@ in the area! The team is working around the clock, but it looks like mine will take a long time to deplete.", new string[] { mine.fullName(), GNMine.nameForResource(mine.resourceID) }));
 
-            double resourceQuantity = AWConstants.AWRandBetween(GNMine.maxKgPerMine() * 2.0, GNMine.maxKgPerMine() * 4.0);
-            mine.resourceQuantity = resourceQuantity;
+            mine.resourceQuantity = AWConstants.AWRandBetween(GNMine.maxKgPerMine() * 2.0, GNMine.maxKgPerMine() * 4.0);
             mine.resourceScarcity = 1.0;
             
             mine.outpost().effects.addEntryWithEffects(GNLocalization.stringForKey("Paydirt: %@", new string[] { GNMine.nameForResource(mine.resourceID) }), new GNDictionary());

@@ -26,8 +26,7 @@ public class GNOutpost : GNSite
 
 	public GNOutpost (string name, double xPos, double yPos) : base(name, xPos, yPos)
 	{
-		string p = string.Empty;
-		outpostID = GraphicExtensions.RandomStringOfLength(p, 32);
+		outpostID = GraphicExtensions.RandomStringOfLength(string.Empty, 32);
 
 		modules = new List<GNMine>();
 
@@ -211,8 +210,7 @@ public class GNSite
 
 	public GNSite(string inputName, double xPosition, double yPosition)
 	{
-		string p = string.Empty;
-		siteID = GraphicExtensions.RandomStringOfLength(p, 32);
+		siteID = GraphicExtensions.RandomStringOfLength(string.Empty, 32);
 	    name = inputName.Trim();
 	    x = xPosition;
 	    y = yPosition;

@@ -266,8 +266,7 @@ public class MinePlacementViewController : MonoBehaviour
 		
 		Color average = croppedView.AverageColorFromTexture();
 		Destroy(croppedView);
-		float currentScannerValue = average.g;
-		this.currentScannerValue = currentScannerValue;
+		this.currentScannerValue = average.g;
 	}
 	
 	public void mapViewTouched(Vector2 positionPercents, GameObject sourceObject) {
