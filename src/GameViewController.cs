@@ -47,7 +47,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate {
       permission.setYesTitle(GNLocalization.stringForKey("+5% Unity"));
     }
     else if (GNCurrentGame.planetName == "Lethe") {
-      if (GNCurrentGame.independence <= 0.33) {
+      if (GNCurrentGame.independence <= GNConstants.GNLetheInvestigationBreakthroughThreshold) {
         permission.setTitle(GNLocalization.stringForKey("The Lost Colony of Lethe"));
         permission.setSummary(GNLocalization.stringForKey("All across the surface of this planet, colonies lie empty and abandoned. Homes left open, vehicles in the streets. There's no sign of struggle or disaster, and there are no bodies to be found. Still, something must have happened to the nearly 50 million people who once called Lethe home. It's your task to investigate the issue, and try to figure out what happened here.\n\nInvestigation: Each step brings you closer to the answer"));
         permission.setYesTitle(GNLocalization.stringForKey("+5% Investigation"));
@@ -77,7 +77,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate {
     }
     
     permission.setYesBlock(delegate {
-      if (GNCurrentGame.planetName == "Lethe" && GNCurrentGame.independence <= 0.33 && (GNCurrentGame.independence + 0.05) > 0.33) {
+      if (GNCurrentGame.planetName == "Lethe" && GNCurrentGame.independence <= GNConstants.GNLetheInvestigationBreakthroughThreshold && (GNCurrentGame.independence + 0.05) > GNConstants.GNLetheInvestigationBreakthroughThreshold) {
         GameObject popupObject = new GameObject("GNPopup", typeof(GNPopup));
         GNPopup popup = popupObject.GetComponent<GNPopup>();
         popup.initWithSize(new CGSize(Mathf.Min(GNConstants.ScreenWidth() - 20, 600), 250));

@@ -135,7 +135,7 @@ public class GNCity : GNSite
       return 0;
     }
 
-    return Mathf.Max(0, (float)(population - habitations)) * 5e-07;
+    return Mathf.Max(0, (float)(population - habitations)) * GNConstants.GNPopulationBiomassConsumptionRate;
   }
 
   public bool isEvacuating()

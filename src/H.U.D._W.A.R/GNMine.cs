@@ -39,7 +39,7 @@ public class GNMine : ISerializationCallbackReceiver
 		if(AppDelegate.Instance.currentGame.difficulty == GNGameDifficulty.GNGameDifficultyBeginner) {
 			mineScarcityFactor = 3;
 		}
-		double standardAmount = mineScarcityFactor * 1000000;
+		double standardAmount = mineScarcityFactor * GNConstants.MaxKgPerMine;
 		return standardAmount;
 	}
 
@@ -186,7 +186,7 @@ public class GNMine : ISerializationCallbackReceiver
 	}
 
 	public bool canBeUpgraded() {
-		if(level >= 5) {
+		if(level >= GNConstants.GNModuleMaximumLevel) {
 			return false;
 		} else {
 			return true;

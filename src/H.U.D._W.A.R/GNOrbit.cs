@@ -98,7 +98,7 @@ public class GNOrbit
 				{ "name", GNLocalization.stringForKey("Space Elevator") },
 				{ "tagline", GNLocalization.stringForKey("Population boom in all colonies") },
 				{ "summary", GNLocalization.stringForKey("Without question, the most dangerous and expensive part of interplanetary travel is landing on and launching from a planet's surface. The creation of a space elevator, with an orbital station tethered to the planet's surface by a long traversable cable at the equator, will not only stimulate an explosion of safe and affordable immigration, but will also be a massive boost to the local economy.") },
-				{ "effect", GNLocalization.stringForKey("SOCKET COLONY\n+%@ population\n+%@\n\nEVERY OTHER COLONY\n+%@ population",GNConstants.GNFormatPopulation(250),GNConstants.GNFormatCurrency(50),GNConstants.GNFormatPopulation(100)) },
+				{ "effect", GNLocalization.stringForKey("SOCKET COLONY\n+%@ population\n+%@\n\nEVERY OTHER COLONY\n+%@ population",GNConstants.GNFormatPopulation(GNConstants.GNOrbitSpaceElevatorBasePopulationBonus),GNConstants.GNFormatCurrency(GNConstants.GNOrbitSpaceElevatorBaseMoneyBonus),GNConstants.GNFormatPopulation(GNConstants.GNOrbitSpaceElevatorOtherPopulationBonus)) },
 				{ "buildPrice", (100 * 1000).ToString() },
 				{ "buildTime", (12960).ToString() }
 			};
@@ -306,7 +306,7 @@ public class GNOrbit
 	public double solettaOutput() {
 		if(hasBuiltSoletta && solettaGoal != 0) {
 			double distance = solettaGoal - AppDelegate.Instance.currentGame.heat();
-			return distance * 0.1;
+			return distance * GNConstants.GNOrbitSolettaPercentPerMinute;
 		}
 		return 0;
 	}

@@ -25,7 +25,7 @@ public class GNEris : ISerializationCallbackReceiver
         events = new List<Action>();
         lastUpdated = DateTime.Now;
 
-        countdown = new AWVariableCountdown(90, 30, new Action(eventOccurence), true);
+        countdown = new AWVariableCountdown(GNConstants.GNErisTimeInterval, GNConstants.GNErisRandRadius, new Action(eventOccurence), true);
         countdown.shouldCatchUp = false;
 
         this.countdown.startCountdown();
@@ -1035,9 +1035,9 @@ public class GNEris : ISerializationCallbackReceiver
             return;
         }
 
-        if (mine != null && mine.level < 5)
+        if (mine != null && mine.level < GNConstants.GNModuleMaximumLevel)
         {
-            int newLevel = AWConstants.AWRandBetween(mine.level + 1, 5.0);
+            int newLevel = AWConstants.AWRandBetween(mine.level + 1, GNConstants.GNModuleMaximumLevel);
             
             GNPopup popup = this.newPopup();
             popup.setTitle(GNLocalization.stringForKey("Miner Miracle"));
@@ -2348,7 +2348,7 @@ public class GNEris : ISerializationCallbackReceiver
             return;
         }
 
-        if (city.isErisable() && AWConstants.AWRandPercent(GNCurrentGame.independence * 100.0) && GNCurrentGame.planetName == "Lethe" && GNCurrentGame.independence < 0.99 && GNCurrentGame.independence > 0.33)
+        if (city.isErisable() && AWConstants.AWRandPercent(GNCurrentGame.independence * 100.0) && GNCurrentGame.planetName == "Lethe" && GNCurrentGame.independence < 0.99 && GNCurrentGame.independence > GNConstants.GNLetheInvestigationBreakthroughThreshold)
         {
             double trueAmount = city.population;
             double killedCitizens = AWConstants.AWRandBetween(trueAmount * 0.5, trueAmount * 1.2);
@@ -3153,8 +3153,8 @@ public class GNEris : ISerializationCallbackReceiver
     {
         this.lastUpdated = DateTime.FromFileTime(this.lastUpdatedTimestamp);
 
-        this.countdown.timeInterval = 90;
-        this.countdown.randRadius = 30;
+        this.countdown.timeInterval = GNConstants.GNErisTimeInterval;
+        this.countdown.randRadius = GNConstants.GNErisRandRadius;
         this.countdown.targetAction = new Action(eventOccurence);
     }
 }

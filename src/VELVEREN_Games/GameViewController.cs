@@ -96,7 +96,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate
 			{
 				StartCoroutine(AppDelegate.Instance.tutorialHighlightAtFrame(mainButton.frame()));
 			}
-			if (AppDelegate.Instance.tutorialCurrentStep() == 8)
+			if (AppDelegate.Instance.tutorialCurrentStep() == (int)AppDelegate.TutorialSteps.TutorialStepMines)
 			{
 				StartCoroutine(AppDelegate.Instance.tutorialHighlightAtFrame(mainButton.frame()));
 			}

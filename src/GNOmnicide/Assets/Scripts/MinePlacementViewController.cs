@@ -333,7 +333,7 @@ public class MinePlacementViewController : MonoBehaviour
             float yPos = targetView.gameObject.center().y / mapView.gameObject.height();
 
 			foreach(GNMine mine in outpost.modules) {
-				if (Mathf.Abs(xPos - (float)mine.x) < 0.15 && Mathf.Abs(yPos - (float)mine.y) < 0.15) {
+				if (Mathf.Abs(xPos - (float)mine.x) < GNConstants.MinMineRadius && Mathf.Abs(yPos - (float)mine.y) < GNConstants.MinMineRadius) {
 					GameObject popupObject = new GameObject("GNPopup", typeof(GNPopup));
 					GNPopup popup = popupObject.GetComponent<GNPopup>();
 					popup.init();

@@ -230,7 +230,7 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
             waterToleranceFauna.adjustForStatsPage();
 
             if (GNCurrentGame.isUsingBiospheres) {
-                float biomassMaximum = (float)(GNConstants.GNGameMaximumBiomass / 30000d);
+                float biomassMaximum = (float)(GNConstants.GNGameMaximumBiomass / GNConstants.GNGameBiosphereRatioDivisor);
                 float biomassMinimum = biomassMaximum * 0.3f;
                 
                 GameObject biomassToleranceFaunaView = new GameObject("128");
@@ -753,20 +753,20 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                 Text warningText = UIKit.addLabel(0, 0, windowGameObject.width(), windowGameObject.height(), windowGameObject.transform);
                 warningText.name = "128";
                 UIKit.setLabelSize(warningText, 20);
-                if (GNCurrentGame.heat() < 200000) {
+                if (GNCurrentGame.heat() < GNConstants.GNToleranceFloraHeatMinimum) {
                     warningText.text = GNLocalization.stringForKey("(plantlife requires at least\n200,000 mK of heat)");
-                } else if (GNCurrentGame.heat() > 374000) {
+                } else if (GNCurrentGame.heat() > GNConstants.GNToleranceFloraHeatMaximum) {
                     warningText.text = GNLocalization.stringForKey("(plantlife requires no more than\n374,000 mK of heat)");
-                } else if (GNCurrentGame.airPressure < 10000) {
+                } else if (GNCurrentGame.airPressure < GNConstants.GNToleranceFloraPressureMinimum) {
                     warningText.text = GNLocalization.stringForKey("(plantlife requires at least\n10,000 pascals of pressure)");
-                } else if (GNCurrentGame.airPressure > 190000) {
+                } else if (GNCurrentGame.airPressure > GNConstants.GNToleranceFloraPressureMaximum) {
                     warningText.text = GNLocalization.stringForKey("(plantlife requires no more than\n190,000 pascals of pressure)");
-                } else if (GNCurrentGame.oxygenContent < 100000) {
+                } else if (GNCurrentGame.oxygenContent < GNConstants.GNToleranceFloraOxygenMinimum) {
                     warningText.text = GNLocalization.stringForKey("(plantlife requires at least\n100,000 ppm of oxygen)");
-                } else if (GNCurrentGame.oxygenContent > 320000) {
+                } else if (GNCurrentGame.oxygenContent > GNConstants.GNToleranceFloraOxygenMaximum) {
                     warningText.text = GNLocalization.stringForKey("(plantlife requires no more than\n320,000 ppm of oxygen)");
                 } else {
-                    warningText.text = GNLocalization.stringForKey("(plantlife requires a sea level\nof at least %@ cm)",(GNCurrentGame.idealSeaLevel*0.25).ToString("N0"));
+                    warningText.text = GNLocalization.stringForKey("(plantlife requires a sea level\nof at least %@ cm)",(GNCurrentGame.idealSeaLevel*GNConstants.GNMinSeaLevelPercentForFlora).ToString("N0"));
                 }
             }
         } else if (indexPath.row == 6) {
@@ -822,11 +822,11 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                         cityAddedIncrease = true;
                     }
                     if (city.siteID == GNCurrentGame.orbit.elevatorBase) {
-                        rateChange += 250;
-                        addRowToScrollViewWithLeftsideAndRightside(increaseList, GNLocalization.stringForKey("Space Elevator Socket"), GNConstants.GNAddPlusIfNecessary(250));
+                        rateChange += GNConstants.GNOrbitSpaceElevatorBasePopulationBonus;
+                        addRowToScrollViewWithLeftsideAndRightside(increaseList, GNLocalization.stringForKey("Space Elevator Socket"), GNConstants.GNAddPlusIfNecessary(GNConstants.GNOrbitSpaceElevatorBasePopulationBonus));
                     } else {
-                        rateChange += 100;
-                        addRowToScrollViewWithLeftsideAndRightside(increaseList, GNLocalization.stringForKey("Space Elevator"), GNConstants.GNAddPlusIfNecessary(100));
+                        rateChange += GNConstants.GNOrbitSpaceElevatorOtherPopulationBonus;
+                        addRowToScrollViewWithLeftsideAndRightside(increaseList, GNLocalization.stringForKey("Space Elevator"), GNConstants.GNAddPlusIfNecessary(GNConstants.GNOrbitSpaceElevatorOtherPopulationBonus));
                     }
                 }
 
@@ -976,8 +976,8 @@ public class StatsPageCollectionViewController : GNBaseCollectionViewController
                         addRowToScrollViewWithLeftsideAndRightside(increaseList, city.name.ToUpper(), string.Empty);
                         cityAddedIncrease = true;
                     }
-                    rateChange += 50;
-                    addRowToScrollViewWithLeftsideAndRightside(increaseList, GNLocalization.stringForKey("Space Elevator Socket"), GNConstants.GNFormatCurrencyWithPlus(50));
+                    rateChange += GNConstants.GNOrbitSpaceElevatorBaseMoneyBonus;
+                    addRowToScrollViewWithLeftsideAndRightside(increaseList, GNLocalization.stringForKey("Space Elevator Socket"), GNConstants.GNFormatCurrencyWithPlus(GNConstants.GNOrbitSpaceElevatorBaseMoneyBonus));
                 }
 
                 if (Mathf.RoundToInt((float)city.population) > 0) {
