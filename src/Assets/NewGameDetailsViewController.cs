@@ -119,12 +119,12 @@ public class NewGameDetailsViewController : MonoBehaviour {
 		GameObject gnbutton = Instantiate(Resources.Load("GNButtonPrefab")) as GameObject;
 		gnbutton.transform.SetParent(mainCanvas.transform);
 
-		AWButton saveGameBtn = gnbutton.GetComponent<AWButton>();
-		saveGameBtn.name = "startGameButton";
-		saveGameBtn.GetComponentInChildren<Text>().text = GNLocalization.stringForKey("Begin Game");
-		saveGameBtn.onClick.AddListener(() => this.startGame());
+		AWButton startGameButton = gnbutton.GetComponent<AWButton>();
+		startGameButton.name = "startGameButton";
+		startGameButton.GetComponentInChildren<Text>().text = GNLocalization.stringForKey("Begin Game");
+		startGameButton.onClick.AddListener(() => this.startGame());
 
-		UIKit.setToCGRect(new CGRect ((GNConstants.ScreenWidth()-200)/2, GNConstants.ScreenHeight()-54, 200,34), saveGameBtn.transform);
+		UIKit.setToCGRect(new CGRect ((GNConstants.ScreenWidth()-200)/2, GNConstants.ScreenHeight()-54, 200,34), startGameButton.transform);
 
 		//set default vaules
 		setIndexForSegmentControl(1, segmentedControl);

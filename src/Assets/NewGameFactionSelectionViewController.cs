@@ -21,10 +21,10 @@ public class NewGameFactionSelectionViewController : MonoBehaviour {
 
 		// ok, empty space
 		float pad = 20;
-		float rect = (GNConstants.ScreenWidth()-(pad*5))/4;
+		float buttonSize = (GNConstants.ScreenWidth()-(pad*5))/4;
 
 		for (int i = 0; i < 4; i++) {
-			GameObject button = UIKit.addButton(pad*(i+1)+rect*i, (GNConstants.ScreenHeight()-rect)/2,rect,rect,mainCanvas.transform);
+			GameObject button = UIKit.addButton(pad*(i+1)+buttonSize*i, (GNConstants.ScreenHeight()-buttonSize)/2,buttonSize,buttonSize,mainCanvas.transform);
 
 			DestroyImmediate(button.GetComponent<Text>());
 			DestroyImmediate(button.GetComponent<LetterSpacing>());

@@ -63,12 +63,12 @@ public class ExamineCityViewController : MonoBehaviour, GNTableViewDelegate {
 		
 		updateHeaderInfo();
 		
-		GameObject sitesTableObject = new GameObject("SitesTable", typeof(FacilitiesListTableViewController));
-		sitesTableObject.GetComponent<FacilitiesListTableViewController>().site = site;
-		sitesTableObject.GetComponent<FacilitiesListTableViewController>().SetupTableView(icon.gameObject.left(), headerView.bottom() - 10.0f, GNConstants.ScreenWidth() / 2.0f - icon.gameObject.left(), GNConstants.ScreenHeight() + (headerView.bottom() - 10.0f));
-		sitesTableObject.GetComponent<FacilitiesListTableViewController>().tableViewDelegate = this;
-		sitesTableObject.GetComponent<FacilitiesListTableViewController>().tableView.name = "1337";
-		facilitiesTable = sitesTableObject.GetComponent<FacilitiesListTableViewController>();
+		GameObject facilitiesTableObject = new GameObject("SitesTable", typeof(FacilitiesListTableViewController));
+		facilitiesTableObject.GetComponent<FacilitiesListTableViewController>().site = site;
+		facilitiesTableObject.GetComponent<FacilitiesListTableViewController>().SetupTableView(icon.gameObject.left(), headerView.bottom() - 10.0f, GNConstants.ScreenWidth() / 2.0f - icon.gameObject.left(), GNConstants.ScreenHeight() + (headerView.bottom() - 10.0f));
+		facilitiesTableObject.GetComponent<FacilitiesListTableViewController>().tableViewDelegate = this;
+		facilitiesTableObject.GetComponent<FacilitiesListTableViewController>().tableView.name = "1337";
+		facilitiesTable = facilitiesTableObject.GetComponent<FacilitiesListTableViewController>();
 		
 		addCityStatsInfoPanel();
 		
@@ -415,9 +415,9 @@ public class ExamineCityViewController : MonoBehaviour, GNTableViewDelegate {
 		UIKit.setLabelSize(effectText, 14);
 		
 		if (!mine.isDepleted) {
-			double resourceSecondsLeft = mine.resourceQuantity / productivityAmount;
-			double resourceMinutesLeft = resourceSecondsLeft * 60.0f;
-			System.DateTime nextDepletionDate = System.DateTime.Now.AddSeconds(resourceMinutesLeft);
+			double minutesLeft = mine.resourceQuantity / productivityAmount;
+			double secondsLeft = minutesLeft * 60.0f;
+			System.DateTime nextDepletionDate = System.DateTime.Now.AddSeconds(secondsLeft);
 			
 			GameObject countdownObject = new GameObject(@"CountdownLabel", typeof(AWCountdownLabel), typeof(LetterSpacing));
 			countdownObject.transform.SetParent(newPanel.gameObject.transform);

@@ -3072,7 +3072,7 @@ public class GNGame : ISerializationCallbackReceiver {
 		countingLabel.spacing = 0;
 		countingLabel.duration = 1;
 		
-		string localizedPlanet = GNLocalization.stringForKey("We have detected a transmission from a ship en route to %@.", localizedPlanetName());
+		string transmissionIntro = GNLocalization.stringForKey("We have detected a transmission from a ship en route to %@.", localizedPlanetName());
 		int freeGPThreshold = 2;
 		int bothCreditsThreshold = 10;
 		int mineCreditsThreshold = 45;
@@ -3083,7 +3083,7 @@ public class GNGame : ISerializationCallbackReceiver {
 				rewardAmount = AWConstants.AWRandBetween(10, 30);
 			}
 			countingLabel.finalValue = rewardAmount;
-			countingLabel.baseText = GNLocalization.stringForKey("%@\n\nThey are offering us supplies worth %@ GP, free of charge!", localizedPlanet, "@value");
+			countingLabel.baseText = GNLocalization.stringForKey("%@\n\nThey are offering us supplies worth %@ GP, free of charge!", transmissionIntro, "@value");
 			popup.setYesTitle(GNLocalization.stringForKey("Collect"));
 			popup.setNoTitle(GNLocalization.stringForKey("Decline"));
 			popup.setYesBlock(()=> {
@@ -3114,7 +3114,7 @@ public class GNGame : ISerializationCallbackReceiver {
 					boost = GNLocalization.stringForKey("This will be added to the remaining %@ boost we are already enjoying.", AWConstants.stringWithDurationAndStyle((int)GraphicExtensions.timeIntervalSinceNow(mineBoostEndDate), AWDurationStringStyle.AWDurationStringStyleAbbreviated));
 				}
 				countingLabel.finalValue = 200;
-				countingLabel.baseText = GNLocalization.stringForKey("%@\n\nIt consists of a short video, and we believe that viewing it could boost our mining AND culture revenue by %@%% for an hour! %@", localizedPlanet, "@value", boost);
+				countingLabel.baseText = GNLocalization.stringForKey("%@\n\nIt consists of a short video, and we believe that viewing it could boost our mining AND culture revenue by %@%% for an hour! %@", transmissionIntro, "@value", boost);
 				popup.setYesTitle(GNLocalization.stringForKey("Total Revenue Boost"));
 				popup.setNoTitle(GNLocalization.stringForKey("Decline"));
 				popup.setYesBlock(()=> {
@@ -3153,7 +3153,7 @@ public class GNGame : ISerializationCallbackReceiver {
 					boost = GNLocalization.stringForKey("This will be added to the remaining %@ boost we are already enjoying.", AWConstants.stringWithDurationAndStyle((int)GraphicExtensions.timeIntervalSinceNow(mineBoostEndDate), AWDurationStringStyle.AWDurationStringStyleAbbreviated));
 				}
 				countingLabel.finalValue = 200;
-				countingLabel.baseText = GNLocalization.stringForKey("%@\n\nIt consists of a short video, and we believe that viewing it could boost our mining revenue by %@%% for an hour! %@", localizedPlanet, "@value", boost);
+				countingLabel.baseText = GNLocalization.stringForKey("%@\n\nIt consists of a short video, and we believe that viewing it could boost our mining revenue by %@%% for an hour! %@", transmissionIntro, "@value", boost);
 				popup.setYesTitle(GNLocalization.stringForKey("Mining Revenue Boost"));
 				popup.setNoTitle(GNLocalization.stringForKey("Decline"));
 				popup.setYesBlock(()=> {
@@ -3193,7 +3193,7 @@ public class GNGame : ISerializationCallbackReceiver {
 					boost = GNLocalization.stringForKey("This will be added to the remaining %@ boost we are already enjoying.", AWConstants.stringWithDurationAndStyle((int)GraphicExtensions.timeIntervalSinceNow(cultureBoostEndDate), AWDurationStringStyle.AWDurationStringStyleAbbreviated));
 				}
 				countingLabel.finalValue = 200;
-				countingLabel.baseText = GNLocalization.stringForKey("%@\n\nIt consists of a short video, and we believe that viewing it could boost our cultural revenue by %@%% for an hour! %@", localizedPlanet, "@value", boost);
+				countingLabel.baseText = GNLocalization.stringForKey("%@\n\nIt consists of a short video, and we believe that viewing it could boost our cultural revenue by %@%% for an hour! %@", transmissionIntro, "@value", boost);
 				popup.setYesTitle(GNLocalization.stringForKey("Culture Revenue Boost"));
 				popup.setNoTitle(GNLocalization.stringForKey("Decline"));
 				popup.setYesBlock(()=> {
@@ -3231,7 +3231,7 @@ public class GNGame : ISerializationCallbackReceiver {
 			if (DravaRioSDK.Instance.RewardedAdReady) {
 				int rewardAmount = AWConstants.AWRandBetween(1, 3);
 				countingLabel.finalValue = rewardAmount;
-				countingLabel.baseText = GNLocalization.stringForKey("%@\n\nIt consists of a short video, and we believe that viewing it could provide us with %@ free GP immediately!", localizedPlanet, "@value");
+				countingLabel.baseText = GNLocalization.stringForKey("%@\n\nIt consists of a short video, and we believe that viewing it could provide us with %@ free GP immediately!", transmissionIntro, "@value");
 				popup.setYesTitle(GNLocalization.stringForKey("Free Genesis Points"));
 				popup.setNoTitle(GNLocalization.stringForKey("Decline"));
 				popup.setYesBlock(()=> {

@@ -1802,7 +1802,7 @@ public class GNOrganism : ISerializationCallbackReceiver
             return 0;
         }
 
-        double denominator = 0.75;
+        double penaltyScale = 0.75;
 
         double offered = 0;
         double required = 0;
@@ -1825,7 +1825,7 @@ public class GNOrganism : ISerializationCallbackReceiver
 
         if (required == 0)
         {
-            return 1 * denominator;
+            return 1 * penaltyScale;
         }
 
         if (offered == 0)
@@ -1833,7 +1833,7 @@ public class GNOrganism : ISerializationCallbackReceiver
             return 0;
         }
 
-        return AWConstants.AWRoundByFactor((-1 + (float)(AWConstants.AWMinMax(0, 2 - (float)required / (float)offered, 2))) * (float)denominator, 0.01f);
+        return AWConstants.AWRoundByFactor((-1 + (float)(AWConstants.AWMinMax(0, 2 - (float)required / (float)offered, 2))) * (float)penaltyScale, 0.01f);
     }
     public bool containsAttribute(GNOrganismGeneType type)
     {

@@ -1152,9 +1152,9 @@ public class GNFacility {
         AppDelegate.Instance.RemoveLocalNotificationWithID("Upgrade_" + facilityID);
 
         NSNotificationCenter.postNotification("GNNotificationFacilityChanged");
-        string type = this.name();
-        if (type == null)
-            type = "Unknown";
+        string facilityName = this.name();
+        if (facilityName == null)
+            facilityName = "Unknown";
         string planet = AppDelegate.Instance.currentGame.planetName;
         if (planet == null)
             planet = "Unknown";
@@ -1165,7 +1165,7 @@ public class GNFacility {
         if (zone == null)
             zone = "Unknown";
 
-        AppDelegate.Instance.LogCustom("Facility Upgraded", new Dictionary<string, object> { { "Facility", type }, { "Zone", zone }, { "Level", this.level }, { "Planet Name", planet}, { "Habitability", habitability }, { "Tier", "Tier " + this.typeTier() } });
+        AppDelegate.Instance.LogCustom("Facility Upgraded", new Dictionary<string, object> { { "Facility", facilityName }, { "Zone", zone }, { "Level", this.level }, { "Planet Name", planet}, { "Habitability", habitability }, { "Tier", "Tier " + this.typeTier() } });
     }
 
     public int hurryUpgradeCost() {

@@ -203,19 +203,19 @@ public class AWConstants : MonoBehaviour {
 		if(seconds <= 0){
 			return "00";
 		} else {		
-			string pdur = string.Empty;
+			string durationString = string.Empty;
 			bool hasHadANoneZeroValue = false;
 			//days
 			if(seconds > 60*60*24 || hasHadANoneZeroValue){
 				int days = Mathf.RoundToInt(Mathf.Floor((float)(seconds / (60 * 60 * 24))));
-				pdur = pdur + days.ToString("D2") + ":";
+				durationString = durationString + days.ToString("D2") + ":";
 				seconds -= days * 60 * 60 * 24;
 				hasHadANoneZeroValue = true;
 			}
 			
 			if(seconds > 60*60 || hasHadANoneZeroValue){
 				int hours = Mathf.RoundToInt(Mathf.Floor((float)(seconds / (60 * 60))));
-				pdur = pdur +hours.ToString("D2") + ":";
+				durationString = durationString +hours.ToString("D2") + ":";
 
 				seconds -= hours * 60 * 60;
 				hasHadANoneZeroValue = true;
@@ -223,7 +223,7 @@ public class AWConstants : MonoBehaviour {
 			
 			if(seconds > 60 || hasHadANoneZeroValue){
 				int minutes = Mathf.RoundToInt(Mathf.Floor((float)(seconds / (60))));
-				pdur = pdur +minutes.ToString("D2") + ":";
+				durationString = durationString +minutes.ToString("D2") + ":";
 				
 				seconds -= minutes * 60;
 				hasHadANoneZeroValue = true;
@@ -231,10 +231,10 @@ public class AWConstants : MonoBehaviour {
 			
 			if(seconds > 0 || hasHadANoneZeroValue){
 				int seconds_ = seconds;
-				pdur += seconds_.ToString("D2");
+				durationString += seconds_.ToString("D2");
 			}
 			
-			return pdur;
+			return durationString;
 		}
 	}
 

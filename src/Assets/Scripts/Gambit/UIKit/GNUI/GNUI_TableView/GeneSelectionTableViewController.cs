@@ -72,8 +72,8 @@ public class GeneSelectionTableViewController: GNBaseTableViewController {
                 cell.name = "VisibleCounterCellInstance_" + (++m_numInstancesCreated);
 
                 // Icon
-                float sideSpace = 30f;
-                UnityEngine.UI.Image icon = UIKit.addImage((GNConstants.ScreenWidth()/2f - sideSpace)/2f, 10f, sideSpace, sideSpace, cell.transform);
+                float iconSize = 30f;
+                UnityEngine.UI.Image icon = UIKit.addImage((GNConstants.ScreenWidth()/2f - iconSize)/2f, 10f, iconSize, iconSize, cell.transform);
                 icon.sprite = Resources.Load<Sprite>("Icon_Genetics");
 
                 // Title label
