@@ -32,7 +32,7 @@ public class AWCountingLabel : Text
 				this.shouldRefresh = false;
 				return;
 			}
-			double iterator = (finalValue-startingValue)/(double)(60.0*duration);
+			double iterator = (finalValue-startingValue)/(60.0*duration);
 			if (finalValue > startingValue) {
 				currentValue = Mathf.Min ((float)currentValue+(float)iterator, (float)finalValue);
 			} else {

@@ -62,7 +62,7 @@ public class BiosphereTableViewController : GNBaseTableViewController
 			GNBaseTableViewHeaderCell cell = tableView.GetReusableCell (this.cellPrefab.reuseIdentifier) as GNBaseTableViewHeaderCell;
 
 			if (cell == null) {
-				cell = (GNBaseTableViewHeaderCell) Instantiate (this.headerCellPrefab);
+				cell = Instantiate (this.headerCellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + ++m_numInstancesCreated;
 
 				float iconSize = 40f;
@@ -92,7 +92,7 @@ public class BiosphereTableViewController : GNBaseTableViewController
 		else if (indexPath.row == 0) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell (this.cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = (GNBaseTableViewCell) Instantiate (this.cellPrefab);
+				cell = Instantiate (this.cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + ++m_numInstancesCreated;
 				resizeCell(cell);
 			}
@@ -151,7 +151,7 @@ public class BiosphereTableViewController : GNBaseTableViewController
 		else if (indexPath.row > 0 && indexPath.row < sectionRows.Count + 1) {
 			GNBaseTableViewCell cell = tableView.GetReusableCell (this.cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = (GNBaseTableViewCell) Instantiate (this.cellPrefab);
+				cell = Instantiate (this.cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + ++m_numInstancesCreated;
 				resizeCell(cell);
 			}
@@ -178,7 +178,7 @@ public class BiosphereTableViewController : GNBaseTableViewController
 		else {
 			GNBaseTableViewCell cell = tableView.GetReusableCell (this.cellPrefab.reuseIdentifier) as GNBaseTableViewCell;
 			if (cell == null) {
-				cell = (GNBaseTableViewCell) Instantiate (this.cellPrefab);
+				cell = Instantiate (this.cellPrefab);
 				cell.name = "VisibleCounterCellInstance_" + ++m_numInstancesCreated;
 				resizeCell(cell);
 			}

@@ -1286,7 +1286,7 @@ public class GNGame : ISerializationCallbackReceiver {
 			popup.setYesTitle(GNLocalization.stringForKey("Ok"));
 			
 			//Add counter
-			AWCountingLabel countingLabel = UIKit.addCountingLabel(((Component)popup.summaryLabel).gameObject.left(), ((Component)popup.summaryLabel).gameObject.top(), ((Component)popup.summaryLabel).gameObject.width(), ((Component)popup.summaryLabel).gameObject.height(), popup.popupView.transform);
+			AWCountingLabel countingLabel = UIKit.addCountingLabel(popup.summaryLabel.gameObject.left(), popup.summaryLabel.gameObject.top(), popup.summaryLabel.gameObject.width(), popup.summaryLabel.gameObject.height(), popup.popupView.transform);
 			countingLabel.text = string.Empty;
 			countingLabel.GetComponent<LetterSpacing>().spacing = 0;
 			countingLabel.color = Color.white;
@@ -1301,11 +1301,11 @@ public class GNGame : ISerializationCallbackReceiver {
 			countingLabel.spacing = 0;
 			
 			//Set positions
-			((Component)popup.yesButton).gameObject.setLeft(((Component)popup.noButton).gameObject.left());
-			((Component)popup.yesButton).gameObject.setWidth(popup.popupView.width() - 20);
+			popup.yesButton.gameObject.setLeft(popup.noButton.gameObject.left());
+			popup.yesButton.gameObject.setWidth(popup.popupView.width() - 20);
 			
 			//Remove unused buttons
-			UnityEngine.Object.Destroy(((Component)popup.noButton).gameObject);
+			UnityEngine.Object.Destroy(popup.noButton.gameObject);
 			popup.setYesTitle(GNLocalization.stringForKey("Collect"));
 			popup.setYesBlock(() => {
 				changeMoney(moneyDiff);
@@ -3060,7 +3060,7 @@ public class GNGame : ISerializationCallbackReceiver {
 		popup.setDismissable(false);
 		
 		//Add counter
-		AWCountingLabel countingLabel = UIKit.addCountingLabel(((Component)popup.summaryLabel).gameObject.left(), ((Component)popup.summaryLabel).gameObject.top(), ((Component)popup.summaryLabel).gameObject.width(), ((Component)popup.summaryLabel).gameObject.height(), popup.popupView.transform);
+		AWCountingLabel countingLabel = UIKit.addCountingLabel(popup.summaryLabel.gameObject.left(), popup.summaryLabel.gameObject.top(), popup.summaryLabel.gameObject.width(), popup.summaryLabel.gameObject.height(), popup.popupView.transform);
 		countingLabel.text = string.Empty;
 		countingLabel.GetComponent<LetterSpacing>().spacing = 0;
 		countingLabel.color = Color.white;

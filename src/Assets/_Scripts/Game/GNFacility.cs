@@ -69,14 +69,14 @@ public class GNFacility {
                     infoKey = "terrestrial species";
             } else {
                 infoKey = "biomass";
-                zoneModifier = (1.0 + (double)AppDelegate.Instance.currentGame.environmentalism * 0.5) * (1.0 + -1.0 * (double)AppDelegate.Instance.currentGame.economy * 0.5);
+                zoneModifier = (1.0 + AppDelegate.Instance.currentGame.environmentalism * 0.5) * (1.0 + -1.0 * AppDelegate.Instance.currentGame.economy * 0.5);
             }
         } else if (zoneID == 5 && (int)type < 34) {
             infoKey = "habitations";
-            zoneModifier = 1.0 + -1.0 * (double)AppDelegate.Instance.currentGame.environmentalism * 0.5;//habs need to be rebalanced from level
+            zoneModifier = 1.0 + -1.0 * AppDelegate.Instance.currentGame.environmentalism * 0.5;//habs need to be rebalanced from level
         } else if (zoneID == 5) {
             infoKey = "population";
-            zoneModifier = 1.0 + -1.0 * (double)AppDelegate.Instance.currentGame.politics * 0.5;
+            zoneModifier = 1.0 + -1.0 * AppDelegate.Instance.currentGame.politics * 0.5;
         }
 
         return info[infoKey].doubleValue() * zoneModifier;
@@ -131,7 +131,7 @@ public class GNFacility {
                     else if (key == "water")
                         returnString += GNLocalization.stringForKey("%@%.0f water", info[key].intValue() < 0 ? string.Empty : "+", (info[key].intValue() * levelModifier).ToString());
                     else if (key == "biomass")
-                        returnString += GNLocalization.stringForKey("%@%.0f biomass", info[key].intValue() < 0 ? string.Empty : "+", (info[key].intValue() * levelModifier * (1.0 + AppDelegate.Instance.currentGame.environmentalism * 0.5) * (1.0 + -1.0 * (double)AppDelegate.Instance.currentGame.economy * 0.5)).ToString());
+                        returnString += GNLocalization.stringForKey("%@%.0f biomass", info[key].intValue() < 0 ? string.Empty : "+", (info[key].intValue() * levelModifier * (1.0 + AppDelegate.Instance.currentGame.environmentalism * 0.5) * (1.0 + -1.0 * AppDelegate.Instance.currentGame.economy * 0.5)).ToString());
                     else if (key == "aquatic species")
                         returnString += GNLocalization.stringForKey("%@%.0f aquatic species", info[key].intValue() < 0 ? string.Empty : "+", (info[key].intValue() * levelSpeciesModifier).ToString());
                     else if (key == "terrestrial species")
@@ -181,286 +181,286 @@ public class GNFacility {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Cooling Plant") },
                 {"summary", GNLocalization.stringForKey("By utilizing supercooled coils and the latest in thermal conductors, we can siphon heat from the environment and turn it into useable power for our settlements and facilities. The cooling effect on the surrounding landscape will be minor at best, but perhaps in quantity these plants can begin to lower the global temperature more significantly.") },
-                {"researchPrice", ((int)1000).ToString() },
-                {"researchTime", ((int)3600).ToString() },
-                {"buildPrice", ((int)250).ToString() },
-                {"buildTime", ((int)1800).ToString() },
-                {"heat", ((int)-4).ToString() }
+                {"researchPrice", 1000.ToString() },
+                {"researchTime", 3600.ToString() },
+                {"buildPrice", 250.ToString() },
+                {"buildTime", 1800.ToString() },
+                {"heat", (-4).ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeHeatDecreaseAerostatPlatform) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Aerostat Platform") },
                 {"summary", GNLocalization.stringForKey("While floating cities still remain a dream for the future, we can now construct large floating platforms on which people could live and work for extended periods of time. In addition to the productive output of the facilities built upon them, these floating platforms would shade the lower atmosphere from the sun’s rays, helping to cool the surface overall.") },
-                {"researchPrice", ((int)2000).ToString() },
-                {"researchTime", ((int)7200).ToString() },
-                {"buildPrice", ((int)500).ToString() },
-                {"buildTime", ((int)3600).ToString() },
-                {"heat", ((int)-40).ToString() },
-                {"money", ((int)3).ToString() }
+                {"researchPrice", 2000.ToString() },
+                {"researchTime", 7200.ToString() },
+                {"buildPrice", 500.ToString() },
+                {"buildTime", 3600.ToString() },
+                {"heat", (-40).ToString() },
+                {"money", 3.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeHeatDecreaseSolarShade) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Solar Shade") },
                 {"summary", GNLocalization.stringForKey("It's a concept of unparalleled ambition, but that doesn't make it impossible: an enormous solar shade, orbiting between the planet's surface and the sun, cooling the entire planet and allowing us to thin the atmosphere. It will be expensive and it will be difficult, but if successful, it will take our efforts at planetary engineering to a whole new level.") },
-                {"researchPrice", ((int)4000).ToString() },
-                {"researchTime", ((int)14400).ToString() },
-                {"buildPrice", ((int)1000).ToString() },
-                {"buildTime", ((int)7200).ToString() },
-                {"heat", ((int)-100).ToString() },
-                {oxygenKey, ((int)-20).ToString() },
-                {"money", ((int)-5).ToString() }
+                {"researchPrice", 4000.ToString() },
+                {"researchTime", 14400.ToString() },
+                {"buildPrice", 1000.ToString() },
+                {"buildTime", 7200.ToString() },
+                {"heat", (-100).ToString() },
+                {oxygenKey, (-20).ToString() },
+                {"money", (-5).ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeHeatIncreaseHeatingCluster) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Heating Cluster") },
                 {"summary", GNLocalization.stringForKey("By distributing hundreds and then thousands windmills, solar coils, and other small-scale heating elements across the planet, we can begin adding some heat into the local environment. It will never be huge, but it's a good start.") },
-                {"researchPrice", ((int)1000).ToString() },
-                {"researchTime", ((int)3600).ToString() },
-                {"buildPrice", ((int)250).ToString() },
-                {"buildTime", ((int)1800).ToString() },
-                {"heat", ((int)4).ToString() }
+                {"researchPrice", 1000.ToString() },
+                {"researchTime", 3600.ToString() },
+                {"buildPrice", 250.ToString() },
+                {"buildTime", 1800.ToString() },
+                {"heat", 4.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeHeatIncreaseBorehole) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Borehole") },
                 {"summary", GNLocalization.stringForKey("People tend to think of a planet as only what's on the surface, but that's just a tiny fraction of what a planet contains. By tapping into pockets in the lower crust and the upper mantle, we can release a huge amount of heat and tons of gas to help us thicken the atmosphere and warm the planet.") },
-                {"researchPrice", ((int)2000).ToString() },
-                {"researchTime", ((int)7200).ToString() },
-                {"buildPrice", ((int)500).ToString() },
-                {"buildTime", ((int)3600).ToString() },
-                {"heat", ((int)60).ToString() },
-                {"pressure", ((int)10).ToString() }
+                {"researchPrice", 2000.ToString() },
+                {"researchTime", 7200.ToString() },
+                {"buildPrice", 500.ToString() },
+                {"buildTime", 3600.ToString() },
+                {"heat", 60.ToString() },
+                {"pressure", 10.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeHeatIncreaseOrbitalMirror) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Orbital Mirror") },
                 {"summary", GNLocalization.stringForKey("The greatest source of energy in the solar system is, undeniably, the Sun. A giant mirror in orbit reflecting sunlight down onto the surface may sound like science fiction, but when the goal is warming up an entire planet, nothing could be more effective.") },
-                {"researchPrice", ((int)4000).ToString() },
-                {"researchTime", ((int)14400).ToString() },
-                {"buildPrice", ((int)1000).ToString() },
-                {"buildTime", ((int)7200).ToString() },
-                {"heat", ((int)120).ToString() },
-                {oxygenKey, ((int)-20).ToString() },
-                {"water", ((int)-10).ToString() }
+                {"researchPrice", 4000.ToString() },
+                {"researchTime", 14400.ToString() },
+                {"buildPrice", 1000.ToString() },
+                {"buildTime", 7200.ToString() },
+                {"heat", 120.ToString() },
+                {oxygenKey, (-20).ToString() },
+                {"water", (-10).ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeDensityDecreaseSequestrationPlant) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Sequestration Plant") },
                 {"summary", GNLocalization.stringForKey("Recent advances in compression and storage technologies have opened the door to a new possibility: pumping atmospheric gasses into reservoirs, compressing them, and storing them underground. It's labor-intensive and inelegant, but it works.") },
-                {"researchPrice", ((int)1000).ToString() },
-                {"researchTime", ((int)3600).ToString() },
-                {"buildPrice", ((int)250).ToString() },
-                {"buildTime", ((int)1800).ToString() },
-                {"pressure", ((int)-4).ToString() }
+                {"researchPrice", 1000.ToString() },
+                {"researchTime", 3600.ToString() },
+                {"buildPrice", 250.ToString() },
+                {"buildTime", 1800.ToString() },
+                {"pressure", (-4).ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeDensityDecreaseBiofixtureLab) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Biofixture Lab") },
                 {"summary", GNLocalization.stringForKey("One way to get rid of CO2 is by splitting it up: the carbon can be recycled into the emerging biosphere, and the oxygen can be released to help raise the O2 percentage of the air. The process can be labor intensive, but ultimately it can produce many positive results.") },
-                {"researchPrice", ((int)2000).ToString() },
-                {"researchTime", ((int)7200).ToString() },
-                {"buildPrice", ((int)500).ToString() },
-                {"buildTime", ((int)3600).ToString() },
-                {"pressure", ((int)-40).ToString() },
-                {oxygenKey, ((int)10).ToString() }
+                {"researchPrice", 2000.ToString() },
+                {"researchTime", 7200.ToString() },
+                {"buildPrice", 500.ToString() },
+                {"buildTime", 3600.ToString() },
+                {"pressure", (-40).ToString() },
+                {oxygenKey, 10.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeDensityDecreaseHydrogenProcessor) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Hydrogen Processor") },
                 {"summary", GNLocalization.stringForKey("Hydrogen is the most plentiful element in the universe, and will be vital to our transformation of the atmosphere. By reacting carbon dioxide with hydrogen, we can rapidly thin the atmosphere and produce elemental carbon, water, and a small amount of heat as side effects, through a process called the Bosch reaction.") },
-                {"researchPrice", ((int)4000).ToString() },
-                {"researchTime", ((int)14400).ToString() },
-                {"buildPrice", ((int)1000).ToString() },
-                {"buildTime", ((int)7200).ToString() },
-                {"pressure", ((int)-100).ToString() },
-                {"water", ((int)20).ToString() },
-                {"heat", ((int)10).ToString() }
+                {"researchPrice", 4000.ToString() },
+                {"researchTime", 14400.ToString() },
+                {"buildPrice", 1000.ToString() },
+                {"buildTime", 7200.ToString() },
+                {"pressure", (-100).ToString() },
+                {"water", 20.ToString() },
+                {"heat", 10.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeDensityIncreaseThermalDust) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Thermal Dust") },
                 {"summary", GNLocalization.stringForKey("The darker the color of an object, the more light it will absorb and turn into heat. By coating sheets and glaciers of frozen CO2 in specially-designed black powder, we can help warm them and begin releasing the carbon dioxide into the atmosphere.") },
-                {"researchPrice", ((int)1000).ToString() },
-                {"researchTime", ((int)3600).ToString() },
-                {"buildPrice", ((int)250).ToString() },
-                {"buildTime", ((int)1800).ToString() },
-                {"pressure", ((int)4).ToString() }
+                {"researchPrice", 1000.ToString() },
+                {"researchTime", 3600.ToString() },
+                {"buildPrice", 250.ToString() },
+                {"buildTime", 1800.ToString() },
+                {"pressure", 4.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeDensityIncreaseAtmoGenSuite) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("AtmoGen Suite") },
                 {"summary", GNLocalization.stringForKey("At its core, the manipulation of a global atmosphere just amounts to fairly basic chemistry, but projected out onto a massive scale. Developed to help counteract the effects of climate change on Earth, the AtmoGen is an automated suite of chemistry systems designed to produce large quantities of whatever gasses we need, and release them into the atmosphere.") },
-                {"researchPrice", ((int)2000).ToString() },
-                {"researchTime", ((int)7200).ToString() },
-                {"buildPrice", ((int)500).ToString() },
-                {"buildTime", ((int)3600).ToString() },
-                {"pressure", ((int)60).ToString() },
-                {"oxygen", ((int)10).ToString() }
+                {"researchPrice", 2000.ToString() },
+                {"researchTime", 7200.ToString() },
+                {"buildPrice", 500.ToString() },
+                {"buildTime", 3600.ToString() },
+                {"pressure", 60.ToString() },
+                {"oxygen", 10.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeDensityIncreasePocketMine) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Pocket Mine") },
                 {"summary", GNLocalization.stringForKey("Even planets with the thinnest of atmospheres contain pockets of gas locked deep beneath their surface. Some of these gas pockets can be massive, containing thousands of tonnes of CO2 and more. By finding these pockets and, very carefully of course, releasing their gas contents into the open air, we can thicken the global atmosphere quite quickly.") },
-                {"researchPrice", ((int)4000).ToString() },
-                {"researchTime", ((int)14400).ToString() },
-                {"buildPrice", ((int)1000).ToString() },
-                {"buildTime", ((int)7200).ToString() },
-                {"pressure", ((int)100).ToString() },
-                {"oxygen", ((int)20).ToString() },
-                {"money", ((int)2).ToString() }
+                {"researchPrice", 4000.ToString() },
+                {"researchTime", 14400.ToString() },
+                {"buildPrice", 1000.ToString() },
+                {"buildTime", 7200.ToString() },
+                {"pressure", 100.ToString() },
+                {"oxygen", 20.ToString() },
+                {"money", 2.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeOxygenDecreaseO2Filter) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("O2 Filter") },
                 {"summary", GNLocalization.stringForKey("It’s inelegant, but effective: a facility dedicated to simply filtering O2 out of the atmosphere and storing it in pressurized containers. From there, it can be shipped off-world, used for various industrial processes, or simply buried.") },
-                {"researchPrice", ((int)1000).ToString() },
-                {"researchTime", ((int)3600).ToString() },
-                {"buildPrice", ((int)250).ToString() },
-                {"buildTime", ((int)1800).ToString() },
-                {"oxygen", ((int)-4).ToString() }
+                {"researchPrice", 1000.ToString() },
+                {"researchTime", 3600.ToString() },
+                {"buildPrice", 250.ToString() },
+                {"buildTime", 1800.ToString() },
+                {"oxygen", (-4).ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeOxygenDecreaseCarbonFixer) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Carbon Fixer") },
                 {"summary", GNLocalization.stringForKey("One convenient way of reducing the oxygen percentage of the atmosphere is through the application of carbon: with a carbon fixture plant, we can lower the O2 content while simultaneously thickening the atmosphere and warming the planet.") },
-                {"researchPrice", ((int)2000).ToString() },
-                {"researchTime", ((int)7200).ToString() },
-                {"buildPrice", ((int)500).ToString() },
-                {"buildTime", ((int)3600).ToString() },
-                {"oxygen", ((int)-40).ToString() },
-                {"pressure", ((int)10).ToString() }
+                {"researchPrice", 2000.ToString() },
+                {"researchTime", 7200.ToString() },
+                {"buildPrice", 500.ToString() },
+                {"buildTime", 3600.ToString() },
+                {"oxygen", (-40).ToString() },
+                {"pressure", 10.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeOxygenDecreaseHydroGenerator) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Hydro Generator") },
                 {"summary", GNLocalization.stringForKey("It's an experiment every grade school chemistry student has seen: hydrogen plus oxygen plus fire equals water. Our methods are slightly more complex, but the end result is the same: the removal of oxygen from the atmosphere, and the creation of new water.") },
-                {"researchPrice", ((int)4000).ToString() },
-                {"researchTime", ((int)14400).ToString() },
-                {"buildPrice", ((int)1000).ToString() },
-                {"buildTime", ((int)7200).ToString() },
-                {"oxygen", ((int)-80).ToString() },
-                {"water", ((int)20).ToString() }
+                {"researchPrice", 4000.ToString() },
+                {"researchTime", 14400.ToString() },
+                {"buildPrice", 1000.ToString() },
+                {"buildTime", 7200.ToString() },
+                {"oxygen", (-80).ToString() },
+                {"water", 20.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeOxygenIncreaseOxygenPlant) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Oxygen Plant") },
                 {"summary", GNLocalization.stringForKey("Even when oxygen isn't present in a planet's atmosphere, there are often still huge quantities of it available, hidden away in more complex molecules on the surface, or in other atmospheric gasses such as carbon monoxide and dioxide. By gathering these sources and freeing the component oxygen molecules, we can begin to re-introduce it into the atmosphere.") },
-                {"researchPrice", ((int)1000).ToString() },
-                {"researchTime", ((int)3600).ToString() },
-                {"buildPrice", ((int)250).ToString() },
-                {"buildTime", ((int)1800).ToString() },
-                {"oxygen", ((int)4).ToString() }
+                {"researchPrice", 1000.ToString() },
+                {"researchTime", 3600.ToString() },
+                {"buildPrice", 250.ToString() },
+                {"buildTime", 1800.ToString() },
+                {"oxygen", 4.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeOxygenIncreaseCyanoVats) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("CyanoVats") },
                 {"summary", GNLocalization.stringForKey("When the Earth was young and life was new, the atmosphere was gradually filled with oxygen due to the efforts of cyanobacteria, also known as blue-green algae. Even before life can survive on the surface, cultivated gardens of cyanobacteria can help convert the atmosphere into one a little bit more like that of Earth.") },
-                {"researchPrice", ((int)2000).ToString() },
-                {"researchTime", ((int)7200).ToString() },
-                {"buildPrice", ((int)500).ToString() },
-                {"buildTime", ((int)3600).ToString() },
-                {"oxygen", ((int)60).ToString() },
-                {"pressure", ((int)-10).ToString() }
+                {"researchPrice", 2000.ToString() },
+                {"researchTime", 7200.ToString() },
+                {"buildPrice", 500.ToString() },
+                {"buildTime", 3600.ToString() },
+                {"oxygen", 60.ToString() },
+                {"pressure", (-10).ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeOxygenIncreaseKelpFarm) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Kelp Farm") },
                 {"summary", GNLocalization.stringForKey("Though not as visible as land-based rainforests, most of Earth's oxygen is actually produced by great kelp forests in the ocean. By replicating this process in a lab, we can produce enormous quantities of oxygen even before this planet can support a native kelp population.") },
-                {"researchPrice", ((int)4000).ToString() },
-                {"researchTime", ((int)14400).ToString() },
-                {"buildPrice", ((int)1000).ToString() },
-                {"buildTime", ((int)7200).ToString() },
-                {"oxygen", ((int)120).ToString() },
-                {waterKey, ((int)20).ToString() },
-                {"pressure", ((int)-10).ToString() }
+                {"researchPrice", 4000.ToString() },
+                {"researchTime", 14400.ToString() },
+                {"buildPrice", 1000.ToString() },
+                {"buildTime", 7200.ToString() },
+                {"oxygen", 120.ToString() },
+                {waterKey, 20.ToString() },
+                {"pressure", (-10).ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeWaterDecreaseGeoCistern) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("GeoCistern") },
                 {"summary", GNLocalization.stringForKey("The simplest way to get rid of water is simply to lock it away. Of course, this is easier said than done when faced with entire oceans worth of excess water. Luckily, recent advances in asteroid mining are allowing us to hollow out and reinforce colossal spaces deep under the planet's crust, where vast expanses of water can be stored safely and securely, away from the surface hydrosphere.") },
-                {"researchPrice", ((int)1000).ToString() },
-                {"researchTime", ((int)3600).ToString() },
-                {"buildPrice", ((int)250).ToString() },
-                {"buildTime", ((int)1800).ToString() },
-                {"water", ((int)-4).ToString() }
+                {"researchPrice", 1000.ToString() },
+                {"researchTime", 3600.ToString() },
+                {"buildPrice", 250.ToString() },
+                {"buildTime", 1800.ToString() },
+                {"water", (-4).ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeWaterDecreaseElectrolysisPlant) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Electrolysis Plant") },
                 {"summary", GNLocalization.stringForKey("As any schoolchild knows, water is made up of two parts hydrogen and one part oxygen. When faced with excess water on a planet's surface, one creative solution is to get rid of it entirely: split it up into its constituent elements, and use the hydrogen for power while the oxygen is processed and released into the atmosphere.") },
-                {"researchPrice", ((int)2000).ToString() },
-                {"researchTime", ((int)7200).ToString() },
-                {"buildPrice", ((int)500).ToString() },
-                {"buildTime", ((int)3600).ToString() },
-                {"water", ((int)-40).ToString() },
-                {"oxygen", ((int)10).ToString() }
+                {"researchPrice", 2000.ToString() },
+                {"researchTime", 7200.ToString() },
+                {"buildPrice", 500.ToString() },
+                {"buildTime", 3600.ToString() },
+                {"water", (-40).ToString() },
+                {"oxygen", 10.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeWaterDecreaseIceLauncher) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Ice Launcher") },
                 {"summary", GNLocalization.stringForKey("\"Throwing snowballs at God,\" that's how CEO Nwabudike Morgan described this incredibly ambitious project. Drawing water from the local hydrosphere, this facility will freeze and compact it into giant building-sized blocks, coat those blocks in heat-resistant supermaterials, and then launch them into space like comets in reverse. It's a huge undertaking, but one that has already begun drawing large tourism crowds for every launch.") },
-                {"researchPrice", ((int)4000).ToString() },
-                {"researchTime", ((int)14400).ToString() },
-                {"buildPrice", ((int)1000).ToString() },
-                {"buildTime", ((int)7200).ToString() },
-                {"water", ((int)-120).ToString() },
-                {"pressure", ((int)-10).ToString() },
-                {"money", ((int)3).ToString() }
+                {"researchPrice", 4000.ToString() },
+                {"researchTime", 14400.ToString() },
+                {"buildPrice", 1000.ToString() },
+                {"buildTime", 7200.ToString() },
+                {"water", (-120).ToString() },
+                {"pressure", (-10).ToString() },
+                {"money", 3.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeWaterIncreaseCloudSeeder) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Cloud Seeder") },
                 {"summary", GNLocalization.stringForKey("First pioneered on Earth, cloud seeding involves distributing chemicals into the air that encourage the formation of clouds and precipitation. It can't create new water, but it can help jump-start the local hydrosphere and get hidden water sources into circulation.") },
-                {"researchPrice", ((int)1000).ToString() },
-                {"researchTime", ((int)3600).ToString() },
-                {"buildPrice", ((int)250).ToString() },
-                {"buildTime", ((int)1800).ToString() },
-                {"water", ((int)4).ToString() }
+                {"researchPrice", 1000.ToString() },
+                {"researchTime", 3600.ToString() },
+                {"buildPrice", 250.ToString() },
+                {"buildTime", 1800.ToString() },
+                {"water", 4.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeWaterIncreaseAquiferNetwork) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Aquifer Network") },
                 {"summary", GNLocalization.stringForKey("One of the great surprises of astronomy in the 20th and 21st centuries was the discovery that water isn't unique to Earth. In fact, it's almost everywhere. By seeking out underground glaciers and subterranean lakes, we can tap a substantial source of local water.") },
-                {"researchPrice", ((int)2000).ToString() },
-                {"researchTime", ((int)7200).ToString() },
-                {"buildPrice", ((int)500).ToString() },
-                {"buildTime", ((int)3600).ToString() },
-                {"water", ((int)40).ToString() },
-                {"pressure", ((int)10).ToString() }
+                {"researchPrice", 2000.ToString() },
+                {"researchTime", 7200.ToString() },
+                {"buildPrice", 500.ToString() },
+                {"buildTime", 3600.ToString() },
+                {"water", 40.ToString() },
+                {"pressure", 10.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeWaterIncreaseCometSling) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Comet Sling") },
                 {"summary", GNLocalization.stringForKey("Comets are the source of most of Earth's water, so what better place to find water for Humanity's next planet as well? It will be a huge effort, but if we can develop a network of deep space hubs for redirecting nearby comets, we'll have a virtually unlimited source of water for all our needs.") },
-                {"researchPrice", ((int)4000).ToString() },
-                {"researchTime", ((int)14400).ToString() },
-                {"buildPrice", ((int)1000).ToString() },
-                {"buildTime", ((int)7200).ToString() },
-                {"water", ((int)120).ToString() },
-                {"money", ((int)8).ToString() },
-                {heatKey, ((int)-10).ToString() }
+                {"researchPrice", 4000.ToString() },
+                {"researchTime", 14400.ToString() },
+                {"buildPrice", 1000.ToString() },
+                {"buildTime", 7200.ToString() },
+                {"water", 120.ToString() },
+                {"money", 8.ToString() },
+                {heatKey, (-10).ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypeBiomassDecreaseAlgaeColony) {
             if (AppDelegate.Instance.currentGame.isUsingBiospheres) {
                 return new Dictionary<string, string> {
                     {"name", GNLocalization.stringForKey("Tidal Enclave") },
                     {"summary", GNLocalization.stringForKey("Establishing a new aquatic species on a barren world requires more than dumping a few specimens into the water. A Tidal Enclave is a fully-featured conservation suite, complete with monitors and environmental controls, designed to help a new species get established before it is released into the wild. The facility can only support one species at a time, but then this process was never going to be a quick one.") },
-                    {"researchPrice", ((int)1000).ToString() },
-                    {"researchTime", ((int)3600).ToString() },
-                    {"buildPrice", ((int)250).ToString() },
-                    {"buildTime", ((int)1800).ToString() },
-                    {"aquatic species", ((int)1).ToString() }
+                    {"researchPrice", 1000.ToString() },
+                    {"researchTime", 3600.ToString() },
+                    {"buildPrice", 250.ToString() },
+                    {"buildTime", 1800.ToString() },
+                    {"aquatic species", 1.ToString() }
                 };
             } else {
                 return new Dictionary<string, string> {
                     {"name", GNLocalization.stringForKey("Algae Colony") },
                     {"summary", GNLocalization.stringForKey("During the early phases of terraforming, large-scale plantlife will have a much harder time surviving on an alien planet. The biosphere will need to be built up from smaller lifeforms, beginning with patches of genetically targeted algae placed in exposed gardens on the surface. From these humble beginnings, you can build paradise.") },
-                    {"researchPrice", ((int)1000).ToString() },
-                    {"researchTime", ((int)3600).ToString() },
-                    {"buildPrice", ((int)250).ToString() },
-                    {"buildTime", ((int)1800).ToString() },
-                    {"biomass", ((int)8).ToString() },
-                    {"water", ((int)-4).ToString() }
+                    {"researchPrice", 1000.ToString() },
+                    {"researchTime", 3600.ToString() },
+                    {"buildPrice", 250.ToString() },
+                    {"buildTime", 1800.ToString() },
+                    {"biomass", 8.ToString() },
+                    {"water", (-4).ToString() }
                 };
             }
         } else if (type == GNFacilityType.GNFacilityTypeBiomassDecreaseKelpForest) {
@@ -468,23 +468,23 @@ public class GNFacility {
                 return new Dictionary<string, string> {
                     {"name", GNLocalization.stringForKey("Deep-Sea Collective") },
                     {"summary", GNLocalization.stringForKey("Once an aquatic ecosystem begins to take hold, it is important to maintain careful observation of it to make sure all the new species are interacting as expected. The establishment of an undersea research station will help aid these efforts, allowing more rapid deployment of new species into our burgeoning biosphere.") },
-                    {"researchPrice", ((int)2000).ToString() },
-                    {"researchTime", ((int)7200).ToString() },
-                    {"buildPrice", ((int)500).ToString() },
-                    {"buildTime", ((int)3600).ToString() },
-                    {"aquatic species", ((int)2).ToString() },
-                    {"oxygen", ((int)10).ToString() }
+                    {"researchPrice", 2000.ToString() },
+                    {"researchTime", 7200.ToString() },
+                    {"buildPrice", 500.ToString() },
+                    {"buildTime", 3600.ToString() },
+                    {"aquatic species", 2.ToString() },
+                    {"oxygen", 10.ToString() }
                 };
             } else {
                 return new Dictionary<string, string> {
                     {"name", GNLocalization.stringForKey("Kelp Forest") },
                     {"summary", GNLocalization.stringForKey("Land-based plantlife gets all the glory, but undersea kelp forests will play a huge role in the development of a native biosphere on this world. Giant kelp can grow an astonishing 60 centimeters every day, allowing it to rapidly spread throughout the new oceans and creating a robust foundation for the rich underwater biosphere to come.") },
-                    {"researchPrice", ((int)2000).ToString() },
-                    {"researchTime", ((int)7200).ToString() },
-                    {"buildPrice", ((int)500).ToString() },
-                    {"buildTime", ((int)3600).ToString() },
-                    {"biomass", ((int)80).ToString() },
-                    {"oxygen", ((int)30).ToString() }
+                    {"researchPrice", 2000.ToString() },
+                    {"researchTime", 7200.ToString() },
+                    {"buildPrice", 500.ToString() },
+                    {"buildTime", 3600.ToString() },
+                    {"biomass", 80.ToString() },
+                    {"oxygen", 30.ToString() }
                 };
             }
         } else if (type == GNFacilityType.GNFacilityTypeBiomassDecreaseCoralReef) {
@@ -492,24 +492,24 @@ public class GNFacility {
                 return new Dictionary<string, string> {
                     {"name", GNLocalization.stringForKey("Reef Institute") },
                     {"summary", GNLocalization.stringForKey("The cultivation of a stable aquatic biosphere is a massive undertaking that will require thousands of experts in hundreds of fields, from genetics to ecology to xenobiology and more. Under the direction of widely-renowned scientist Prokhor Zakharov, the Reef Institute brings the many disparate threads of this effort under one roof, where scientists can mingle and share their efforts in both focused and interdisciplinary studies.") },
-                    {"researchPrice", ((int)4000).ToString() },
-                    {"researchTime", ((int)14400).ToString() },
-                    {"buildPrice", ((int)1000).ToString() },
-                    {"buildTime", ((int)7200).ToString() },
-                    {"aquatic species", ((int)3).ToString() },
-                    {"population", ((int)10).ToString() },
-                    {"water", ((int)20).ToString() }
+                    {"researchPrice", 4000.ToString() },
+                    {"researchTime", 14400.ToString() },
+                    {"buildPrice", 1000.ToString() },
+                    {"buildTime", 7200.ToString() },
+                    {"aquatic species", 3.ToString() },
+                    {"population", 10.ToString() },
+                    {"water", 20.ToString() }
                 };
             } else {
                 return new Dictionary<string, string> {
                     {"name", GNLocalization.stringForKey("Coral Reef") },
                     {"summary", GNLocalization.stringForKey("Before dying out in the mid-21st century, the great coral reefs of Earth were a priceless treasure. Not just a haven for incredible biodiversity, a new reef would doubtless be a strong draw for local tourism.") },
-                    {"researchPrice", ((int)4000).ToString() },
-                    {"researchTime", ((int)14400).ToString() },
-                    {"buildPrice", ((int)1000).ToString() },
-                    {"buildTime", ((int)7200).ToString() },
-                    {"biomass", ((int)120).ToString() },
-                    {"population", ((int)20).ToString() },
+                    {"researchPrice", 4000.ToString() },
+                    {"researchTime", 14400.ToString() },
+                    {"buildPrice", 1000.ToString() },
+                    {"buildTime", 7200.ToString() },
+                    {"biomass", 120.ToString() },
+                    {"population", 20.ToString() },
                     {"money", ((int)(4.0 * receivesBonus)).ToString() }
                 };
             }
@@ -518,21 +518,21 @@ public class GNFacility {
                 return new Dictionary<string, string> {
                     {"name", GNLocalization.stringForKey("Automated Nursery") },
                     {"summary", GNLocalization.stringForKey("Designing organisms is only half the challenge of building a new biosphere from scratch: we also have to cultivate and spread the organisms across the surface. By automating this process, we can quickly design and seed new species across the world, to speed the way to the establishment of a this-sustaining biosphere.") },
-                    {"researchPrice", ((int)1000).ToString() },
-                    {"researchTime", ((int)3600).ToString() },
-                    {"buildPrice", ((int)250).ToString() },
-                    {"buildTime", ((int)1800).ToString() },
-                    {"terrestrial species", ((int)1).ToString() }
+                    {"researchPrice", 1000.ToString() },
+                    {"researchTime", 3600.ToString() },
+                    {"buildPrice", 250.ToString() },
+                    {"buildTime", 1800.ToString() },
+                    {"terrestrial species", 1.ToString() }
                 };
             } else {
                 return new Dictionary<string, string> {
                     {"name", GNLocalization.stringForKey("Soil Farm") },
                     {"summary", GNLocalization.stringForKey("A few plant species will be able to live in the local dirt as-is, but most will require the sort of bio-rich soil they would find back on Earth. Eventually this sort of soil will be produced naturally by the biosphere, but we can get a jump on the process by manufacturing soil manually and introducing it into the environment.") },
-                    {"researchPrice", ((int)1000).ToString() },
-                    {"researchTime", ((int)3600).ToString() },
-                    {"buildPrice", ((int)250).ToString() },
-                    {"buildTime", ((int)1800).ToString() },
-                    {"biomass", ((int)4).ToString() }
+                    {"researchPrice", 1000.ToString() },
+                    {"researchTime", 3600.ToString() },
+                    {"buildPrice", 250.ToString() },
+                    {"buildTime", 1800.ToString() },
+                    {"biomass", 4.ToString() }
                 };
             }
         } else if (type == GNFacilityType.GNFacilityTypeBiomassIncreaseGrassFarm) {
@@ -540,23 +540,23 @@ public class GNFacility {
                 return new Dictionary<string, string> {
                     {"name", GNLocalization.stringForKey("EcoSimulator") },
                     {"summary", GNLocalization.stringForKey("Using adaptive software and the latest supercomputer technology, our scientists can simulate entire ecosystems in great detail. This will help us better target future organisms as we build our biosphere, and may even have a profitable side-application as a gaming app for the public. Only time will tell if such a program would be popular as a game.") },
-                    {"researchPrice", ((int)2000).ToString() },
-                    {"researchTime", ((int)7200).ToString() },
-                    {"buildPrice", ((int)500).ToString() },
-                    {"buildTime", ((int)3600).ToString() },
-                    {"terrestrial species", ((int)2).ToString() },
-                    {"heat", ((int)10).ToString() }
+                    {"researchPrice", 2000.ToString() },
+                    {"researchTime", 7200.ToString() },
+                    {"buildPrice", 500.ToString() },
+                    {"buildTime", 3600.ToString() },
+                    {"terrestrial species", 2.ToString() },
+                    {"heat", 10.ToString() }
                 };
             } else {
                 return new Dictionary<string, string> {
                     {"name", GNLocalization.stringForKey("Grass Farm") },
                     {"summary", GNLocalization.stringForKey("Grass is rarely in the spotlight, but it provides fundamental nourishment for millions of animal species across the Earth and holds a vital place in the planetary biosphere. By developing and cultivating genetically-engineered grasses designed specifically for the local environment, we can begin literally laying the groundwork for entire future biomes.") },
-                    {"researchPrice", ((int)2000).ToString() },
-                    {"researchTime", ((int)7200).ToString() },
-                    {"buildPrice", ((int)500).ToString() },
-                    {"buildTime", ((int)3600).ToString() },
-                    {"biomass", ((int)40).ToString() },
-                    {"water", ((int)-10).ToString() }
+                    {"researchPrice", 2000.ToString() },
+                    {"researchTime", 7200.ToString() },
+                    {"buildPrice", 500.ToString() },
+                    {"buildTime", 3600.ToString() },
+                    {"biomass", 40.ToString() },
+                    {"water", (-10).ToString() }
                 };
             }
         } else if (type == GNFacilityType.GNFacilityTypeBiomassIncreaseForestStand) {
@@ -564,92 +564,92 @@ public class GNFacility {
                 return new Dictionary<string, string> {
                     {"name", GNLocalization.stringForKey("Zoological Society") },
                     {"summary", GNLocalization.stringForKey("Ultimately, the single most important factor in any ecological effort is education: not only does it help create the next generation of scientists and specialists, it also helps teach the public why the effort is important in the first place. By establishing a Zoological Society to help spread public interest in ecology, we take a large step toward establishing the global biosphere.") },
-                    {"researchPrice", ((int)4000).ToString() },
-                    {"researchTime", ((int)14400).ToString() },
-                    {"buildPrice", ((int)1000).ToString() },
-                    {"buildTime", ((int)7200).ToString() },
-                    {"terrestrial species", ((int)3).ToString() },
-                    {"pressure", ((int)20).ToString() },
-                    {"water", ((int)-20).ToString() }
+                    {"researchPrice", 4000.ToString() },
+                    {"researchTime", 14400.ToString() },
+                    {"buildPrice", 1000.ToString() },
+                    {"buildTime", 7200.ToString() },
+                    {"terrestrial species", 3.ToString() },
+                    {"pressure", 20.ToString() },
+                    {"water", (-20).ToString() }
                 };
             } else {
                 return new Dictionary<string, string> {
                     {"name", GNLocalization.stringForKey("Forest Stand") },
                     {"summary", GNLocalization.stringForKey("The great forests of Earth developed over the course of thousands or even millions of years, a timescale which is impractical for our colonization timetable. If we plant artificial forest stands in strategic places around the planet, we can accelerate the growth of new forests and solidify the planetary biosphere in a much shorter timeframe.") },
-                    {"researchPrice", ((int)4000).ToString() },
-                    {"researchTime", ((int)14400).ToString() },
-                    {"buildPrice", ((int)1000).ToString() },
-                    {"buildTime", ((int)7200).ToString() },
-                    {"biomass", ((int)100).ToString() },
-                    {"oxygen", ((int)20).ToString() },
-                    {"water", ((int)-20).ToString() }
+                    {"researchPrice", 4000.ToString() },
+                    {"researchTime", 14400.ToString() },
+                    {"buildPrice", 1000.ToString() },
+                    {"buildTime", 7200.ToString() },
+                    {"biomass", 100.ToString() },
+                    {"oxygen", 20.ToString() },
+                    {"water", (-20).ToString() }
                 };
             }
         } else if (type == GNFacilityType.GNFacilityTypePopulationDecreaseHabUnit) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Hab Unit") },
                 {"summary", GNLocalization.stringForKey("Until the planet has been terraformed, settlers can only survive on the surface using this-contained, air-tight habitations. A Hab Unit is a simple, compact structure that can support an early landing party or the beginnings of a new settlement.") },
-                {"researchPrice", ((int)1000).ToString() },
-                {"researchTime", ((int)3600).ToString() },
-                {"buildPrice", ((int)250).ToString() },
-                {"buildTime", ((int)1800).ToString() },
+                {"researchPrice", 1000.ToString() },
+                {"researchTime", 3600.ToString() },
+                {"buildPrice", 250.ToString() },
+                {"buildTime", 1800.ToString() },
                 {"habitations", ((int)(100.0 * costModifier)).ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypePopulationDecreaseHabComplex) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Hab Complex") },
                 {"summary", GNLocalization.stringForKey("People can only live in tin cans for so long. A Hab Complex is the next generation of this-contained living space for an inhospitable environment, designed to provide more comfort and support for a larger community over a longer term.") },
-                {"researchPrice", ((int)2000).ToString() },
-                {"researchTime", ((int)7200).ToString() },
-                {"buildPrice", ((int)500).ToString() },
-                {"buildTime", ((int)3600).ToString() },
+                {"researchPrice", 2000.ToString() },
+                {"researchTime", 7200.ToString() },
+                {"buildPrice", 500.ToString() },
+                {"buildTime", 3600.ToString() },
                 {"habitations", ((int)(2500.0 * costModifier)).ToString() },
-                {"oxygen", ((int)10).ToString() }
+                {"oxygen", 10.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypePopulationDecreaseHabDome) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Hab Dome") },
                 {"summary", GNLocalization.stringForKey("Terraforming an entire world is a long, slow process. A Habitation Dome provides your citizens with the ultimate in long-term this-contained living spaces, providing room for thousands upon thousands of people to live comfortably, all beneath a huge, translucent dome.") },
-                {"researchPrice", ((int)4000).ToString() },
-                {"researchTime", ((int)14400).ToString() },
-                {"buildPrice", ((int)1000).ToString() },
-                {"buildTime", ((int)7200).ToString() },
+                {"researchPrice", 4000.ToString() },
+                {"researchTime", 14400.ToString() },
+                {"buildPrice", 1000.ToString() },
+                {"buildTime", 7200.ToString() },
                 {"habitations", ((int)(50000.0 * costModifier)).ToString() },
-                {"water", ((int)20).ToString() },
-                {oxygenKey, ((int)10).ToString() }
+                {"water", 20.ToString() },
+                {oxygenKey, 10.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypePopulationIncreaseChildrensCreche) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Children's Creche") },
                 {"summary", GNLocalization.stringForKey("Many potential parents are discouraged from having children by the time and expense it takes to raise them to adulthood. While understandable, this ultimately leads to lower birthrates and slows our efforts at colonization. By establishing facilities where children can receive communal care and education, we will encourage more young people to become parents and increase our overall population.") },
-                {"researchPrice", ((int)1000).ToString() },
-                {"researchTime", ((int)3600).ToString() },
-                {"buildPrice", ((int)250).ToString() },
-                {"buildTime", ((int)1800).ToString() },
-                {"population", ((int)10).ToString() }
+                {"researchPrice", 1000.ToString() },
+                {"researchTime", 3600.ToString() },
+                {"buildPrice", 250.ToString() },
+                {"buildTime", 1800.ToString() },
+                {"population", 10.ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypePopulationIncreaseTransitNetwork) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Transit Network") },
                 {"summary", GNLocalization.stringForKey("It's not enough to simply reach land on a planet, you also have to be able to get around on its surface. A robust transit network will allow for greater exploration and colonization of the surface, encouraging more people to immigrate and allowing locals greater access to the frontier.") },
-                {"researchPrice", ((int)2000).ToString() },
-                {"researchTime", ((int)7200).ToString() },
-                {"buildPrice", ((int)500).ToString() },
-                {"buildTime", ((int)3600).ToString() },
-                {"population", ((int)80).ToString() },
-                {oxygenKey, ((int)-10).ToString() }
+                {"researchPrice", 2000.ToString() },
+                {"researchTime", 7200.ToString() },
+                {"buildPrice", 500.ToString() },
+                {"buildTime", 3600.ToString() },
+                {"population", 80.ToString() },
+                {oxygenKey, (-10).ToString() }
             };
         } else if (type == GNFacilityType.GNFacilityTypePopulationIncreaseSpaceport) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("Spaceport") },
                 {"summary", GNLocalization.stringForKey("Small colonies and outposts can make do for a while with simple landing pads and runways, but if a colony expects to continue growing, it will eventually need a proper spaceport. This will allow not only the flow of visitors and new colonists, but will also stimulate the local economy and increase the colony's overall revenue.") },
-                {"researchPrice", ((int)4000).ToString() },
-                {"researchTime", ((int)14400).ToString() },
-                {"buildPrice", ((int)1000).ToString() },
-                {"buildTime", ((int)7200).ToString() },
-                {"population", ((int)120).ToString() },
+                {"researchPrice", 4000.ToString() },
+                {"researchTime", 14400.ToString() },
+                {"buildPrice", 1000.ToString() },
+                {"buildTime", 7200.ToString() },
+                {"population", 120.ToString() },
                 {"money", ((int)(10.0 * receivesBonus)).ToString() },
-                {"pressure", ((int)10).ToString() }
+                {"pressure", 10.ToString() }
             };
         }
 
@@ -753,7 +753,7 @@ public class GNFacility {
                     else if (key == "water")
                         returnString += GNLocalization.stringForKey("%@%.0f water (%@%.0f change)", info[key].intValue() < 0 ? string.Empty : "+", (info[key].intValue() * this.nextLevelModifier()).ToString(), info[key].intValue() < 0 ? string.Empty : "+", (info[key].intValue() * 0.5).ToString());
                     else if (key == "biomass")
-                        returnString += GNLocalization.stringForKey("%@%.0f biomass (%@%.0f change)", info[key].intValue() < 0 ? string.Empty : "+", (info[key].intValue() * this.nextLevelModifier() * (1.0 + AppDelegate.Instance.currentGame.environmentalism * 0.5) * (1.0 + -1.0 * (double)AppDelegate.Instance.currentGame.economy * 0.5)).ToString(), info[key].intValue() < 0 ? string.Empty : "+", (info[key].intValue() * 0.5 * (1.0 + AppDelegate.Instance.currentGame.environmentalism * 0.5) * (1.0 + -1.0 * (double)AppDelegate.Instance.currentGame.economy * 0.5)).ToString());
+                        returnString += GNLocalization.stringForKey("%@%.0f biomass (%@%.0f change)", info[key].intValue() < 0 ? string.Empty : "+", (info[key].intValue() * this.nextLevelModifier() * (1.0 + AppDelegate.Instance.currentGame.environmentalism * 0.5) * (1.0 + -1.0 * AppDelegate.Instance.currentGame.economy * 0.5)).ToString(), info[key].intValue() < 0 ? string.Empty : "+", (info[key].intValue() * 0.5 * (1.0 + AppDelegate.Instance.currentGame.environmentalism * 0.5) * (1.0 + -1.0 * AppDelegate.Instance.currentGame.economy * 0.5)).ToString());
                     else if (key == "aquatic species")
                         returnString += GNLocalization.stringForKey("%@%.0f aquatic species (%@%d change)", info[key].intValue() < 0 ? string.Empty : "+", (info[key].intValue() * this.nextLevelSpeciesModifier()).ToString(), info[key].intValue() < 0 ? string.Empty : "+", info[key].intValue().ToString());
                     else if (key == "terrestrial species")
