@@ -39,8 +39,7 @@ public class AWCountingLabel : Text
 				currentValue = Mathf.Max ((float)currentValue+(float)iterator, (float)finalValue);
 			}
 
-			string realText = baseText.Replace ("@value", (Mathf.Round ((float)currentValue)).ToString ("N0"));
-			this.text = realText;
+			this.text = baseText.Replace ("@value", (Mathf.Round ((float)currentValue)).ToString ("N0"));
 			GetComponent<LetterSpacing> ().spacing = (float)spacing;
 		}
 	}

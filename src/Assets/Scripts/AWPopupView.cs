@@ -31,8 +31,7 @@ public class AWPopupView : MonoBehaviour
 		this.glowView.transform.SetParent (this.gameObject.transform);
 		glowView.GetComponent<Image> ().color = new Color (0f, 0f, 0f, (77f/255.0f));
 
-		CGRect glowFrame = frame;
-		UIKit.setToCGRect (glowFrame, this.glowView.transform);
+		UIKit.setToCGRect (frame, this.glowView.transform);
 		Outline outline1 = this.glowView.AddComponent<Outline>();
 		outline1.effectColor = GNConstants.GNColorBlueGlow.colorWithAlpha(0.1f);
 		outline1.effectDistance = new Vector2 (5f, 5f);
@@ -48,8 +47,7 @@ public class AWPopupView : MonoBehaviour
 		this.popupView.transform.SetParent (this.gameObject.transform);
 		this.popupView.GetComponent<Image> ().sprite = Resources.Load<Sprite> ("starfield");
 
-		CGRect popupFrame = frame;
-		UIKit.setToCGRect (popupFrame, this.popupView.transform);
+		UIKit.setToCGRect (frame, this.popupView.transform);
 	}
 
 	public virtual void initWithSize(CGSize size)

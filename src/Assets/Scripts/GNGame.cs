@@ -1249,8 +1249,7 @@ public class GNGame : ISerializationCallbackReceiver {
 		}
 		
 		//Check for money
-		double currentMoney = money;
-		double moneyDiff = currentMoney - originalMoney;
+		double moneyDiff = money - originalMoney;
 		
 		//Check for time traveler
 		if (GraphicExtensions.timeIntervalSinceNow(previousIncrement) > 60) {

@@ -917,9 +917,7 @@ public class OrbitSelectionViewController : MonoBehaviour, GNCollectionViewDeleg
 		popup.setTapToDismiss( false );
 		popup.setYesTitle( GNLocalization.stringForKey("Confirm") );
 		popup.setYesBlock( () => {
-        	string fileName = game.gameID;
-			
-			Archiver.DeleteGame( fileName );
+			Archiver.DeleteGame( game.gameID );
 			collectionView.GetComponent<SavedGamesCollectionViewController>().collectionView.ReloadData();
 
 			popup.dismissPopup();

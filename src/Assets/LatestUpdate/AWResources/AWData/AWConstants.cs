@@ -150,8 +150,7 @@ public class AWConstants : MonoBehaviour {
 					hasHadANoneZeroValue = true;
 				}
 				if(seconds > 0 || hasHadANoneZeroValue){
-					int seconds_ = seconds;
-					durationString += seconds_ + " ";
+					durationString += seconds + " ";
 					if(seconds == 1){
 						durationString += "second";
 					} else {
@@ -190,8 +189,7 @@ public class AWConstants : MonoBehaviour {
 					hasHadANoneZeroValue = true;
 				}
 				if(seconds > 0 || hasHadANoneZeroValue){
-					int seconds_ = seconds;
-					durationString += (seconds_ + "s");
+					durationString += (seconds + "s");
 				}
 				return (durationString.Replace("  "," "));
 			}
@@ -230,8 +228,7 @@ public class AWConstants : MonoBehaviour {
 			}
 			
 			if(seconds > 0 || hasHadANoneZeroValue){
-				int seconds_ = seconds;
-				durationString += seconds_.ToString("D2");
+				durationString += seconds.ToString("D2");
 			}
 			
 			return durationString;
