@@ -213,7 +213,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate
     } else if (GNCurrentGame.planetName == "Lethe") {
       topSection.GetChildWithTag("2").GetComponent<Text>().text = GNLocalization.stringForKey("LANDFALL");
 
-      if (GNCurrentGame.independence <= 0.33)
+      if (GNCurrentGame.independence <= GNConstants.GNLetheInvestigationBreakthroughThreshold)
         topSection.GetChildWithTag("3").GetComponent<Text>().text = GNLocalization.stringForKey("INVESTIGATION");
       else
         topSection.GetChildWithTag("3").GetComponent<Text>().text = GNLocalization.stringForKey("CURE");

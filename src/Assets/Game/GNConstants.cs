@@ -129,7 +129,7 @@ public class GNConstants : MonoBehaviour
     
     public static double GNToleranceFloraWaterMinimum() { return AppDelegate.Instance.currentGame.idealSeaLevel * GNMinSeaLevelPercentForFlora; }
     public static double GNToleranceFloraWaterMaximum() { return AppDelegate.Instance.currentGame.idealSeaLevel * 1.75f; }
-    public static double GNToleranceFaunaWaterMinimum() { return AppDelegate.Instance.currentGame.idealSeaLevel * .5f; }
+    public static double GNToleranceFaunaWaterMinimum() { return AppDelegate.Instance.currentGame.idealSeaLevel * GNMinSeaLevelPercentForFauna; }
     public static double GNToleranceFaunaWaterMaximum() { return AppDelegate.Instance.currentGame.idealSeaLevel * 1.5f; }
     public static double GNToleranceFaunaBiomassMinimum() { return GNMinBiomassPercentForFauna * GNGameMaximumBiomass; }
     

@@ -153,9 +153,9 @@ public class ExamineCityViewController : MonoBehaviour, GNTableViewDelegate {
 		
 		if (GNCurrentGame.orbit.hasBuiltSpaceElevator && site is GNCity && !(site is GNMoon)) {
 		  if (site.siteID == GNCurrentGame.orbit.elevatorBase) {
-		    infoString += GNLocalization.stringForKey(@"SPACE ELEVATOR SOCKET\n%@ population\n%@", GNConstants.GNAddPlusIfNecessary(250), GNConstants.GNFormatCurrencyWithPlus(50));
+		    infoString += GNLocalization.stringForKey(@"SPACE ELEVATOR SOCKET\n%@ population\n%@", GNConstants.GNAddPlusIfNecessary(GNConstants.GNOrbitSpaceElevatorBasePopulationBonus), GNConstants.GNFormatCurrencyWithPlus(GNConstants.GNOrbitSpaceElevatorBaseMoneyBonus));
 		  } else {
-		    infoString += GNLocalization.stringForKey(@"SPACE ELEVATOR\n%@ population", GNConstants.GNAddPlusIfNecessary(100));
+		    infoString += GNLocalization.stringForKey(@"SPACE ELEVATOR\n%@ population", GNConstants.GNAddPlusIfNecessary(GNConstants.GNOrbitSpaceElevatorOtherPopulationBonus));
 		  }
 		}
 		

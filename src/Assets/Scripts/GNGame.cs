@@ -788,12 +788,12 @@ public class GNGame : ISerializationCallbackReceiver {
 			}
 		}
 		else if (AppDelegate.Instance.planetsInBundleAtIndex(6).Contains(planetName) && planetName != "Huanca") {
-			trappistTimer = new AWCountdown(1800, () => {
+			trappistTimer = new AWCountdown(GNConstants.GNTrappistTimerInterval, () => {
 				trappistEvent(trappistTimer);
 				}, true);
 			trappistTimer.shouldCatchUp = false;
 			trappistTimer.startCountdown();
-			tresuunakTimer = new AWCountdown(3600, ()=> {
+			tresuunakTimer = new AWCountdown(GNConstants.GNTresuunakTimerInterval, ()=> {
 				tresuunakCharged(tresuunakTimer);
 				}, true);
 			tresuunakTimer.shouldCatchUp = false;
@@ -1064,7 +1064,7 @@ public class GNGame : ISerializationCallbackReceiver {
 				//Increment elevator
 				if (orbit.hasBuiltSpaceElevator) {
 					if (city.siteID == orbit.elevatorBase) {
-						changeMoney(50d / 30 * iterationCount);
+						changeMoney(GNConstants.GNOrbitSpaceElevatorBaseMoneyBonus / 30 * iterationCount);
 					}
 				}
 			}
@@ -1101,9 +1101,9 @@ public class GNGame : ISerializationCallbackReceiver {
 			//Increment elevator
 			if (orbit.hasBuiltSpaceElevator) {
 				if (city.siteID == orbit.elevatorBase) {
-					city.changePopulation(250d / 30 * iterationCount);
+					city.changePopulation(GNConstants.GNOrbitSpaceElevatorBasePopulationBonus / 30 * iterationCount);
 				} else {
-					city.changePopulation(100d / 30 * iterationCount);
+					city.changePopulation(GNConstants.GNOrbitSpaceElevatorOtherPopulationBonus / 30 * iterationCount);
 				}
 			}
 			
@@ -1549,9 +1549,9 @@ public class GNGame : ISerializationCallbackReceiver {
 	public int hurryResearchCost()
 	{
 		if (difficulty == GNGameDifficulty.GNGameDifficultyExpert) {
-			return Mathf.CeilToInt(researchTimer.timeIntervalToNextFireDate() / 900f);
+			return Mathf.CeilToInt(researchTimer.timeIntervalToNextFireDate() / GNConstants.GNHurryTimeIntervalExpert);
 		}
-		return Mathf.CeilToInt(researchTimer.timeIntervalToNextFireDate() / 1800f);
+		return Mathf.CeilToInt(researchTimer.timeIntervalToNextFireDate() / GNConstants.GNHurryTimeInterval);
 	}
 	
 	public bool canHurryResearch()
@@ -1851,7 +1851,7 @@ public class GNGame : ISerializationCallbackReceiver {
 	
 	public double naturalBiomassGrowthRate()
 	{
-		return biomass * 0.00005 * habitabilityScore() * (1 + (environmentalism * 0.5)) * (1 + (-1 * economy * 0.5));
+		return biomass * GNConstants.GNBiomassNaturalGrowthRate * habitabilityScore() * (1 + (environmentalism * 0.5)) * (1 + (-1 * economy * 0.5));
 	}
 	
 	public double naturalOxygenGrowthRate()
@@ -2120,7 +2120,7 @@ public class GNGame : ISerializationCallbackReceiver {
 		    && AWConstants.AWIsBetween(GNConstants.GNToleranceFaunaPressureMinimum, airPressure, GNConstants.GNToleranceFaunaPressureMaximum)
 		    && AWConstants.AWIsBetween(GNConstants.GNToleranceFaunaOxygenMinimum, oxygenContent, GNConstants.GNToleranceFaunaOxygenMaximum)) {
 			if (seaLevel() > GNConstants.GNToleranceFaunaWaterMinimum() || orbit.hasBuiltSkyFarm) {
-				if (biomassRatio() > 0.3 || orbit.hasBuiltSkyFarm) {
+				if (biomassRatio() > GNConstants.GNMinBiomassPercentForFauna || orbit.hasBuiltSkyFarm) {
 					return true;
 				}
 			}
@@ -2161,7 +2161,7 @@ public class GNGame : ISerializationCallbackReceiver {
 				}
 				if(planetName == "Lethe")
 				{
-					if(independence <= 0.33)
+					if(independence <= GNConstants.GNLetheInvestigationBreakthroughThreshold)
 					{
 						return GNLocalization.stringForKey("Repopulate Lethe");
 					}
@@ -2245,7 +2245,7 @@ public class GNGame : ISerializationCallbackReceiver {
 			{
 				return GNLocalization.stringForKey("Decrease Sea Level");
 			}
-			if(biomassRatio() < 0.3)
+			if(biomassRatio() < GNConstants.GNMinBiomassPercentForFauna)
 			{
 				if(isUsingBiospheres)
 				{
@@ -2301,7 +2301,7 @@ public class GNGame : ISerializationCallbackReceiver {
 				}
 				if(planetName == "Lethe")
 				{
-					if(independence <= 0.33)
+					if(independence <= GNConstants.GNLetheInvestigationBreakthroughThreshold)
 					{
 						return GNLocalization.stringForKey("Repopulate Lethe");
 					}
@@ -2848,7 +2848,7 @@ public class GNGame : ISerializationCallbackReceiver {
 		if (type == GNModuleType.GNModuleTypeDefender) {
 			//Dvintek
 			trappistTimer.stopCountdown();
-			trappistTimer = new AWCountdown(1800, () => {
+			trappistTimer = new AWCountdown(GNConstants.GNTrappistTimerInterval, () => {
 				trappistEvent(trappistTimer);
 			}, true);
 			trappistTimer.shouldCatchUp = false;
@@ -2887,7 +2887,7 @@ public class GNGame : ISerializationCallbackReceiver {
 		}
 		//Reset countdown
 		isTresuunakReady = false;
-		tresuunakTimer = new AWCountdown(3600, () => {
+		tresuunakTimer = new AWCountdown(GNConstants.GNTresuunakTimerInterval, () => {
 			tresuunakCharged(tresuunakTimer);
 		}, true);
 		tresuunakTimer.shouldCatchUp = false;
@@ -3024,7 +3024,7 @@ public class GNGame : ISerializationCallbackReceiver {
 		if (rewardTimer != null) {
 			rewardTimer.stopCountdown();
 		}
-		rewardTimer = new AWVariableCountdown(90, 60, offerReward, false);
+		rewardTimer = new AWVariableCountdown(GNConstants.GNRewardTimerInterval, GNConstants.GNRewardTimerIntervalVariance, offerReward, false);
 		rewardTimer.shouldCatchUp = false;
 		rewardTimer.startCountdown();
 	}
@@ -3313,8 +3313,8 @@ public class GNGame : ISerializationCallbackReceiver {
 
 		//Restart video reward integration
 		startRewardTimer();
-		trappistTimer.timeInterval = 1800;
-		tresuunakTimer.timeInterval = 3600;
+		trappistTimer.timeInterval = GNConstants.GNTrappistTimerInterval;
+		tresuunakTimer.timeInterval = GNConstants.GNTresuunakTimerInterval;
 
 		//Timer actions are not saved: give the running timers theirs back
 		researchTimer.targetAction = () => { finishResearch(); };

@@ -102,7 +102,7 @@ public class GNOrganism : ISerializationCallbackReceiver
             org.Add("animalSupportOffered", 0.ToString());
             return org;
         }
-        else if ((int)type == (int)0)
+        else if (type == GNOrganismGeneType.GNOrganismGeneTypeKingdomSeaMicros)
         {
             org = new Dictionary<string, string>();
 
@@ -1346,7 +1346,7 @@ public class GNOrganism : ISerializationCallbackReceiver
             count++;
         }
 
-        if (count == 0 && (int)tier == 0)
+        if (count == 0 && tier == GNOrganismTier.GNOrganismTierMicro)
         {
             return 1;
         }
@@ -1537,7 +1537,7 @@ public class GNOrganism : ISerializationCallbackReceiver
 
     public double conservationCost()
     {
-        return Mathf.Abs((float)conservation) * 10d * -1d;
+        return Mathf.Abs((float)conservation) * GNConstants.GNConservationCost * -1d;
     }
 
     public double modifierEffects()
@@ -1807,7 +1807,7 @@ public class GNOrganism : ISerializationCallbackReceiver
         double offered = 0;
         double required = 0;
 
-        if ((int)tier == 0)
+        if (tier == GNOrganismTier.GNOrganismTierMicro)
         {
             offered = AppDelegate.Instance.currentGame.biosphere.microSupportOfferedForTerrain(terrainType());
             required = AppDelegate.Instance.currentGame.biosphere.microSupportRequiredForTerrain(terrainType());

@@ -173,7 +173,7 @@ public class GNFacility {
             waterKey = "biomass";
         }
 
-        if ((int)type == 0) {
+        if (type == GNFacilityType.GNFacilityTypeEmpty) {
             return new Dictionary<string, string> {
                 {"name", GNLocalization.stringForKey("(Under Construction)") }
             };
@@ -856,7 +856,7 @@ public class GNFacility {
     }
 
     public double primaryEffect() {
-        if ((int)type == 0)
+        if (type == GNFacilityType.GNFacilityTypeEmpty)
             return 0;
 
         else if (this.typeZone() == GNFacilityZone.GNFacilityZoneHeat)
@@ -1068,9 +1068,9 @@ public class GNFacility {
 
     public int hurryConstructionCost() {
         if (AppDelegate.Instance.currentGame.difficulty == GNGameDifficulty.GNGameDifficultyExpert)
-            return Mathf.CeilToInt(((float)this.constructionTimer.timeIntervalToNextFireDate()) / 900f); //doubled
+            return Mathf.CeilToInt(((float)this.constructionTimer.timeIntervalToNextFireDate()) / GNConstants.GNHurryTimeIntervalExpert); //doubled
         //RARITY: ~1/3rd cost (900, down to ~40, up sharply to +1)
-        return Mathf.CeilToInt(((float)this.constructionTimer.timeIntervalToNextFireDate()) / 1800f);
+        return Mathf.CeilToInt(((float)this.constructionTimer.timeIntervalToNextFireDate()) / GNConstants.GNHurryTimeInterval);
     }
 
     public bool canHurryConstruction() {
@@ -1117,7 +1117,7 @@ public class GNFacility {
     }
 
     public bool canBeUpgraded() {
-        if (this.level >= 5)
+        if (this.level >= GNConstants.GNFacilityMaximumLevel)
             return false;
 
         return true;
@@ -1170,9 +1170,9 @@ public class GNFacility {
 
     public int hurryUpgradeCost() {
         if (AppDelegate.Instance.currentGame.difficulty == GNGameDifficulty.GNGameDifficultyExpert)
-            return Mathf.CeilToInt(((float)this.upgradeTimer.timeIntervalToNextFireDate()) / 900f); //doubled
+            return Mathf.CeilToInt(((float)this.upgradeTimer.timeIntervalToNextFireDate()) / GNConstants.GNHurryTimeIntervalExpert); //doubled
         //RARITY: ~1/3rd cost (900, down to ~40, up sharply to +1)
-        return Mathf.CeilToInt(((float)this.upgradeTimer.timeIntervalToNextFireDate()) / 1800f);
+        return Mathf.CeilToInt(((float)this.upgradeTimer.timeIntervalToNextFireDate()) / GNConstants.GNHurryTimeInterval);
     }
 
     public bool canHurryUpgrade() {
