@@ -985,22 +985,7 @@ public class ExamineCityViewController : MonoBehaviour, GNTableViewDelegate {
 					}
 				}
 			} else {
-				city.facilities.Sort((GNFacility a, GNFacility b) => {
-				  return a.facilityID.CompareTo(b.facilityID);
-				});
-				city.facilities.Sort((GNFacility a, GNFacility b) => {
-				  return b.level.CompareTo(a.level);
-				});
-				city.facilities.Sort((GNFacility a, GNFacility b) => {
-				  int result = a.type.CompareTo(b.type);
-				  if (result == 0) {
-				    result = b.level.CompareTo(a.level);
-				  }
-				  if (result == 0) {
-				    result = a.facilityID.CompareTo(b.facilityID);
-				  }
-				  return result;
-				});
+				city.facilities.Sort(FacilitiesListTableViewController.compareFacilities);
 				
 				GNFacility facility = city.facilities[indexPath.row];
 				addInfoPanelForFacility(facility);

@@ -42,6 +42,21 @@ public class FacilitiesListTableViewController: GNBaseTableViewController {
 
 	//--------------------------------------
 
+	// The order the table shows a city's facilities in, and the order a tap picks from: by type, then highest level, then id.
+	public static int compareFacilities(GNFacility a, GNFacility b)
+	{
+		int result = a.type.CompareTo(b.type);
+		if (result == 0) {
+			result = b.level.CompareTo(a.level);
+		}
+		if (result == 0) {
+			result = a.facilityID.CompareTo(b.facilityID);
+		}
+		return result;
+	}
+
+	//--------------------------------------
+
 	public override Tacticsoft.TableViewCell GetCellForTableViewAtIndexPath(Tacticsoft.TableView tableView, IndexPath indexPath)
 	{
 
@@ -129,9 +144,7 @@ public class FacilitiesListTableViewController: GNBaseTableViewController {
                 cell.SetIcon(null);
                 cell.title.gameObject.setHeight(20f);
                 cell.title.gameObject.setTop(-5f);
-                city.facilities.Sort((GNFacility a, GNFacility b) => { return a.facilityID.CompareTo(b.facilityID); });
-                city.facilities.Sort((GNFacility a, GNFacility b) => { return b.level.CompareTo(a.level); });
-                city.facilities.Sort((GNFacility a, GNFacility b) => { int result = a.type.CompareTo(b.type); if (result == 0) result = b.level.CompareTo(a.level); if (result == 0) result = a.facilityID.CompareTo(b.facilityID); return result; });
+                city.facilities.Sort(compareFacilities);
 
                 GNFacility facility = city.facilities[indexPath.row];
 
