@@ -124,7 +124,7 @@ public class GeneSelectionTableViewController: GNBaseTableViewController {
                 cell.subtitle.text = string.Empty;
 
  
-                Transform existingTitle = cell.transform.Find("confirmTitle");
+                GameObject existingTitle = cell.gameObject.GetChildGameObject("confirmTitle");
                 UnityEngine.UI.Text titleLabel = existingTitle != null ? existingTitle.GetComponent<UnityEngine.UI.Text>() : UIKit.addLabel(44f, 0, GNConstants.ScreenWidth()/2f, this.GetHeightForRowInTableView(tableView, GetRowInTableViewForIndexPath(tableView, indexPath)), cell.transform);
                 titleLabel.name = "confirmTitle";
                 titleLabel.alignment = TextAnchor.MiddleLeft;
