@@ -129,7 +129,7 @@ namespace TerraGenesis.Tests
 		[Fact]
 		public void ThePlanetViewHidesTheHudAndOffersRotationMapAndShare()
 		{
-			BeginMars();
+			GNGame game = BeginMars();
 			GameViewController screen = UnityEngine.Object.FindObjectOfType<GameViewController>();
 			Do("call rightButtonTapped", "wait 2");
 			Assert.Contains("Label \"BARREN\" (faded out)", Screen());
@@ -142,6 +142,12 @@ namespace TerraGenesis.Tests
 
 			Do("tap 924");
 			Assert.Contains("titleLabel \"MARS\"", Screen());
+
+			FoundColony(game, "Alpha").population = 300;
+			FoundColony(game, "Beta").population = 700;
+			screen.sharePlanet();
+			Assert.Contains("Alpha - pop. 300\nBeta - pop. 700\n", GameObject.Find("RightInfo").GetComponent<UnityEngine.UI.Text>().text);
+			Do("wait 1");
 
 			int shares = AndroidJavaObject.startedActivities.Count;
 			Do("tap 923", "wait 1");

@@ -88,7 +88,7 @@ public partial class GameViewController : MonoBehaviour, GNTableViewDelegate
 		if (colonies > 0) {
 			rightText = "<size=18>" + GNLocalization.stringForKey("COLONIES") + "</size>" + "<size=12>\n";
 			for (int i=0; i<colonies; i++) {
-				rightText += GNLocalization.stringForKey("%@ - pop. %@",GNCurrentGame.cities[i].name,GNCurrentGame.population().ToString ("N0")) + "\n";
+				rightText += GNLocalization.stringForKey("%@ - pop. %@",GNCurrentGame.cities[i].name,GNCurrentGame.cities[i].population.ToString ("N0")) + "\n";
 			}
 			rightText += "</size>" + "\n";
 		}
