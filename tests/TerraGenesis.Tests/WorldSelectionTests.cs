@@ -161,12 +161,20 @@ namespace TerraGenesis.Tests
 			Assert.Equal("GameViewController", ActiveScene());
 			Assert.Equal(newer.gameID, AppDelegate.Instance.currentGame.gameID);
 
+			// a tap on another world while zoomed in leaves the shown world's saves selected
+			GNGame moon = SavedGame("Moon");
 			OpenBundle(0);
-			Do("tap Mars Atmosphere", "wait 1.5", "tap VisibleCounterCellInstance_1", "tap Delete", "tap Confirm", "wait 0.5");
+			Do("tap Mars Atmosphere", "wait 1.5", "tap Moon Atmosphere", "tap VisibleCounterCellInstance_1", "tap Delete", "tap Confirm", "wait 0.5");
 			Assert.Equal("OrbitSelectionViewController", ActiveScene());
 			Assert.Null(Archiver.LoadGame(newer.gameID));
+			Assert.NotNull(Archiver.LoadGame(moon.gameID));
 			Assert.Equal(new[] { older.gameID }, AppDelegate.Instance.savedGamesFromPlanet("Mars").Select(g => g.gameID));
 			Assert.Equal(1, Screen().Split("In Progress (0%)").Length - 1);
+
+			// back, then the world again before the zoom-out ends: its strip stays
+			Do("tap <", "tap Mars Atmosphere", "wait 1.5");
+			Assert.Equal(1, Screen().Split("In Progress (0%)").Length - 1);
+			Assert.Contains("CollectionView [drag]\n", Screen().Replace("\r", ""));
 		}
 
 		[Fact]

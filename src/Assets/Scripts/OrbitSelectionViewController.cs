@@ -397,10 +397,10 @@ public class OrbitSelectionViewController : MonoBehaviour, GNCollectionViewDeleg
 
 	// Tap
 	public void sceneTapped( int worldIndex ) {
-		this.indexTapped = worldIndex;
 		AppDelegate.Instance.audioBlip();
 
 		if( !hasZoomedIn ) {
+			this.indexTapped = worldIndex;
 			hasZoomedIn = true;
 
 			// Magnify on the selected world
@@ -980,13 +980,14 @@ public class OrbitSelectionViewController : MonoBehaviour, GNCollectionViewDeleg
 			if( subtitleLabel != null ) {
 				StartCoroutine( UIKit.FadeOut( subtitleLabel.gameObject, 1.0f, 0, true ) );
 			}
+			GameObject savedGamesView = collectionView;
 			StartCoroutine( UIKit.animateWithDurationAnimationsCompletion( 1.0f,
 																		   () => {
-				StartCoroutine( UIKit.FadeOut( collectionView.GetComponent<SavedGamesCollectionViewController>().collectionView.gameObject, 1.0f, 0, false ) );
+				StartCoroutine( UIKit.FadeOut( savedGamesView.GetComponent<SavedGamesCollectionViewController>().collectionView.gameObject, 1.0f, 0, false ) );
 			},
 			() => {
-				Destroy( collectionView.GetComponent<SavedGamesCollectionViewController>().collectionView.gameObject );
-				Destroy( collectionView );
+				Destroy( savedGamesView.GetComponent<SavedGamesCollectionViewController>().collectionView.gameObject );
+				Destroy( savedGamesView );
 			}));
 
 			// Fade in planet names row
